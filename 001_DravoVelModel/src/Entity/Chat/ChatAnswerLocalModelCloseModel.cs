@@ -1,0 +1,9 @@
+using DravoVel.Model.Mode.ChatEnum;
+
+namespace DravoVel.Model.Entity.Chat
+{
+    public class ChatAnswerLocalModelCloseModel : ChatBaseModel
+    {
+        public ChatAnswerLocalModelCloseModel() : base() { }
+    }
+}

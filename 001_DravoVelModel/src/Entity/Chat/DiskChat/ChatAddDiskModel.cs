@@ -1,0 +1,9 @@
+namespace DravoVel.Model.Entity.Chat.DiskChat
+{
+    public class ChatAddDiskModel : ChatBaseModel
+    {
+
+        public ChatAddDiskModel() { }
+    }
+
+}
