@@ -9,18 +9,6 @@ using System.Text;
 namespace DravoVel.Model
 {
     /// <summary>
-    /// Field order and sizes must match the native buffer struct: a pointer followed by two 64-bit
-    /// lengths.
-    /// </summary>
-    [StructLayout(LayoutKind.Sequential)]
-    public struct JnaBuffer
-    {
-        public IntPtr buf;
-        public long len;
-        public long cap;
-    }
-
-    /// <summary>
     /// Embeds an invisible watermark and a visible text mark through the native watermark library,
     /// plus a GDI+ fallback text stamp.
     /// </summary>

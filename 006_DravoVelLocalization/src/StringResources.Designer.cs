@@ -2047,6 +2047,12 @@ namespace DravoVel.Localization {
             }
         }
 
+        public static string KnowBase_LiMit_AddTipTwo {
+            get {
+                return ResourceManager.GetString("KnowBase_LiMit_AddTipTwo", resourceCulture);
+            }
+        }
+
         public static string KnowBase_LiMit_Lenght {
             get {
                 return ResourceManager.GetString("KnowBase_LiMit_Lenght", resourceCulture);

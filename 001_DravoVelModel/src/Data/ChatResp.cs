@@ -1,5 +1,4 @@
 using DravoVel.Model.Data.Resp;
-using DravoVel.Model.Entity.User;
 using System.Collections.Generic;
 using System.Text.Json;
 using System.Text.Json.Serialization;

@@ -184,6 +184,34 @@ namespace DravoVel.Model.Data
 
 
     /// <summary>
+    /// 列表/复选项：Text 为文案，BindType 为选中后下发的设备命令
+    /// </summary>
+    public class ModelList
+    {
+        [JsonPropertyName("text")]
+        public string Text { get; set; }
+
+        [JsonPropertyName("bindType")]
+        public string BindType { get; set; }
+
+        [JsonPropertyName("isSelect")]
+        public bool? IsSelect { get; set; }
+    }
+
+    /// <summary>
+    /// 硬件诊断表单的一行：Title 为项目，Text 为结果
+    /// </summary>
+    public class HardwareList
+    {
+        [JsonPropertyName("title")]
+        public string Title { get; set; }
+
+        [JsonPropertyName("text")]
+        public string Text { get; set; }
+    }
+
+
+    /// <summary>
     /// 图片
     /// </summary>
     public class BatteryImageType

@@ -250,18 +250,4 @@ namespace DravoVel.Model.Entity
         Declined
     }
 
-    /// <summary>
-    /// outlook quick command
-    /// </summary>
-    public enum OutlookCommand
-    {
-        /// <summary>
-        /// AddToKB is 0, so an unset OutlookCommand means AddToKB. None is 4, not the default.
-        /// </summary>
-        AddToKB = 0,
-        EmailSummary,
-        WeeklyReport,
-        MeetingInvitation,
-        None
-    }
 }

@@ -1,3 +1,5 @@
+using DravoVel.Model.Data;
+
 namespace DravoVel.Model.Entity
 {
     /// <summary>

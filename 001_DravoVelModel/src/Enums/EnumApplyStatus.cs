@@ -13,7 +13,10 @@ namespace DravoVel.Model.Enums
         TOTAL_REJECTED = 5,
         REACH_DAILY_LIMIT = 6,
         REACH_TOTAL_LIMIT = 7,
-        EXCEPTION = 8
+        EXCEPTION = 8,
+        // Set by the client itself: the reply lacked success, or the request failed.
+        StandardBeta = 9,
+        OpenBetaFailed = 10
     }
 
     public enum PublicBetaStatus

@@ -660,6 +660,18 @@ namespace DravoVel.Framework.Configuration
             }
         }
 
+        /// <summary>
+        /// 客户端版本号：主程序的 x.y.z
+        /// </summary>
+        public string HubVersion
+        {
+            get
+            {
+                var version = System.Reflection.Assembly.GetEntryAssembly()?.GetName().Version;
+                return version == null ? string.Empty : $"{version.Major}.{version.Minor}.{version.Build}";
+            }
+        }
+
         private string _testSN = string.Empty;
         public string TestSN
         {
@@ -1108,9 +1120,9 @@ namespace DravoVel.Framework.Configuration
         {
             try
             {
-                // Strips the file name by cutting at the last backslash; a path without one makes
-                // Substring throw, which is caught and returns false.
-                folderPath = folderPath.Substring(0, folderPath.LastIndexOf("\\"));
+                // Strips the file name by cutting at the last directory separator; a path without
+                // one makes Substring throw, which is caught and returns false.
+                folderPath = folderPath.Substring(0, folderPath.LastIndexOf(Path.DirectorySeparatorChar));
                 if (!Directory.Exists(folderPath))
                 {
                     Directory.CreateDirectory(folderPath);
@@ -1182,9 +1194,9 @@ namespace DravoVel.Framework.Configuration
 
                 string strContent = JsonSerializeAssist.SerializeByJsonNet(obj);
 
-                // Same backslash-based split as CreateFolderIfNotExisted; the folder is created
+                // Same separator-based split as CreateFolderIfNotExisted; the folder is created
                 // before writing.
-                string folder = fileName.Substring(0, fileName.LastIndexOf("\\"));  //skip the file name
+                string folder = fileName.Substring(0, fileName.LastIndexOf(Path.DirectorySeparatorChar));  //skip the file name
                 if (!Directory.Exists(folder))
                 {
                     Directory.CreateDirectory(folder);

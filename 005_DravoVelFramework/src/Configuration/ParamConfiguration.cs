@@ -25,5 +25,8 @@ namespace DravoVel.Framework.Configuration
 
         public string ExplorerGetUrl { get; set; } = string.Empty;
         public string ExplorerPostUrl { get; set; } = string.Empty;
+
+        public string ApplyUnblockUserUrl { get; set; } = string.Empty;
+        public string AccountStatusUrl { get; set; } = string.Empty;
     }
 }

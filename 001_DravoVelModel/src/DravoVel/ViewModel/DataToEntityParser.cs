@@ -1,17 +1,13 @@
 using DravoVel.Framework;
 using DravoVel.Framework.Configuration;
-using DravoVel.Framework.Devices;
 using DravoVel.Framework.Extension;
 using DravoVel.Localization;
 using DravoVel.Model.Data;
 using DravoVel.Model.Data.Resp;
-using DravoVel.Model.Data.Resp.Test;
 using DravoVel.Model.Entity;
 using DravoVel.Model.Entity.Chat;
 using DravoVel.Model.Entity.Chat.DiskChat;
-using DravoVel.Model.Entity.Chat.PPT;
 using DravoVel.Model.Entity.Device;
-using DravoVel.Model.Entity.KnowledgeBase;
 using DravoVel.Model.Entity.Toast;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.PowerPoint;
@@ -34,9 +30,9 @@ namespace DravoVel.ViewModel
     /// apart from the disk, registry, PowerPoint and file-system reads in a few of them. Most of
     /// them return null when the reply has no Data, so callers must handle a null model.
     /// </summary>
-    public class DataToEntityParser
+    public static class DataToEntityParser
     {
-        public static AiPptIntentModel ChatDataToAiPptIntentModel(BaseResp<ChatResp> chat)
+        public static AiPptIntentModel ChatDataToAiPptIntentModel(this BaseResp<ChatResp> chat)
         {
             // Unlike most parsers here, this one has no null check, so it expects a non-null
             // reply.
@@ -49,7 +45,7 @@ namespace DravoVel.ViewModel
             };
         }
 
-        public static ChatAnswerNormalModel ChatDataToChatAnswerNormalModel(BaseResp<ChatResp> chat)
+        public static ChatAnswerNormalModel ChatDataToChatAnswerNormalModel(this BaseResp<ChatResp> chat)
         {
             Log("DataToEntityParser ChatDataToChatAnswerNormalModel");
             if (chat?.Data == null)
@@ -76,7 +72,7 @@ namespace DravoVel.ViewModel
             return model;
         }
 
-        public static ChatAnswerImageModel ChatDataToChatAnswerImageModel(BaseResp<ChatResp> chat)
+        public static ChatAnswerImageModel ChatDataToChatAnswerImageModel(this BaseResp<ChatResp> chat)
         {
             Log("DataToEntityParser ChatDataToChatAnswerImageModel");
             if (chat?.Data == null)
@@ -127,7 +123,7 @@ namespace DravoVel.ViewModel
             return model;
         }
 
-        public static ChatAnswerRelevantModel ChatDataToChatAnswerRelavantsModel(BaseResp<ChatResp> chat)
+        public static ChatAnswerRelevantModel ChatDataToChatAnswerRelavantsModel(this BaseResp<ChatResp> chat)
         {
             Log("DataToEntityParser ChatDataToChatAnswerRelavantModel");
             if (chat?.Data == null)
@@ -213,7 +209,7 @@ namespace DravoVel.ViewModel
             };
         }
 
-        public static ChatTemporaryAvatarModel ChatDataToTemporaryAvatarModel(BaseResp<ChatResp> chat)
+        public static ChatTemporaryAvatarModel ChatDataToTemporaryAvatarModel(this BaseResp<ChatResp> chat)
         {
             Log("DataToEntityParser ChatDataToTemporaryAvatarModel");
             if (chat?.Data == null)
@@ -228,7 +224,7 @@ namespace DravoVel.ViewModel
             };
         }
 
-        public static ChatAnswerExitTemporaryAvatarModel ChatDataToChatAnswerExitTemporaryAvatar(BaseResp<ChatResp> chat)
+        public static ChatAnswerExitTemporaryAvatarModel ChatDataToChatAnswerExitTemporaryAvatar(this BaseResp<ChatResp> chat)
         {
             Log("DataToEntityParser ChatDataToChatAnswerExitTemporaryAvatar");
             if (chat?.Data == null)
@@ -284,7 +280,7 @@ namespace DravoVel.ViewModel
             return fileModels;
         }
 
-        public static ChatAnswerEmailSummaryModel ChatDataToChatAnswerEmailSummaryModel(BaseResp<ChatResp> chat)
+        public static ChatAnswerEmailSummaryModel ChatDataToChatAnswerEmailSummaryModel(this BaseResp<ChatResp> chat)
         {
             Log("DataToEntityParser ChatDataToChatAnswerEmailSummaryModel");
             if (chat?.Data == null)
@@ -299,7 +295,7 @@ namespace DravoVel.ViewModel
             };
         }
 
-        public static ChatAnswerMeetingInvitationModel ChatDataToChatAnswerMeetingInvitationModel(BaseResp<ChatResp> chat)
+        public static ChatAnswerMeetingInvitationModel ChatDataToChatAnswerMeetingInvitationModel(this BaseResp<ChatResp> chat)
         {
             Log("DataToEntityParser ChatDataToChatAnswerEmailSummaryModel");
             if (chat?.Data == null)
@@ -317,7 +313,7 @@ namespace DravoVel.ViewModel
             };
         }
 
-        public static ChatAnswerDeviceListPerformanceModel ChatDataToChatChatAnswerDeviceListPerformanceModel(BaseResp<DeviceResp> chatDevice)
+        public static ChatAnswerDeviceListPerformanceModel ChatDataToChatChatAnswerDeviceListPerformanceModel(this BaseResp<DeviceResp> chatDevice)
         {
             Log("DataToEntityParser ChatDataToChatChatAnswerDeviceListPerformanceModel");
             if (chatDevice == null)
@@ -341,7 +337,7 @@ namespace DravoVel.ViewModel
             };
         }
 
-        public static ChatAnswerDeviceModel ChatDataToChatAnswerDeviceModel(BaseResp<DeviceResp> chatDevice)
+        public static ChatAnswerDeviceModel ChatDataToChatAnswerDeviceModel(this BaseResp<DeviceResp> chatDevice)
         {
             Log("DataToEntityParser ChatDataToChatAnswerDeviceModel");
             if (chatDevice?.Data == null)
@@ -365,7 +361,7 @@ namespace DravoVel.ViewModel
             };
         }
 
-        public static ChatAnswerDeviceMicrophoneModel ChatDataToChatAnswerDeviceMicrophoneModel(BaseResp<DeviceResp> chatDevice)
+        public static ChatAnswerDeviceMicrophoneModel ChatDataToChatAnswerDeviceMicrophoneModel(this BaseResp<DeviceResp> chatDevice)
         {
             Log("DataToEntityParser ChatDataToChatAnswerDeviceMicrophoneModel");
             if (chatDevice?.Data == null)
@@ -386,7 +382,7 @@ namespace DravoVel.ViewModel
             };
         }
 
-        public static ChatAnswerDeviceSwitchModel ChatDataToChatAnswerDeviceSwitchModel(BaseResp<DeviceResp> chatDevice)
+        public static ChatAnswerDeviceSwitchModel ChatDataToChatAnswerDeviceSwitchModel(this BaseResp<DeviceResp> chatDevice)
         {
             Log("DataToEntityParser ChatDataToChatAnswerDeviceSwitchModel");
             if (chatDevice?.Data == null)
@@ -413,7 +409,7 @@ namespace DravoVel.ViewModel
             };
         }
 
-        public static ChatAnswerDeviceBatteryModel ChatDataToChatAnswerDeviceBatteryModel(BaseResp<DeviceResp> chatDevice)
+        public static ChatAnswerDeviceBatteryModel ChatDataToChatAnswerDeviceBatteryModel(this BaseResp<DeviceResp> chatDevice)
         {
             Log("DataToEntityParser ChatDataToChatAnswerDeviceBatteryModel");
             if (chatDevice == null)
@@ -431,7 +427,7 @@ namespace DravoVel.ViewModel
             };
         }
 
-        public static ChatAnswerDeviceDolbyModel ChatDataToChatAnswerDeviceDolbyModel(BaseResp<DeviceResp> chatDevice)
+        public static ChatAnswerDeviceDolbyModel ChatDataToChatAnswerDeviceDolbyModel(this BaseResp<DeviceResp> chatDevice)
         {
             Log("DataToEntityParser ChatDataToChatAnswerDeviceDolbyModel");
             if (chatDevice == null)
@@ -452,7 +448,7 @@ namespace DravoVel.ViewModel
             };
         }
 
-        public static ChatAnswerDeviceUSBModel ChatDataToChatAnswerDeviceUSBModel(BaseResp<DeviceResp> chatDevice)
+        public static ChatAnswerDeviceUSBModel ChatDataToChatAnswerDeviceUSBModel(this BaseResp<DeviceResp> chatDevice)
         {
             Log("DataToEntityParser ChatDataToChatAnswerDeviceUSBModel Start");
             if (chatDevice == null)
@@ -478,7 +474,7 @@ namespace DravoVel.ViewModel
             return model;
         }
 
-        public static DeviceToPEModel ChatDataToDeviceToPEModel(BaseResp<DeviceResp> chatDevice)
+        public static DeviceToPEModel ChatDataToDeviceToPEModel(this BaseResp<DeviceResp> chatDevice)
         {
             Log("DataToEntityParser ChatDataToDeviceToPEModel");
             if (chatDevice?.Data == null)
@@ -494,7 +490,7 @@ namespace DravoVel.ViewModel
             };
         }
 
-        public static DeviceToAskCardModel ChatDataToDeviceToAskCardModel(BaseResp<DeviceResp> chatDevice)
+        public static DeviceToAskCardModel ChatDataToDeviceToAskCardModel(this BaseResp<DeviceResp> chatDevice)
         {
             Log("DataToEntityParser ChatDataToDeviceToAskCardModel");
             if (chatDevice?.Data == null)
@@ -510,7 +506,7 @@ namespace DravoVel.ViewModel
             };
         }
 
-        public static ChatAnswerHardwareInfoModel ChatDataToChatAnswerHardwareInfoModel(BaseResp<DeviceResp> chatDevice)
+        public static ChatAnswerHardwareInfoModel ChatDataToChatAnswerHardwareInfoModel(this BaseResp<DeviceResp> chatDevice)
         {
             Log("DataToEntityParser ChatDataToChatAnswerHardwareInfoModel");
             if (chatDevice?.Data == null)
@@ -528,7 +524,7 @@ namespace DravoVel.ViewModel
             };
         }
 
-        public static ChatAnswerDualFusionModel ChatDataToChatAnswerDualFusionModel(BaseResp<ChatResp> chat)
+        public static ChatAnswerDualFusionModel ChatDataToChatAnswerDualFusionModel(this BaseResp<ChatResp> chat)
         {
             return new ChatAnswerDualFusionModel()
             {
@@ -540,7 +536,7 @@ namespace DravoVel.ViewModel
             };
         }
 
-        public static ChatAnswerExitDualFusionModel ChatDataToChatAnswerExitDualFusionModel(BaseResp<ChatResp> chat)
+        public static ChatAnswerExitDualFusionModel ChatDataToChatAnswerExitDualFusionModel(this BaseResp<ChatResp> chat)
         {
             Log("DataToEntityParser ChatDataToChatAnswerExitDualFusionModel");
             return new ChatAnswerExitDualFusionModel()
@@ -553,7 +549,7 @@ namespace DravoVel.ViewModel
             };
         }
 
-        public static ChatAnswerCompleteSetupDeviceModel ChatDataToChatAnswerCompleteSetupDeviceModel(BaseResp<DeviceResp> chat)
+        public static ChatAnswerCompleteSetupDeviceModel ChatDataToChatAnswerCompleteSetupDeviceModel(this BaseResp<DeviceResp> chat)
         {
             Log("DataToEntityParser ChatDataToChatAnswerCompleteSetupDeviceModel");
             if (chat?.Data == null)
@@ -592,7 +588,7 @@ namespace DravoVel.ViewModel
             return model;
         }
 
-        public static ChatAnswerDocumentSummaryModel ChatDataToChatAnswerDocumentRefineModel(BaseResp<ChatResp> chat)
+        public static ChatAnswerDocumentSummaryModel ChatDataToChatAnswerDocumentRefineModel(this BaseResp<ChatResp> chat)
         {
             Log("DataToEntityParser ChatDataToChatAnswerDocumentRefineModel");
             if (chat?.Data == null)
@@ -608,7 +604,7 @@ namespace DravoVel.ViewModel
             };
         }
 
-        public static ChatAnswerTranslationModel ChatDataToChatAnswerTranslationModel(BaseResp<ChatResp> chat)
+        public static ChatAnswerTranslationModel ChatDataToChatAnswerTranslationModel(this BaseResp<ChatResp> chat)
         {
             Log("DataToEntityParser ChatDataToChatAnswerTranslationModel");
             if (chat?.Data == null)
@@ -624,7 +620,7 @@ namespace DravoVel.ViewModel
             };
         }
 
-        public static async Task<ChatAnswerPPTIndexModel> ChatDataToChatAnswerPPTIndexModel(BaseResp<ChatResp> chat)
+        public static async Task<ChatAnswerPPTIndexModel> ChatDataToChatAnswerPPTIndexModel(this BaseResp<ChatResp> chat)
         {
             Log("DataToEntityParser ChatDataToChatAnswerPPTIndexModel");
             if (chat?.Data == null)
@@ -764,7 +760,7 @@ namespace DravoVel.ViewModel
             return History;
         }
 
-        public static ChatAnswerNullModel ChatDataToChatAnswerNullModel(BaseResp<DeviceResp> chat)
+        public static ChatAnswerNullModel ChatDataToChatAnswerNullModel(this BaseResp<DeviceResp> chat)
         {
             Log("DataToEntityParser ChatataToChatAnswerNullModel");
             if (chat?.Data == null)
@@ -779,7 +775,7 @@ namespace DravoVel.ViewModel
             };
         }
 
-        public static ChatAnswerNullModel ChatDataToChatAnswerNullModel(BaseResp<ChatResp> chat)
+        public static ChatAnswerNullModel ChatDataToChatAnswerNullModel(this BaseResp<ChatResp> chat)
         {
             Log("DataToEntityParser ChatDataToChatAnswerNullModel");
             if (chat?.Data == null)
@@ -795,7 +791,7 @@ namespace DravoVel.ViewModel
             };
         }
 
-        public static ChatAnswerLocalModelCloseModel ChatDataToChatAnswerLocalCLoseModel(BaseResp<ChatResp> chat)
+        public static ChatAnswerLocalModelCloseModel ChatDataToChatAnswerLocalCLoseModel(this BaseResp<ChatResp> chat)
         {
             Log("DataToEntityParser ChatDataToChatAnswerLocalCLoseModel");
             if (chat?.Data == null)
@@ -811,7 +807,7 @@ namespace DravoVel.ViewModel
             };
         }
 
-        public static ChatAnswerDocumentPolishingModel ChatDataToChatAnswerDocumentPolishingModel(BaseResp<ChatResp> chat)
+        public static ChatAnswerDocumentPolishingModel ChatDataToChatAnswerDocumentPolishingModel(this BaseResp<ChatResp> chat)
         {
             Log("DataToEntityParser ChatDataToChatAnswerDocumentPolishingModel");
             if (chat?.Data == null)
@@ -827,7 +823,7 @@ namespace DravoVel.ViewModel
             };
         }
 
-        public static ObservableCollection<KnowledgeModel> NewKnowledgeBaseDatasToKnowledgeModels(List<KnowledgeBaseItem> knowledges)
+        public static ObservableCollection<KnowledgeModel> NewKnowledgeBaseDatasToKnowledgeModels(this List<KnowledgeBaseItem> knowledges)
         {
             Log("DataToEntityParser KnowledgeBaseDatasToKnowledgeModels");
             if (knowledges == null)
@@ -998,7 +994,7 @@ namespace DravoVel.ViewModel
             return string.Empty;
         }
 
-        public static List<FileModel> AnswerRelevantFileRespsToFileModels(List<AnswerRelevantFileResp>? relevantFileResps)
+        public static List<FileModel> AnswerRelevantFileRespsToFileModels(this List<AnswerRelevantFileResp>? relevantFileResps)
         {
             Log("DataToEntityParser AnswerRelevantFileRespsToFileModels Begin");
             List<FileModel> temp = new List<FileModel>();
@@ -1215,7 +1211,7 @@ namespace DravoVel.ViewModel
         /// </summary>
         /// <param name="chat"></param>
         /// <returns></returns>
-        public static ChatBaiyingServiceModel ChatDataToBaiyingServiceModel(BaseResp<ChatResp> chat)
+        public static ChatBaiyingServiceModel ChatDataToBaiyingServiceModel(this BaseResp<ChatResp> chat)
         {
             var model = new ChatBaiyingServiceModel()
             {
@@ -1250,7 +1246,7 @@ namespace DravoVel.ViewModel
         /// </summary>
         /// <param name="chat"></param>
         /// <returns></returns>
-        public static ChatOnlineModel ChatDataToBaiyingOnlineModel(BaseResp<ChatResp> chat)
+        public static ChatOnlineModel ChatDataToBaiyingOnlineModel(this BaseResp<ChatResp> chat)
         {
             var model = new ChatOnlineModel()
             {
@@ -1287,7 +1283,7 @@ namespace DravoVel.ViewModel
         /// </summary>
         /// <param name="chat"></param>
         /// <returns></returns>
-        public static TipCardModel ChatDataToTipCardModel(BaseResp<ChatResp> chat)
+        public static TipCardModel ChatDataToTipCardModel(this BaseResp<ChatResp> chat)
         {
             var model = new TipCardModel()
             {

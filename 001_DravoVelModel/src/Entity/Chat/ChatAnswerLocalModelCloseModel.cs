@@ -1,5 +1,3 @@
-using DravoVel.Model.Mode.ChatEnum;
-
 namespace DravoVel.Model.Entity.Chat
 {
     public class ChatAnswerLocalModelCloseModel : ChatBaseModel

@@ -4,7 +4,6 @@ using System.Text.Json.Serialization;
 using System.Text.Json;
 using System.Windows.Media.Imaging;
 using System.Security.Cryptography;
-using static DravoVel.Framework.Class.GlobalBaseClass;
 using DravoVel.Localization;
 
 namespace DravoVel.Model.Entity.Chat

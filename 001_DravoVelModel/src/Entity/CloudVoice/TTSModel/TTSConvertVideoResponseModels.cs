@@ -11,5 +11,11 @@ namespace DravoVel.Model.Entity.CloudVoice.TTSModel
         /// </summary>
         [JsonPropertyName("data")]
         public string? Data { get; set; }
+
+        /// <summary>
+        /// 音频(MP3 十六进制字符串)
+        /// </summary>
+        [JsonPropertyName("audio")]
+        public string? Audio { get; set; }
     }
 }
