@@ -1,3 +1,4 @@
+using DravoVel.Framework.NamedPipe;
 using System;
 
 namespace DravoVel.Outlook
@@ -13,7 +14,7 @@ namespace DravoVel.Outlook
             // again.
             _OutlookDataArrived = dataArrived;
             NamedPipeService.ReveivedMessageEvent += NamedPipeService_ReveivedMessageEvent;
-            NamedPipeService.StartPipeServerAsync(NamedPipeService._DravoVelToOutLookName);
+            NamedPipeService.StartPipeServerAsync(NamedPipeClient._DravoVelToOutLookName);
         }
 
         //找到对应的通道名，通道被建立后收到的消息。
