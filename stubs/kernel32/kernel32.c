@@ -5,7 +5,7 @@
  * (uint16_t: wchar_t is 4 bytes here); the INI file is read and written as UTF-8 text.
  * Sections and keys match case-insensitively, ';' starts a comment line, the first matching
  * section counts, as on Windows. The file's folder must exist (as on Windows).
- * Built by 005_DravoVelFramework.csproj into libkernel32.dll.so, the name .NET on Linux looks
+ * Built by kernel32.targets (imported by 005 and 008) into libkernel32.dll.so, the name .NET on Linux looks
  * for when code imports "kernel32.dll". The functions are exported under their plain names too:
  * .NET on Linux looks a CharSet.Unicode import up by the name as declared, without the W.
  */
