@@ -12,9 +12,19 @@ namespace DravoVel.Framework
             return JsonSerializer.Serialize(obj, options);
         }
 
+        /// <summary>
+        /// 反序列化失败（空串、格式错误）时返回 default
+        /// </summary>
         public static T DeserializeByJsonNet<T>(this string json, JsonSerializerOptions options = null)
         {
-            return JsonSerializer.Deserialize<T>(json, options);
+            try
+            {
+                return JsonSerializer.Deserialize<T>(json, options);
+            }
+            catch (Exception)
+            {
+                return default;
+            }
         }
     }
 }

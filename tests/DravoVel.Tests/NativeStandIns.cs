@@ -13,13 +13,19 @@ namespace DravoVel.Tests
         [ModuleInitializer]
         internal static void Register()
         {
-            AppDomain.CurrentDomain.AssemblyLoad += (_, e) =>
+            AppDomain.CurrentDomain.AssemblyLoad += (_, e) => Use(e.LoadedAssembly);
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
-                if (e.LoadedAssembly.GetName().Name is "DravoVel.Framework" or "DravoVel.TostNotification")
-                {
-                    NativeLibrary.SetDllImportResolver(e.LoadedAssembly, Resolve);
-                }
-            };
+                Use(assembly);
+            }
+        }
+
+        static void Use(Assembly assembly)
+        {
+            if (assembly.GetName().Name is "DravoVel.Framework" or "DravoVel.TostNotification")
+            {
+                NativeLibrary.SetDllImportResolver(assembly, Resolve);
+            }
         }
 
         static IntPtr Resolve(string name, Assembly assembly, DllImportSearchPath? searchPath) =>

@@ -196,6 +196,15 @@ namespace DravoVel.Model.Data
 
         [JsonPropertyName("isSelect")]
         public bool? IsSelect { get; set; }
+
+        [JsonPropertyName("status")]
+        public bool? Status { get; set; }
+
+        [JsonPropertyName("bindTypeDisable")]
+        public string BindTypeDisable { get; set; }
+
+        [JsonPropertyName("bindTypeEnable")]
+        public string BindTypeEnable { get; set; }
     }
 
     /// <summary>

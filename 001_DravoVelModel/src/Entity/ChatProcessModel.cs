@@ -23,6 +23,10 @@ namespace DravoVel.Model.Entity
 
         [System.ComponentModel.Description("应答-纯文本")] ResponseText = 400,
         [System.ComponentModel.Description("应答-模型")] ResponseModel = 401,
+        [System.ComponentModel.Description("应答-卡片为空")] NormalBusinessModelIsNull = 402,
+        [System.ComponentModel.Description("应答-发送失败")] ResponseBasicTypeFalse = 403,
+        [System.ComponentModel.Description("应答-消息为空")] ResponseNullMessage = 404,
+        [System.ComponentModel.Description("应答-安全终止")] ConversationSafetyTerminated = 405,
 
         [System.ComponentModel.Description("序列化异常")] JsonSerialize = 500,
 
@@ -204,6 +208,27 @@ namespace DravoVel.Model.Entity
 
         AddDisk,        // 添加知识库 2.65.0
         TipsCard,       // 提示卡片
+
+        // 以下由 ViewModel 的卡片与设备回答使用
+        CloudAIPPTResp,
+        DLPDevicePerformance,
+        Device,
+        DeviceCompleteSetup,
+        DeviceListPerformance,
+        DeviceNoResult,
+        DevicePerformanceMode,
+        DevicePeripheralModes,
+        DeviceSwitch,
+        DeviceSwitchKeyboardBackLight,
+        DocumentSummaryEmptyFile,
+        EnableLocalModelWidget,
+        ExceptMessage,
+        FivemTiSupplementaryQuestions,
+        ReminderRestartDevice,
+        SensitiveContent,
+        TextToImage,
+        sensitiveDiskOnline,
+        sensitiveDiskType,
     }
 
     /// <summary>
@@ -213,7 +238,8 @@ namespace DravoVel.Model.Entity
     {
         Copy = 0,
         Export,
-        SetWallpaper
+        SetWallpaper,
+        Save_Image
     }
 
     /// <summary>
@@ -234,7 +260,12 @@ namespace DravoVel.Model.Entity
         MSG,
         TXT,
 
-        Image
+        Image,
+
+        JSON,
+        LOG,
+        CSV,
+        OTHER
     }
 
     /// <summary>

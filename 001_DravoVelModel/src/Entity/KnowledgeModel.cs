@@ -80,6 +80,13 @@ namespace DravoVel.Model.Entity
             }
         }
 
+        private bool _isEnabled = true;
+        public bool IsEnabled
+        {
+            get { return _isEnabled; }
+            set { SetProperty(ref _isEnabled, value, "IsEnabled"); }
+        }
+
         private int _documentType;
         /// <summary>
         /// Maps the extension to a DocumentTypeEnum value; for example "report.DOCX" gives Doc. An

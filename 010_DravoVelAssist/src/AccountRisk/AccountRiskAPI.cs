@@ -1,4 +1,5 @@
 using DravoVel.Framework;
+using DravoVel.Framework.Configuration;
 using DravoVel.Assist.Network;
 using DravoVel.Model.Entity.AccountRisk;
 using System.Text.Json;
@@ -8,8 +9,12 @@ namespace DravoVel.Assist.AccountRisk;
 
 public class AccountRiskAPI
 {
-    public const string ApplyUnblockUserUrl = "http://203.0.113.10:8080/api/enduser/userblacklist/applyUnblockUser";
-    public const string AccountStatusUrl = "http://203.0.113.10:8080/api/enduser/userblacklist/status";
+    /// <summary>
+    /// Read once, when the class is first used; an empty config value falls back to the built-in
+    /// address.
+    /// </summary>
+    public static readonly string ApplyUnblockUserUrl = string.IsNullOrEmpty(AppConfiguration.Instance.ParamConfig.ApplyUnblockUserUrl) ? "http://203.0.113.10:8080/api/enduser/userblacklist/applyUnblockUser" : AppConfiguration.Instance.ParamConfig.ApplyUnblockUserUrl;
+    public static readonly string AccountStatusUrl = string.IsNullOrEmpty(AppConfiguration.Instance.ParamConfig.AccountStatusUrl) ? "http://203.0.113.10:8080/api/enduser/userblacklist/status" : AppConfiguration.Instance.ParamConfig.AccountStatusUrl;
 
     /// <summary>
     /// Blocks on .Result, so calling this on the UI thread stalls it for the length of the request.
@@ -31,7 +36,7 @@ public class AccountRiskAPI
             // True only for an HTTP success whose body deserializes with success set; every other
             // case, exceptions included, returns false.
             var result = request.PostSrtingRequestAsync(content, true).Result;
-            if (result.StatusCode == HttpResult.RESULT_CODE.SUCCESS)
+            if (result.StatusCode == Enums.HttpStatusCode.Success)
             {
                 var resultContent = result.Result;
                 if(resultContent != null)
@@ -65,7 +70,7 @@ public class AccountRiskAPI
 
             var request = new HttpRequest(AccountStatusUrl);
             var result = request.GetRequestAsync().Result;
-            if (result.StatusCode == HttpResult.RESULT_CODE.SUCCESS)
+            if (result.StatusCode == Enums.HttpStatusCode.Success)
             {
                 var resultContent = result.Result;
                 if (resultContent != null)

@@ -83,7 +83,7 @@ namespace DravoVel.Assist.CloudService
                     headers.Add("app_version", verStr);
                     HttpRequest httpRequest = new HttpRequest(_dravoVelFeature, headers);
                     var httpResult = await httpRequest.GetRequestAsync();
-                    if (httpResult.StatusCode == HttpStatusCode.OK)
+                    if (httpResult.StatusCode == Enums.HttpStatusCode.Success)
                     {
                         string result = httpResult.Result;
                         if (!string.IsNullOrEmpty(result))

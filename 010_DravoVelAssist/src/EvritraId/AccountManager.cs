@@ -1,3 +1,4 @@
+using DravoVel.Assist.Enums;
 using DravoVel.Assist.Native;
 using DravoVel.Assist.Network;
 using DravoVel.Communication;

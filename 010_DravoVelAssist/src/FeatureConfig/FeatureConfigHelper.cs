@@ -4,7 +4,7 @@ namespace DravoVel.Assist.FeatureConfig
     using DravoVel.Framework;
     using DravoVel.Framework.Configuration;
     using DravoVel.Model.Entity.Feature;
-    using Lenovo.VantageService.Utilities;
+    using Evritra.VantageService.Utilities;
     using System;
     using System.Linq;
     using System.Management;

@@ -1,6 +1,6 @@
 using DravoVel.Model.Entity.FeedBack;
 using DravoVel.Framework;
-using DravoVel.Assist.LenovoId;
+using DravoVel.Assist.EvritraId;
 using DravoVel.Assist.Network;
 using Newtonsoft.Json;
 using System;

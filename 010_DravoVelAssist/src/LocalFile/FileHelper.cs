@@ -1,4 +1,3 @@
-using DravoVel.Assist.Domain.Model.SystemConfig;
 using DravoVel.Framework;
 using System.Security.Cryptography;
 using System.Text.Json;
@@ -82,9 +81,7 @@ public class FileHelper
             if (obj == null) return false;
 
             var writeData = JsonSerializeAssist.SerializeByJsonNet(obj);
-            // The folder is taken up to the last backslash. A name containing no backslash makes
-            // Substring throw, and SaveFile then returns false.
-            var path = fileName.Substring(0, fileName.LastIndexOf("\\"));
+            var path = Path.GetDirectoryName(fileName);
             if (!Directory.Exists(path))
             {
                 Directory.CreateDirectory(path);

@@ -1,4 +1,5 @@
 using System.Runtime.InteropServices;
+using Evritra.VantageService.Utilities;
 
 namespace DravoVel.Assist.Native
 {
@@ -94,5 +95,10 @@ namespace DravoVel.Assist.Native
         public static string ModelName => string.Empty;
 
         public static string DeviceFriendlyName => Marshal.PtrToStringAnsi(GetDeviceFriendlyName());
+
+        /// <summary>
+        /// 本机型号
+        /// </summary>
+        public static string GetDeviceModel() => DeviceInformation.Device.Smbios.Family;
     }
 }

@@ -61,7 +61,7 @@ namespace DravoVel.Assist.NativeLauncher
             {
                 var  servierstatus = MainServiceCommandControl.ServiceIsReady(ref result);
                 Logs.Log($"WindowsLauncher LaunchDravoVelUtility Code {servierstatus.ToString()}");
-                if (servierstatus == ServiceCommandCode.OK)
+                if (servierstatus == ServiceCommandCode.Success)
                 {
                     // Trailing NUL characters are trimmed before parsing, because the JSON parser
                     // would reject characters after the closing brace.

@@ -49,7 +49,7 @@ namespace DravoVel.Assist.Network
             {
                 Logs.Log("HttpRequest GetRequestAsync Start");
                 var webResponse = (HttpWebResponse)await _httpWebRequest.GetResponseAsync();
-                // Only Result is filled; Headers and StatusCode on HttpResult are never set here.
+                // Only Result and StatusCode are filled; Headers on HttpResult is never set here.
                 return RequestCallBack(webResponse);
             }
             catch (Exception e)
@@ -216,6 +216,7 @@ namespace DravoVel.Assist.Network
                             Logs.Log("HttpRequest RequestCallBack Http response success for " + result);
                         }
                         httpResult.Result = result;
+                        httpResult.StatusCode = Enums.HttpStatusCode.Success;
                     }
                 }
             }
@@ -236,8 +237,8 @@ namespace DravoVel.Assist.Network
         public string Result { get => _result; set => _result = value; }
         private WebHeaderCollection _headers;
         public WebHeaderCollection Headers { get => _headers; set => _headers = value; }
-        private HttpStatusCode _statusCode;
-        public HttpStatusCode StatusCode { get => _statusCode; set => _statusCode = value; }
+        private Enums.HttpStatusCode _statusCode = Enums.HttpStatusCode.Failed;
+        public Enums.HttpStatusCode StatusCode { get => _statusCode; set => _statusCode = value; }
         /// <summary>
         /// True only when an exception was stored.
         /// </summary>

@@ -12,6 +12,7 @@ using System.Threading.Tasks;
 using DravoVel.Assist.EvritraId;
 using System.Windows;
 using DravoVel.Assist.Network;
+using Evritra.VantageService.Utilities;
 
 namespace DravoVel.Assist.ServiceAssistant
 {
@@ -155,6 +156,11 @@ namespace DravoVel.Assist.ServiceAssistant
 
             return accessToken;
         }
+
+        /// <summary>
+        /// 本机序列号
+        /// </summary>
+        public static string GetMachineSerialNumber() => DeviceInformation.Device.Smbios.EvritraSerialNumber;
 
         /// <summary>
         /// Returns null when the feature is not enabled ("1"), on any failure, or when the response

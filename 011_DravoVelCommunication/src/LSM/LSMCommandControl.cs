@@ -53,17 +53,26 @@ namespace DravoVel.Communication.LSM
         /// <summary>
         /// Get LSM UI visible status command
         /// </summary>
-        GetUIVisible = 9
+        GetUIVisible = 9,
+        /// <summary>
+        /// Reset all enable states command
+        /// </summary>
+        Command_ResetEnableAll = 10,
+        /// <summary>
+        /// Tip the quit state of the temporary avatar command
+        /// </summary>
+        TipDravovelQuitState = 11
 
     }
 
     /// <summary>
     /// Integer values of the layout modes as exchanged with the companion app;
-    /// GetDualCameraLayoutModeAsync returns them as int and uses -2 for failure, which no member
-    /// uses.
+    /// GetDualCameraLayoutModeAsync returns them as int and uses -2 (None) for failure.
     /// </summary>
     public enum DualCameraLayoutMode
     {
+        None = -2,
+
         Auto = -1,
 
         Integrated = 0,
@@ -254,6 +263,8 @@ namespace DravoVel.Communication.LSM
                     case LSMCommand.ExitTemporaryAvatar:
                     case LSMCommand.EntryDualCameraMode:
                     case LSMCommand.ExitDualCameraMode:
+                    case LSMCommand.Command_ResetEnableAll:
+                    case LSMCommand.TipDravovelQuitState:
                         ret = true;
                         Logs.Log("LSMCommandControl SendLSMCommandAsync Succeed");
                         break;

@@ -68,8 +68,7 @@ namespace DravoVel.Communication.Service
         public const string APM_RESUME = "SystemResume";
 
         /// <summary>
-        /// Event name for update progress from the main service, unregistered on the update
-        /// service.
+        /// Event name for update progress from the main service.
         /// </summary>
         public const string OTHER_UPDATE = "UpdateStatus";
         public const string OTHER_OTASTATUS = "OTAStatus";

@@ -23,12 +23,11 @@ namespace DravoVel.Communication.Service
         }
 
         /// <summary>
-        /// Unregisters "UpdateStatus", while RegisterUpdateHandle here registers "OTAStatus", so
-        /// this call does not remove that handler.
+        /// Removes the "OTAStatus" handler that RegisterUpdateHandle registers.
         /// </summary>
         public static ServiceCommandCode UnregisterUpdateHandle()
         {
-            ServiceCommandCode result = _serviceCommand.UnregisterHandler("UpdateStatus");
+            ServiceCommandCode result = _serviceCommand.UnregisterHandler("OTAStatus");
             return result;
         }
         public static ServiceCommandCode RestartAPP()

@@ -70,8 +70,7 @@ public class ServiceReplyTests
     [Fact]
     public void History_with_unknown_speaker_type_fails_to_parse()
     {
-        Assert.ThrowsAny<Exception>(() =>
-            "{\"data\":{\"sentenceList\":[{\"content\":\"a\",\"type\":\"robot\"}]}}".DeserializeByJsonNet<BaseResp<HistoryResp>>());
+        Assert.Null("{\"data\":{\"sentenceList\":[{\"content\":\"a\",\"type\":\"robot\"}]}}".DeserializeByJsonNet<BaseResp<HistoryResp>>());
     }
 
     [Fact]
@@ -101,7 +100,7 @@ public class ServiceReplyTests
     [Fact]
     public void Document_status_that_is_not_a_string_fails_to_parse()
     {
-        Assert.Throws<JsonException>(() => "{\"data\":[{\"status\":2}]}".DeserializeByJsonNet<BaseResp<List<KnowledgeBaseItem>>>());
+        Assert.Null("{\"data\":[{\"status\":2}]}".DeserializeByJsonNet<BaseResp<List<KnowledgeBaseItem>>>());
     }
 
     [Fact]

@@ -1,7 +1,6 @@
 using DravoVel.Framework.Configuration;
 using System.Collections.Generic;
 using DravoVel.Assist.EvritraId;
-using DravoVel.Framework.WebAssist;
 using DravoVel.Framework;
 using DravoVel.Model.Entity.CloudVoice.CloudTokenModel;
 using System.Text.Json;

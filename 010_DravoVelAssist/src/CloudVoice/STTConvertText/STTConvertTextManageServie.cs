@@ -1,5 +1,4 @@
 using DravoVel.Assist.Network;
-using DravoVel.Assist.Process;
 using DravoVel.Framework;
 using DravoVel.Framework.Configuration;
 using DravoVel.Framework.Notify;

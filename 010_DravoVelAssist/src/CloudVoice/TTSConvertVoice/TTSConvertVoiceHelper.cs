@@ -137,7 +137,7 @@ namespace DravoVel.Assist.CloudVoice.TTSConvertVoice
                                 string tempContent = string.Empty;
                                 lstResult?.ForEach(x =>
                                 {
-                                    var ob = x.DeserializeByJsonNet<TTSConvertVideoResponseModel>();
+                                    var ob = x.DeserializeByJsonNet<TTSConvertVideoResponseModels>();
                                     if (x != null)
                                     {
                                         if (!string.IsNullOrEmpty(ob?.Audio))
@@ -218,7 +218,7 @@ namespace DravoVel.Assist.CloudVoice.TTSConvertVoice
                                 string tempContent = string.Empty;
                                 lstResult?.ForEach(x =>
                                 {
-                                    var ob = x.DeserializeByJsonNet<TTSConvertVideoResponseModel>();
+                                    var ob = x.DeserializeByJsonNet<TTSConvertVideoResponseModels>();
                                     if (x != null)
                                     {
                                         if (!string.IsNullOrEmpty(ob?.Audio))

@@ -1,0 +1,57 @@
+using System.Collections.Specialized;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+
+namespace DravoVel.Tests.Assist;
+
+/// <summary>
+/// A cloud peer on 127.0.0.1: answers each request with the next queued (status, body) and keeps
+/// what it was sent.
+/// </summary>
+public sealed class LoopbackServer : IDisposable
+{
+    public record Received(string Method, NameValueCollection Headers, string Body);
+
+    private readonly HttpListener _listener = new();
+    private readonly Queue<(int Status, string Body)> _replies;
+    public List<Received> Requests { get; } = new();
+    public string Url { get; }
+
+    public LoopbackServer(params (int Status, string Body)[] replies)
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        Url = $"http://127.0.0.1:{port}/";
+        _listener.Prefixes.Add(Url);
+        _listener.Start();
+        _replies = new(replies);
+        _ = Task.Run(ServeAsync);
+    }
+
+    private async Task ServeAsync()
+    {
+        while (_listener.IsListening)
+        {
+            HttpListenerContext context;
+            try { context = await _listener.GetContextAsync(); }
+            catch (Exception) { return; }
+            using var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8);
+            var body = await reader.ReadToEndAsync();
+            lock (Requests)
+            {
+                Requests.Add(new Received(context.Request.HttpMethod, new NameValueCollection(context.Request.Headers), body));
+            }
+            var (status, reply) = _replies.Count > 0 ? _replies.Dequeue() : (404, string.Empty);
+            var bytes = Encoding.UTF8.GetBytes(reply);
+            context.Response.StatusCode = status;
+            context.Response.ContentType = "application/json";
+            await context.Response.OutputStream.WriteAsync(bytes);
+            context.Response.Close();
+        }
+    }
+
+    public void Dispose() => _listener.Close();
+}
