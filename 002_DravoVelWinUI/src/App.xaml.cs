@@ -3,9 +3,7 @@ using DravoVel.Assist.CloudService;
 using DravoVel.Assist.Explorer;
 using DravoVel.Assist.EvritraId;
 using DravoVel.Assist.Ludp;
-using DravoVel.Assist.Robot;
 using DravoVel.Framework;
-using DravoVel.Framework.ConstData;
 using DravoVel.Localization;
 using DravoVel.ViewModel.Global;
 using DravoVel.WinUI.View;
@@ -19,6 +17,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media;
+using System.Windows.Interop;
 using System.Windows.Threading;
 using DeviceInformation = Evritra.VantageService.Utilities.DeviceInformation;
 using DravoVel.Communication.Tray;
@@ -59,7 +58,7 @@ namespace DravoVel.WinUI
             EnterApp();
         }
 
-        private void EnterApp()
+        private async void EnterApp()
         {
             Logs.Log("App EnterApp Begin");
             CultureInfoManager.Init();
@@ -71,7 +70,17 @@ namespace DravoVel.WinUI
             }
             else
             {
-                InitUI();
+                // 体验计划：未开启(0)或已通过(3)进入主界面，否则显示申请（及审核状态）窗口
+                int explorerStatus = await GetExplorerStatusAsync();
+                if (explorerStatus == 0 || explorerStatus == 3)
+                {
+                    InitUI();
+                }
+                else
+                {
+                    _explorerWindow = new ExplorerWindow(explorerStatus, sn, mtm);
+                    _explorerWindow.Show();
+                }
             }
 
             Logs.Log("App EnterApp End");

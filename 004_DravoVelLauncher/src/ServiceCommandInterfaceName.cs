@@ -8,7 +8,7 @@ namespace DravoVel.Launcher
         /// <summary>
         /// App start up
         /// </summary>
-        public const string APP_STARTUP = "AppStartup";
+        public const string APP_STARTUP = "AppStart";
         /// <summary>
         /// App exit
         /// </summary>

@@ -176,7 +176,7 @@ namespace DravoVel.Launcher
                 Logs.Log($"TrayApp LaunchOrActiveWinUI ActiveMainWindow");
                 // Only the first matching process is signalled; a zero window handle means it has
                 // no main window yet.
-                SendMessage(processes.FirstOrDefault().MainWindowHandle, WM_CUSTOM_ACTIVE, 0, 0);
+                SendMessage(processes.FirstOrDefault().MainWindowHandle, WM_CUSTOM_ACTIVE, IntPtr.Zero, IntPtr.Zero);
             }
             Logs.Log($"TrayApp LaunchOrActiveWinUI End");
         }

@@ -11,6 +11,10 @@ namespace Microsoft.Office.Interop.PowerPoint
         public Presentations Presentations { get; }
 
         public void Quit() => throw OfficeHost.NotInstalled("Microsoft PowerPoint");
+
+        public MsoTriState Visible { get; set; }
+
+        public void Activate() => throw OfficeHost.NotInstalled("Microsoft PowerPoint");
     }
 
     public class ApplicationClass : Application
@@ -46,6 +50,8 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public void Export(string FileName, string FilterName, int ScaleWidth = 0, int ScaleHeight = 0)
             => throw OfficeHost.NotInstalled("Microsoft PowerPoint");
+
+        public void Select() => throw OfficeHost.NotInstalled("Microsoft PowerPoint");
     }
 
     public class Master

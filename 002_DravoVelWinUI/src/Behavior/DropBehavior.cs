@@ -183,7 +183,7 @@ namespace DravoVel.WinUI.Behavior
                 if (isFormatError)
                 {
                     ToastModel toastModel = new ToastModel();
-                    toastModel.ToastType = Model.Enums.ToastType.Warning;
+                    toastModel.ToastType = Model.Enums.ToastType.Warm;
                     toastModel.Content = StringResources.KnowBase_LiMit_DocType;
                     // The warning toast is raised on every enter with a bad type, not on drop.
                     EventAggregator.Instance.Publish("Notify_ShowToast", toastModel);

@@ -41,7 +41,7 @@ namespace DravoVel.WinUI.Controls
             // Typed text without a category is sent as the Content type.
             if (string.IsNullOrEmpty(feedback.feedbackType)) 
             {
-                feedback.feedbackType = LikeFeedbackType.Content.ToString();
+                feedback.feedbackType = LikeFeedbackType.OTHERS.ToString();
             }
 
             var isSuccess = await FeedBackAPI.Instance.SendFeedbackAsync(feedback);
@@ -95,24 +95,24 @@ namespace DravoVel.WinUI.Controls
             _description = radioButton.Content.ToString();
             if (_description == StringResources.Feedback_MisunderstaProblem)
             {
-                _likeFeedbackType = LikeFeedbackType.Understanding.ToString();
+                _likeFeedbackType = LikeFeedbackType.MISUNDERSTANDING.ToString();
             }
             else if (_description == StringResources.Feedback_IncorrectAnswer)
             {
-                _likeFeedbackType = LikeFeedbackType.Factual.ToString();
+                _likeFeedbackType = LikeFeedbackType.WRONG_ANSWER.ToString();
             }
             else if (_description == StringResources.Feedback_MisunderstaContext)
             {
-                _likeFeedbackType = LikeFeedbackType.ContextIrrelevant.ToString();
+                _likeFeedbackType = LikeFeedbackType.CONTEXT_MISUNDERSTANDING.ToString();
             }
             else if (_description == StringResources.Feedback_IllegalInformationPresent)
             {
-                _likeFeedbackType = LikeFeedbackType.Other.ToString();
+                _likeFeedbackType = LikeFeedbackType.ILLEGAL_INFORMATION.ToString();
             }
             else
             {
                 // Any label that does not match falls back to the Content category.
-                _likeFeedbackType = LikeFeedbackType.Content.ToString();
+                _likeFeedbackType = LikeFeedbackType.OTHERS.ToString();
             }
             Logs.Log($"{nameof(FeedbackControl)} RadioButton_Click End");
         }

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using DravoVel.Framework;
 using System;
 using static DravoVel.Framework.Logs;
-using DravoVel.WinUI.Helper;
 
 namespace DravoVel.WinUI.Controls
 {

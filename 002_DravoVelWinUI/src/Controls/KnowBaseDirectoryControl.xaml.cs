@@ -1,4 +1,3 @@
-using DravoVel.WinUI.ViewModels;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -4,26 +4,18 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using DravoVel.Assist.Native;
-using DravoVel.Framework.Logs;
 using DravoVel.Framework.Notify;
 using Markdig.Syntax;
 using DravoVel.WinUI.Controls;
 using System.Diagnostics;
 using System.Windows.Controls.Primitives;
-using DravoVel.Framework.Utils;
-using DravoVel.WinUI.Technologys;
-using DravoVel.WinUI.UIWindows;
 using DravoVel.Model.Entity;
 using DravoVel.Model.Entity.Device;
-using DravoVel.WinUI.Assist;
-using DravoVel.WinUI.Channel;
-using DravoVel.WinUI.Utils;
 using DravoVel.ViewModel;
 using Point = System.Windows.Point;
 using Size = System.Windows.Size;
 using System.Windows.Navigation;
 using DravoVel.Model.Entity.Chat;
-using DravoVel.Model.ModelObject;
 
 namespace DravoVel.WinUI.Style
 {

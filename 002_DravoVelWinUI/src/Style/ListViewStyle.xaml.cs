@@ -6,6 +6,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
+using static DravoVel.Framework.Logs;
 
 namespace DravoVel.WinUI.Style
 {

@@ -26,7 +26,7 @@ namespace DravoVel.WinUI.View
 
         private void btnCancel_Click(object sender, RoutedEventArgs e)
         {
-            EventAggregator.Instance.Publish("Notify_SideChanged", SideExtendMode.CloseWarmRemind);
+            EventAggregator.Instance.Publish("Notify_SideChanged", SideExtendMode.Hide);
             Logs.Log($"{nameof(AppealPage)} Submit cancel.");
         }
 
@@ -37,13 +37,13 @@ namespace DravoVel.WinUI.View
             // whitespace-only text passes both checks.
             if (string.IsNullOrEmpty(tbAppeal.Text))
             {
-                ToastModel model = new() { ToastType = ToastType.Warning, Content = Localization.StringResources.SealAccount_AppealContent, ShowToHome = false };
+                ToastModel model = new() { ToastType = ToastType.Warm, Content = Localization.StringResources.SealAccount_AppealContent, ShowToHome = false };
                 EventAggregator.Instance.Publish("Notify_ShowToast", model);
                 return;
             }
             else if (string.IsNullOrEmpty(tbContanct.Text))
             {
-                ToastModel model = new() { ToastType = ToastType.Warning, Content = Localization.StringResources.SealAccount_AppealContact, ShowToHome = false };
+                ToastModel model = new() { ToastType = ToastType.Warm, Content = Localization.StringResources.SealAccount_AppealContact, ShowToHome = false };
                 EventAggregator.Instance.Publish("Notify_ShowToast", model);
                 return;
             }
@@ -68,7 +68,7 @@ namespace DravoVel.WinUI.View
                     // The success toast stays visible for two seconds before the panel closes.
                     await Task.Delay(2000);
 
-                    EventAggregator.Instance.Publish("Notify_SideChanged", SideExtendMode.CloseWarmRemind);
+                    EventAggregator.Instance.Publish("Notify_SideChanged", SideExtendMode.Hide);
                 }
                 else
                 {

@@ -16,7 +16,6 @@ namespace DravoVel.WinUI.View
     using DravoVel.Assist.Network;
     using DravoVel.WinUI;
     using DravoVel.WinUI.View.Applet;
-    using DravoVel.WinUI.View.SideExtend;
 
     /// <summary>
     /// Interaction logic for Applet.xaml

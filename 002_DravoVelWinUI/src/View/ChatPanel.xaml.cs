@@ -5,21 +5,17 @@
   using DravoVel.Assist.LocalPlayer;
   using DravoVel.Assist.Ludp;
   using DravoVel.Assist.Network;
-  using DravoVel.Assist.Ui;
   using DravoVel.Communication.Service;
   using DravoVel.Framework;
   using DravoVel.Framework.Configuration;
-  using DravoVel.Framework.Extention;
   using DravoVel.Framework.Notify;
   using DravoVel.Localization;
   using DravoVel.Model;
-  using DravoVel.Model.CloudVoiceCode;
   using DravoVel.Model.Entity;
   using DravoVel.Model.Enums;
   using DravoVel.ViewModel;
   using DravoVel.ViewModel.ViewModel;
   using DravoVel.WinUI.Controls;
-  using DravoVel.WinUI.Themes;
   using System;
   using System.Collections.ObjectModel;
   using System.Linq;
@@ -308,7 +304,7 @@
       }
       private void ViewModel_ShowTxtTipFunction(object sender, ChatTipInfoType chatTipInfo)
       {
-          if (chatTipInfo == ChatTipInfoType.ExportSuccessfully)
+          if (chatTipInfo == ChatTipInfoType.Export)
           {
               VMLocator.Instance.MainVM.ShowChatPanlToastControl(ToastType.Success, StringResources.Tip_Export_Successful);
           }
@@ -572,8 +568,8 @@
                   // status the key is left unhandled, so the box gets its default newline.
                   switch (statue)
                   {
-                      case ChatMessageStatus.Close:
-                      case ChatMessageStatus.Free:
+                      case ChatMessageStatus.Over:
+                      case ChatMessageStatus.Wait:
                           // 阻止默认的回车行为
                           e.Handled = true;
                           if (!_viewModel.IsEnableSend)
@@ -883,7 +879,7 @@
       /// <param name="e"></param>
       private void radioColud_Checked(object sender, RoutedEventArgs e)
       {
-          EventAggregator.Instance.Publish<object>("Notify_SideChanged", SideExtendMode.Cloud);
+          EventAggregator.Instance.Publish<object>("Notify_SideChanged", SideExtendMode.Unkonwn);
           _viewModel.ResetIsCheckedPreview();//关闭上传的文件的小眼睛预览
           if (radioColud.IsChecked == true)
           {
@@ -932,7 +928,7 @@
               _viewModel.IsShowLocalFileList = false;
               if (!NetworkTool.IsConnectedToInternet())
               {
-                  var toastModel = new ToastModel { ToastType = ToastType.WarnIcon, Content = StringResources.Network_Disconnect_Tips };
+                  var toastModel = new ToastModel { ToastType = ToastType.Warm, Content = StringResources.Network_Disconnect_Tips };
 
                   EventAggregator.Instance.Publish<ToastModel>("Notify_ShowChatPanelToast", toastModel);
               }
@@ -1013,19 +1009,19 @@
       {
           if (!NetworkTool.IsConnectedToInternet())
           {
-              VMLocator.Instance.MainVM.ShowChatPanlToastControl(ToastType.WarnIcon, StringResources.AccountUnblocking_Submit_FailTip);
+              VMLocator.Instance.MainVM.ShowChatPanlToastControl(ToastType.Warm, StringResources.AccountUnblocking_Submit_FailTip);
               return;
           }
 
           if (!AccountManager.IsLogin)
           {
-              EventAggregator.Instance.Publish("Notify_SideChanged", SideExtendMode.UserSign);
+              EventAggregator.Instance.Publish("Notify_SideChanged", SideExtendMode.Login);
               return;
           }
           // The first-use voice toast is shown once, after which the flag is persisted as false.
           if (AppConfiguration.Instance.IsFirstUseVoiceIn == true)
           {
-              var toastModel = new ToastModel { ToastType = ToastType.CloudVoiceTip, Content = StringResources.Tip_CloudVoice_Tip };
+              var toastModel = new ToastModel { ToastType = ToastType.Info, Content = StringResources.Tip_CloudVoice_Tip };
 
               EventAggregator.Instance.Publish<ToastModel>("Notify_ShowChatPanelToast", toastModel);
               AppConfiguration.Instance.IsFirstUseVoiceIn = false;

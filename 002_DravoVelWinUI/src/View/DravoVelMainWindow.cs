@@ -1,17 +1,12 @@
 using DravoVel.Assist.EvritraId;
 using DravoVel.Assist.Ludp;
-using DravoVel.Assist.SystemManager;
 using DravoVel.Assist.Watermark;
 using DravoVel.Communication.Service;
-using DravoVel.Communication.Service.Model;
 using DravoVel.Framework;
 using DravoVel.Framework.Command;
-using DravoVel.Framework.Communication.Message;
 using DravoVel.Framework.Configuration;
-using DravoVel.Framework.Events;
 using DravoVel.Framework.Notify;
 using DravoVel.Framework.Office;
-using DravoVel.Framework.Win32;
 using DravoVel.Localization;
 using DravoVel.Model.Entity;
 using DravoVel.Model.Entity.Chat;
@@ -60,7 +55,7 @@ namespace DravoVel.WinUI.View
         private Storyboard _sideInSB;
         private Storyboard _sideOutSB;
         //默认闲聊全屏
-        Tuple<SideExtendMode, object> _currentSideExtend = new Tuple<SideExtendMode, object>(SideExtendMode.None, new object());
+        Tuple<SideExtendMode, object> _currentSideExtend = new Tuple<SideExtendMode, object>(SideExtendMode.Hide, new object());
         bool _isExtend = false;
         bool _IsLaunchAutoLogin = true;
         private DispatcherTimer _rootGridOutTimer = new DispatcherTimer();
@@ -141,7 +136,7 @@ namespace DravoVel.WinUI.View
             switch (mode)
             {
 
-                case SideExtendMode.AnswerDetailPage:
+                case SideExtendMode.AnswerDetail:
                     AnswerDetailPage answerDetailPage = new AnswerDetailPage();
                     answerDetailPage.LoadPageData(parameter as ChatBaseModel);
                     this.frame.NavigationService.Navigate(answerDetailPage);
@@ -155,7 +150,7 @@ namespace DravoVel.WinUI.View
                 // The parameter takes one of two shapes. A single FileModel is wrapped into a
                 // one-item list with that file selected. Anything else is passed on as the
                 // list/selection tuple, or as null if it is neither.
-                case SideExtendMode.RelativeFlies:
+                case SideExtendMode.RelativeFile:
                     RelativeFilePage relativeFilePage = new RelativeFilePage();
                     var fileModel = parameter as FileModel;
                     if (fileModel != null)
@@ -173,7 +168,7 @@ namespace DravoVel.WinUI.View
                         SideInAnimation();
                     }
                     break;
-                case SideExtendMode.Knowledge:
+                case SideExtendMode.KnowledgeBase:
                     KnowledgeBasePage knowledgePage = new KnowledgeBasePage();
                     this.frame.NavigationService.Navigate(knowledgePage);
                     if (!_isExtend)
@@ -181,7 +176,7 @@ namespace DravoVel.WinUI.View
                         SideInAnimation();
                     }
                     break;
-                case SideExtendMode.PPT:
+                case SideExtendMode.PPTRelated:
                     PPTRelatedPages pptPage = new PPTRelatedPages();
                     pptPage.LoadPageData(parameter as Tuple<ChatAnswerPPTIndexModel, ChatAnswerPPTItem>);
                     this.frame.NavigationService.Navigate(pptPage);
@@ -215,7 +210,7 @@ namespace DravoVel.WinUI.View
                         SideInAnimation();
                     }
                     break;
-                case SideExtendMode.OOBEDetailPage:
+                case SideExtendMode.OOBEDetail:
                     OOBEDetailPage oOBEDetailPage = new OOBEDetailPage(parameter as string);
                     this.frame.NavigationService.Navigate(oOBEDetailPage);
                     if (!_isExtend)
@@ -223,7 +218,7 @@ namespace DravoVel.WinUI.View
                         SideInAnimation();
                     }
                     break;
-                case SideExtendMode.RelevantFileView:
+                case SideExtendMode.RelativeFileView:
                     // Any parameter other than a FileModel leaves the pane as it is.
                     if (parameter is FileModel)
                     {
@@ -236,7 +231,7 @@ namespace DravoVel.WinUI.View
                         break;
                     }
                     break;
-                case SideExtendMode.HelpCenter:
+                case SideExtendMode.TipDetail:
                     HelpCenterPage helpCenterPage = new();
                     this.frame.NavigationService.Navigate(helpCenterPage);
                     if (!_isExtend)
@@ -244,7 +239,7 @@ namespace DravoVel.WinUI.View
                         SideInAnimation();
                     }
                     break;
-                case SideExtendMode.EvritraIDPRC:
+                case SideExtendMode.Login:
                     EvritraIDPRCPage evritraIDPRCPage = new();
                     this.frame.NavigationService.Navigate(evritraIDPRCPage);
                     if (!_isExtend)
@@ -252,7 +247,7 @@ namespace DravoVel.WinUI.View
                         SideInAnimation();
                     }
                     break;
-                case SideExtendMode.EmptySideExtendPage:
+                case SideExtendMode.Hide:
                     // This closes the pane only when it is open. A request to close an already
                     // closed pane does nothing.
                     if (_isExtend)
@@ -265,7 +260,7 @@ namespace DravoVel.WinUI.View
                         SideOutAnimation();
                     }
                     break;
-                case SideExtendMode.AppletPage:
+                case SideExtendMode.Applet:
                     AppletPage appletPage = new AppletPage(new AppletPageVM());
                     this.frame.NavigationService.Navigate(appletPage);
                     if (!_isExtend)
@@ -273,7 +268,7 @@ namespace DravoVel.WinUI.View
                         SideInAnimation();
                     }
                     break;
-                case SideExtendMode.AppealPage:
+                case SideExtendMode.ToAppeal:
                     AppealPage appealPage = new AppealPage();
                     this.frame.NavigationService.Navigate(appealPage);
                     if (!_isExtend)
@@ -380,7 +375,7 @@ namespace DravoVel.WinUI.View
                     // this check.
                     if (!chatPanelVM!.IsUseCloudMark && !OfficeCheckManager.Instance.IsAnyOfficeInstalled())
                     {
-                        VMLocator.Instance.MainVM.ShowChatPanlToastControl(ToastType.Warning, StringResources.KnowBaseNoneInstalled);
+                        VMLocator.Instance.MainVM.ShowChatPanlToastControl(ToastType.Warm, StringResources.KnowBaseNoneInstalled);
                         return;
                     }
                     var texts = e.Data.GetData(typeof(KnowledgeModel)) as KnowledgeModel;
@@ -400,14 +395,14 @@ namespace DravoVel.WinUI.View
                 {
                     if (!chatPanelVM!.IsUseCloudMark && !OfficeCheckManager.Instance.IsAnyOfficeInstalled())
                     {
-                        VMLocator.Instance.MainVM.ShowChatPanlToastControl(ToastType.Warning, StringResources.KnowBaseNoneInstalled);
+                        VMLocator.Instance.MainVM.ShowChatPanlToastControl(ToastType.Warm, StringResources.KnowBaseNoneInstalled);
                         e.Handled = true;
                         return;
                     }
 
                     if (!CheckFileType(document.Extension))
                     {
-                        VMLocator.Instance.MainVM.ShowChatPanlToastControl(ToastType.Warning, StringResources.Tip_FileType_Tip);
+                        VMLocator.Instance.MainVM.ShowChatPanlToastControl(ToastType.Warm, StringResources.Tip_FileType_Tip);
                         e.Handled = true;
                         return;
                     }
@@ -416,7 +411,7 @@ namespace DravoVel.WinUI.View
                     // check here.
                     if (!chatPanelVM.IsUseCloudMark && IsFileSizeGreaterThan500MB(document.Length))
                     {
-                        VMLocator.Instance.MainVM.ShowChatPanlToastControl(ToastType.Warning, StringResources.Tip_FileSize_Tip);
+                        VMLocator.Instance.MainVM.ShowChatPanlToastControl(ToastType.Warm, StringResources.Tip_FileSize_Tip);
                         e.Handled = true;
                         return;
                     }

@@ -10,24 +10,18 @@ using System.Windows.Automation.Peers;
 using System.Windows.Controls;
 using System.Windows.Interop;
 using DravoVel.Framework;
-using DravoVel.WinUI.Util;
 using DravoVel.ViewModel.Global;
-using DravoVel.ViewModel.Global.Events.Explorer;
-using DravoVel.ViewModel.ViewModel.SetMain;
 using System.Timers;
 using DravoVel.ViewModel;
 using DravoVel.Localization;
 using Microsoft.Win32;
-using Se;
 using System.Runtime.InteropServices.WindowsRuntime;
 using MessageBox = System.Windows.MessageBox;
 using DravoVel.WinUI.View.Windows;
 using DravoVel.Model.Entity.PromptBox;
 using DravoVel.Framework.Notify;
 using System.Security.Cryptography;
-using static DravoVel.Model.Entity.Update.DravovelVersion;
 using static Evritra.VantageService.Utilities.InterprocCommunication;
-using DravoVel.Model.Entity.Common;
 using Microsoft.Web.WebView2.Core;
 
 namespace DravoVel.WinUI.View

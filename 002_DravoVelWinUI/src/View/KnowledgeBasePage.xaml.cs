@@ -14,7 +14,6 @@ using DravoVel.ViewModel.Global;
 using DravoVel.ViewModel.ViewModel;
 using DravoVel.WinUI.Controls;
 using Microsoft.Web.WebView2.Core;
-using DravoVel.WinUI.CustomClass;
 using Microsoft.Web.WebView2.Wpf;
 
 namespace DravoVel.WinUI.View
@@ -311,11 +310,11 @@ namespace DravoVel.WinUI.View
                     {
                         // Picture documents have no converted preview, so a warning toast is shown
                         // and the layout is left unchanged.
-                        if (currentItem.DocumentType == (int)DocumentTpye.Picture)
+                        if (currentItem.DocumentType == (int)DocumentTypeEnum.image)
                         {
                             ToastModel toastModel = new ToastModel
                             {
-                                ToastType = ToastType.Warn,
+                                ToastType = ToastType.Warm,
                                 Content = StringResources.Preview_File_NotSupport
                             };
                             EventAggregator.Instance.Publish("Notify_ShowToast", toastModel);
@@ -340,7 +339,7 @@ namespace DravoVel.WinUI.View
                             {
                                 ToastModel toastModel = new ToastModel
                                 {
-                                    ToastType = ToastType.Warn,
+                                    ToastType = ToastType.Warm,
                                     Content = StringResources.KnowSettingTimeTipFour
                                 };
                                 EventAggregator.Instance.Publish("Notify_ShowToast", toastModel);

@@ -68,7 +68,7 @@ namespace DravoVel.WinUI.View
             reminder.FontWeight = FontWeights.Bold;
             // Notify_SideChanged carries a two-item list here, the panel mode followed by a key
             // naming which document to show ("License", "Generative" or "Young").
-            EventAggregator.Instance.Publish<List<object>>("Notify_SideChanged", new List<object>() { SideExtendMode.WarmRemind, "License" });
+            EventAggregator.Instance.Publish<List<object>>("Notify_SideChanged", new List<object>() { SideExtendMode.OOBEDetail, "License" });
             IsLicenseRead = true;
         }
 
@@ -76,7 +76,7 @@ namespace DravoVel.WinUI.View
         {
             generative.FontFamily = new FontFamily("/DravoVel.WinUI;Component/Font/#思源黑体 CN Heavy");
             generative.FontWeight = FontWeights.Bold;
-            EventAggregator.Instance.Publish<List<object>>("Notify_SideChanged", new List<object>() { SideExtendMode.WarmRemind, "Generative" });
+            EventAggregator.Instance.Publish<List<object>>("Notify_SideChanged", new List<object>() { SideExtendMode.OOBEDetail, "Generative" });
             IsServiceAgreementRead = true;
         }
 
@@ -84,7 +84,7 @@ namespace DravoVel.WinUI.View
         {
             young.FontFamily = new FontFamily("/DravoVel.WinUI;Component/Font/#思源黑体 CN Heavy");
             young.FontWeight = FontWeights.Bold;
-            EventAggregator.Instance.Publish<List<object>>("Notify_SideChanged", new List<object>() { SideExtendMode.WarmRemind, "Young" });
+            EventAggregator.Instance.Publish<List<object>>("Notify_SideChanged", new List<object>() { SideExtendMode.OOBEDetail, "Young" });
             IsReminderYoungRead = true;
         }
 
@@ -120,7 +120,7 @@ namespace DravoVel.WinUI.View
         /// </summary>
         private void GotItButton_Click(object sender, RoutedEventArgs e)
         {
-            EventAggregator.Instance.Publish("Notify_SideChanged", SideExtendMode.CloseWarmRemind);
+            EventAggregator.Instance.Publish("Notify_SideChanged", SideExtendMode.Hide);
             AppConfiguration.Instance.OobeArgeeFlag = false;
             AppConfiguration.Instance.OobeYouthFlag = true;
             AppConfiguration.Instance.OobeNextFlag = false;

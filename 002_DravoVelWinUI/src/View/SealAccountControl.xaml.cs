@@ -25,7 +25,7 @@ namespace DravoVel.WinUI.View
         /// </summary>
         private void Hyperlink_GenerativeRequestNavigate(object sender, RequestNavigateEventArgs e)
         {
-            EventAggregator.Instance.Publish("Notify_SideChanged", SideExtendMode.Appeal);
+            EventAggregator.Instance.Publish("Notify_SideChanged", SideExtendMode.ToAppeal);
         }
 
         /// <summary>

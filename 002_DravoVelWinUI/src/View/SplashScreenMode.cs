@@ -1,4 +1,3 @@
-using DravoVel.WinUI.Extensions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;

@@ -1,7 +1,6 @@
 using DravoVel.Localization;
-using DravoVel.WinUI.Common;
+using DravoVel.ViewModel;
 using System.Windows;
-using DravoVel.WinUI.Extensions;
 using System.Windows.Controls;
 using DravoVel.WinUI.View.Windows;
 
@@ -12,7 +11,7 @@ namespace DravoVel.WinUI.ViewModel
     /// <summary>
     /// Backs the app's message box window.
     /// </summary>
-    public class DravovelMessageBoxViewModel : IViewModelBase
+    public class DravovelMessageBoxViewModel : VMBase
     {
     }
 }

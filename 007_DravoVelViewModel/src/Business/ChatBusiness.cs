@@ -1,7 +1,5 @@
 using DravoVel.Assist.FeatureConfig;
 using DravoVel.Assist.ServiceAssistant;
-using DravoVel.Assist.Theme;
-using DravoVel.Communication.Addin_IPC;
 using DravoVel.Communication.Add_in;
 using DravoVel.Communication.LSM;
 using DravoVel.Communication.Service;
@@ -17,8 +15,6 @@ using DravoVel.Model.Data.Resp;
 using DravoVel.Model.Entity;
 using DravoVel.Model.Entity.Device;
 using DravoVel.ViewModel.Global;
-using DravoVel.ViewModel.Model;
-using DravoVel.ViewModel.Pages.ChatPage;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -33,7 +29,6 @@ using System.Windows;
 using System.Windows.Media.Imaging;
 using Timer = System.Timers.Timer;
 
-using DravoVel.Assist.Audio;
 using DravoVel.Localization;
 using DravoVel.Assist.CloudService;
 
@@ -43,14 +38,14 @@ namespace DravoVel.ViewModel.Business
     {
         private static Dictionary<string, ChatSelectFileIconType> FileTypeDic = new Dictionary<string, ChatSelectFileIconType>
         {
-            { ".pdf", ChatSelectFileIconType.FileTypePdf},
-            { ".doc", ChatSelectFileIconType.FileTypeDoc },
-            { ".docx", ChatSelectFileIconType.FileTypeDoc },
-            { ".xls", ChatSelectFileIconType.FileTypeXls },
-            { ".xlsx", ChatSelectFileIconType.FileTypeXls },
-            { ".ppt", ChatSelectFileIconType.FileTypePpt },
-            { ".pptx", ChatSelectFileIconType.FileTypePpt },
-            { ".txt", ChatSelectFileIconType.FileTypeTxt },
+            { ".pdf", ChatSelectFileIconType.PDF},
+            { ".doc", ChatSelectFileIconType.DOC },
+            { ".docx", ChatSelectFileIconType.DOC },
+            { ".xls", ChatSelectFileIconType.XLS },
+            { ".xlsx", ChatSelectFileIconType.XLS },
+            { ".ppt", ChatSelectFileIconType.PPT },
+            { ".pptx", ChatSelectFileIconType.PPT },
+            { ".txt", ChatSelectFileIconType.TXT },
             { ".msg", ChatSelectFileIconType.MSG }
         }; // 定义文件类型字典
         #region  方案二优化参数
@@ -222,19 +217,19 @@ namespace DravoVel.ViewModel.Business
                         }
                         switch (ress[0].OCommand)
                         {
-                            case OutlookCommand.AddKnowledge:
+                            case OutlookCommand.AddToKB:
                                 AddKnowledge(ress, id);
                                 break;
-                            case OutlookCommand.AskAIQuestions:
+                            case OutlookCommand.AIQuestion:
                                 AskAIQuestion(ress, id);
                                 break;
-                            case OutlookCommand.SummaryMail:
+                            case OutlookCommand.EmailSummary:
                                 SummaryMail(ress, id);
                                 break;
                             case OutlookCommand.MeetingInvitation:
                                 MeetingInvitationMethod(ress, id);
                                 break;
-                            case OutlookCommand.RemoveKnowLedge:
+                            case OutlookCommand.RemoveToKB:
                                 RemoveKnowLedge(ress, id);
                                 break;
                             default:
@@ -268,13 +263,13 @@ namespace DravoVel.ViewModel.Business
                         }
                         switch (pres.OCommand)
                         {
-                            case PPTCommand.FindPage:
+                            case PPTCommand.OnFindPages:
                                 FindPages(pres, id); break;
-                            case PPTCommand.FindFiles:
+                            case PPTCommand.OnFindFiles:
                                 FindFiles(pres, id); break;
-                            case PPTCommand.PPT2DravoVel:
+                            case PPTCommand.OnGoToDravoVelAction:
                                 PPTGoToDravoVel(pres, id); break;
-                            case PPTCommand.CopyWriting:
+                            case PPTCommand.OnCopyWriting:
                                 CopyWriting(pres, id); break;
                             default: break;
                         }
@@ -296,11 +291,11 @@ namespace DravoVel.ViewModel.Business
         {
             Logs.Log($"FindPages param message:{JsonSerializeAssist.SerializeByJsonNet(message)}, id :{id}");
 
-            // New add-in questions are refused while a chat is active. Only the Invalid and
-            // NotRunning states accept a new one, and the add-in receives Result=false with a
+            // New add-in questions are refused while a chat is active. Only the Wait and
+            // Over states accept a new one, and the add-in receives Result=false with a
             // message.
-            if (StateManager.ChatManager.Status != ChatMessageStatus.Invalid
-                && StateManager.ChatManager.Status != ChatMessageStatus.NotRunning)    // 有一问题正在处理中
+            if (StateManager.ChatManager.Status != ChatMessageStatus.Wait
+                && StateManager.ChatManager.Status != ChatMessageStatus.Over)    // 有一问题正在处理中
             {
                 var sss = new AddinResp()
                 {
@@ -349,8 +344,8 @@ namespace DravoVel.ViewModel.Business
         {
             Logs.Log($"FindPages param message:{JsonSerializeAssist.SerializeByJsonNet(message)}, id :{id}");
 
-            if (StateManager.ChatManager.Status != ChatMessageStatus.Invalid
-                && StateManager.ChatManager.Status != ChatMessageStatus.NotRunning)    // 有一问题正在处理中
+            if (StateManager.ChatManager.Status != ChatMessageStatus.Wait
+                && StateManager.ChatManager.Status != ChatMessageStatus.Over)    // 有一问题正在处理中
             {
                 var sss = new AddinResp()
                 {
@@ -393,8 +388,8 @@ namespace DravoVel.ViewModel.Business
         public static void CopyWriting(PPTAddInResp? message, string id)
         {
             Logs.Log($"CopyWriting param message:{JsonSerializeAssist.SerializeByJsonNet(message)}, id :{id}");
-            if (StateManager.ChatManager.Status != ChatMessageStatus.Invalid
-                && StateManager.ChatManager.Status != ChatMessageStatus.NotRunning)    // 有一问题正在处理中
+            if (StateManager.ChatManager.Status != ChatMessageStatus.Wait
+                && StateManager.ChatManager.Status != ChatMessageStatus.Over)    // 有一问题正在处理中
             {
                 var sss = new AddinResp()
                 {
@@ -438,8 +433,8 @@ namespace DravoVel.ViewModel.Business
         public static void PPTGoToDravoVel(PPTAddInResp? message, string id)
         {
             Logs.Log($"PPTGoToDravoVel param message:{JsonSerializeAssist.SerializeByJsonNet(message)}, id :{id}");
-            if (StateManager.ChatManager.Status != ChatMessageStatus.Invalid
-                && StateManager.ChatManager.Status != ChatMessageStatus.NotRunning)    // 有一问题正在处理中
+            if (StateManager.ChatManager.Status != ChatMessageStatus.Wait
+                && StateManager.ChatManager.Status != ChatMessageStatus.Over)    // 有一问题正在处理中
             {
                 var sss = new AddinResp()
                 {
@@ -515,16 +510,16 @@ namespace DravoVel.ViewModel.Business
         {
             try
             {
-                if (StateManager.ChatManager.Status != ChatMessageStatus.Invalid
-                && StateManager.ChatManager.Status != ChatMessageStatus.NotRunning)    // 有一问题正在处理中
+                if (StateManager.ChatManager.Status != ChatMessageStatus.Wait
+                && StateManager.ChatManager.Status != ChatMessageStatus.Over)    // 有一问题正在处理中
                 {
                     var sss = new AddinResp()
                     {
                         Result = false,
                         Message = StringResources.Current_Task_In_Progress
                     };
-                    var ddd = JsonSerializeAssist.SerializeByJsonNet(sss);
-                    SendDataToOutlook(id, ddd);
+                    var busy = JsonSerializeAssist.SerializeByJsonNet(sss);
+                    SendDataToOutlook(id, busy);
                     return;
                 }
                 bool res = await CheckKnowledgeIsExist(data.Select(c => c.EmailPath).ToArray());
@@ -579,16 +574,16 @@ namespace DravoVel.ViewModel.Business
         {
             try
             {
-                if (StateManager.ChatManager.Status != ChatMessageStatus.Invalid
-                && StateManager.ChatManager.Status != ChatMessageStatus.NotRunning)    // 有一问题正在处理中
+                if (StateManager.ChatManager.Status != ChatMessageStatus.Wait
+                && StateManager.ChatManager.Status != ChatMessageStatus.Over)    // 有一问题正在处理中
                 {
                     var sss = new AddinResp()
                     {
                         Result = false,
                         Message = StringResources.Current_Task_In_Progress
                     };
-                    var ddd = JsonSerializeAssist.SerializeByJsonNet(sss);
-                    SendDataToOutlook(id, ddd);
+                    var busy = JsonSerializeAssist.SerializeByJsonNet(sss);
+                    SendDataToOutlook(id, busy);
                     return;
                 }
                 bool res = await CheckKnowledgeIsExist(data.Select(c => c.EmailPath).ToArray());
@@ -660,16 +655,16 @@ namespace DravoVel.ViewModel.Business
         {
             try
             {
-                if (StateManager.ChatManager.Status != ChatMessageStatus.Invalid
-                && StateManager.ChatManager.Status != ChatMessageStatus.NotRunning)    // 有一问题正在处理中
+                if (StateManager.ChatManager.Status != ChatMessageStatus.Wait
+                && StateManager.ChatManager.Status != ChatMessageStatus.Over)    // 有一问题正在处理中
                 {
                     var sss = new AddinResp()
                     {
                         Result = false,
                         Message = StringResources.Current_Task_In_Progress
                     };
-                    var ddd = JsonSerializeAssist.SerializeByJsonNet(sss);
-                    SendDataToOutlook(id, ddd);
+                    var busy = JsonSerializeAssist.SerializeByJsonNet(sss);
+                    SendDataToOutlook(id, busy);
                     return;
                 }
                 bool res = await CheckKnowledgeIsExist(data.Select(c => c.EmailPath).ToArray());
@@ -777,7 +772,7 @@ namespace DravoVel.ViewModel.Business
             // Unknown or differently cased extensions fall back to the PDF icon, because the
             // dictionary lookup is case-sensitive.
             if (!FileTypeDic.TryGetValue(extension, out var value))
-                return ChatSelectFileIconType.FileTypePdf;
+                return ChatSelectFileIconType.PDF;
 
             return value;
         }
@@ -877,7 +872,7 @@ namespace DravoVel.ViewModel.Business
             {
                 Logs.Log("ChatBusiness OnChatNormalHandler Json serialize failed");
                 model.HasError = true;
-                model.ErrorCode = EntityResultErrorCode.RequestToJsonFailed;
+                model.ErrorCode = EntityResultErrorCode.JsonSerialize;
                 InvokeChatNormalBase(model);
                 return;
             }
@@ -1023,7 +1018,7 @@ namespace DravoVel.ViewModel.Business
                                 // image.
                                 using var imageStreamSource = new MemoryStream(_sourceThumbImage.ImageDataBytes!); //目标图片的二进制流数据
                                 using var textWatermark = WatermarkImageProcess.AddTextWatermark(imageStreamSource, "AI 作图"); //增加右下角AI标识
-                                using var visibleWatermark = (MemoryStream)WatermarkImageProcess.ImageBatchProcess(textWatermark.ToArray(), visibleOptions); //添加可见水印
+                                using var visibleWatermark = (MemoryStream)WatermarkImageProcess.ImageBatchProcess(textWatermark.ToArray(), visibleOptions, 1, 100); //添加可见水印
                                 using var newImageStream = ImageMetadataProcess.Process(visibleWatermark.ToArray(), aliImageMetaDataParameter); //嵌入元数据
                                 //-----------base64 image
                                 BitmapImage bitmapImage = new BitmapImage();
@@ -1070,7 +1065,7 @@ namespace DravoVel.ViewModel.Business
                     {
                         Logs.Log("ChatBusiness OnChatNormalHandler Json serialize failed");
                         model.HasError = true;
-                        model.ErrorCode = EntityResultErrorCode.RequestToJsonFailed;
+                        model.ErrorCode = EntityResultErrorCode.JsonSerialize;
                         InvokeChatNormalBase(model);
                         return;
                     }
@@ -1176,7 +1171,7 @@ namespace DravoVel.ViewModel.Business
                     }
                     if (_lastDeviceType == "system_get_os")
                     {
-                        result = new ChatAnswerHardwareInfoModel() { ChatType = ChatType.HardwareInfo, IsEnd = deviceResp.Done };
+                        result = new ChatAnswerHardwareInfoModel() { ChatType = ChatType.DeviceHardware, IsEnd = deviceResp.Done };
                         break;
                     }
                     if (_lastDeviceType == "power_battery_charge_capacity_get")
@@ -1203,7 +1198,7 @@ namespace DravoVel.ViewModel.Business
                     }
                     if (_lastDeviceType == "get_pe_support_state_internal")
                     {
-                        result = new DeviceToPEModel() { ChatType = ChatType.DeviceToPE, IsEnd = deviceResp.Done };
+                        result = new DeviceToPEModel() { ChatType = ChatType.DevicePE, IsEnd = deviceResp.Done };
                         break;
                     }
                     if (_lastDeviceType == "get_device_info_internal")
@@ -1261,7 +1256,7 @@ namespace DravoVel.ViewModel.Business
                         {
                             device.SentenceId = resp.Lid;
                             device.IsEnd = true;
-                            device.ChatType = ChatType.MaintenceInfo;
+                            device.ChatType = ChatType.DeviceMaintenceInfo;
                             device.ContentText = StringResources.DeviceMaintenceInfo_Title;
                             device.MaintenceInfoList = new List<MaintenceInfos>
                             {
@@ -1291,7 +1286,7 @@ namespace DravoVel.ViewModel.Business
                         device.ChatText = StringResources.Device_NoSearch_Repair;
                         device.SentenceId = resp.Lid;
                         device.IsEnd = true;
-                        device.ChatType = ChatType.MaintenceInfo;
+                        device.ChatType = ChatType.DeviceMaintenceInfo;
                         // NoSearch直接赋值模型嵌入字段
                         device.IsNoSearch = true;
                     }
@@ -1434,7 +1429,7 @@ namespace DravoVel.ViewModel.Business
                 return new EntityResult<bool>
                 {
                     HasError = true,
-                    ErrorCode = EntityResultErrorCode.RequestNullParameters
+                    ErrorCode = EntityResultErrorCode.ParameterNull
                 };
             }
             // The session id is created once and then reused from ChatManager, so successive cloud
@@ -1447,7 +1442,7 @@ namespace DravoVel.ViewModel.Business
                 return new EntityResult<bool>
                 {
                     HasError = true,
-                    ErrorCode = EntityResultErrorCode.RequestToJsonFailed
+                    ErrorCode = EntityResultErrorCode.JsonSerialize
                 };
             }
 
@@ -1578,7 +1573,7 @@ namespace DravoVel.ViewModel.Business
                 return new EntityResult<bool>
                 {
                     HasError = true,
-                    ErrorCode = EntityResultErrorCode.RequestNullParameters
+                    ErrorCode = EntityResultErrorCode.ParameterNull
                 };
             }
             // The stored request is modified in place, so its Lid stays the same and the general
@@ -1624,7 +1619,7 @@ namespace DravoVel.ViewModel.Business
                 return new EntityResult<bool>
                 {
                     HasError = true,
-                    ErrorCode = EntityResultErrorCode.RequestNullParameters
+                    ErrorCode = EntityResultErrorCode.ParameterNull
                 };
             }
             // The request is stored before serialization, so it becomes the current local request
@@ -1639,7 +1634,7 @@ namespace DravoVel.ViewModel.Business
                 return new EntityResult<bool>
                 {
                     HasError = true,
-                    ErrorCode = EntityResultErrorCode.RequestToJsonFailed
+                    ErrorCode = EntityResultErrorCode.JsonSerialize
                 };
             }
 
@@ -1672,7 +1667,7 @@ namespace DravoVel.ViewModel.Business
                 return new EntityResult<bool>
                 {
                     HasError = true,
-                    ErrorCode = EntityResultErrorCode.RequestNullParameters
+                    ErrorCode = EntityResultErrorCode.ParameterNull
                 };
             }
             // The old Lid is captured before rotation, because the stop request must name the
@@ -1744,7 +1739,7 @@ namespace DravoVel.ViewModel.Business
             // Only the first created item is returned.
             var addResp = MainServiceCommandControl.CreateDocs(ref outData, addReq);
             Logs.Log("ChatLocalBusiness AddDocToKB Resp: " + outData.Trim('\0'));
-            if (addResp != ServiceCommandCode.Default)
+            if (addResp != ServiceCommandCode.Success)
             {
                 return null;
             }
@@ -1778,11 +1773,11 @@ namespace DravoVel.ViewModel.Business
                 Logs.Log($"ChatLocalBusiness GetDocInfo Req: " + infoReq);
                 var infoResp = MainServiceCommandControl.GetDocumentsInfo(ref outData, infoReq);
                 Logs.Log("ChatLocalBusiness GetDocInfo Resp: " + outData.Trim('\0'));
-                if (infoResp != ServiceCommandCode.Default)
+                if (infoResp != ServiceCommandCode.Success)
                 {
                     return null;
                 }
-                // Only a Default service code is treated as success. A failure inside the
+                // Only a Success service code is treated as success. A failure inside the
                 // conversion is logged and returns null.
                 return JsonSerializeAssist.DeserializeByJsonNet<BaseResp<List<KnowledgeBaseItem>>>(outData.TrimEnd('\0'))?.Data.NewKnowledgeBaseDatasToKnowledgeModels();
             }
@@ -1835,7 +1830,7 @@ namespace DravoVel.ViewModel.Business
         public static async Task<bool> ActiveTempAvatar()
         {
             Logs.Log("ChatLocalBusiness ActiveTempAvatar");
-            return await LSMCommandControl.SendLSMCommandAsync(LSMCommand.OpenRemoteAttention);
+            return await LSMCommandControl.SendLSMCommandAsync(LSMCommand.ActivateTemporaryAvatar);
         }
 
         /// <summary>
@@ -1845,7 +1840,7 @@ namespace DravoVel.ViewModel.Business
         public static async Task<bool> ExitTempAvatar()
         {
             Logs.Log("ChatLocalBusiness ExitTempAvatar");
-            return await LSMCommandControl.SendLSMCommandAsync(LSMCommand.CancelRemoteAttention);
+            return await LSMCommandControl.SendLSMCommandAsync(LSMCommand.ExitTemporaryAvatar);
         }
         #endregion
 
@@ -1871,7 +1866,7 @@ namespace DravoVel.ViewModel.Business
             // sending. Only the string that is sent is changed; the log shows the unmodified JSON.
             string req = json.Replace(@"\u0022", "\\\"");
             Logs.Log("ChatLocalBusiness DeviceCommand Command: " + json);
-            var code = ServiceCommandCode.Default;
+            var code = ServiceCommandCode.Success;
             // The command call is synchronous, so it runs on the thread pool to keep the caller
             // responsive.
             await Task.Run(() =>
@@ -1879,7 +1874,7 @@ namespace DravoVel.ViewModel.Business
                 code = MainServiceCommandControl.SendDeviceCommand(req);
                 Logs.Log("ChatLocalBusiness DeviceCommand Code: " + code);
             });
-            if (code != ServiceCommandCode.Default)
+            if (code != ServiceCommandCode.Success)
             {
                 return false;
             }
@@ -1909,13 +1904,13 @@ namespace DravoVel.ViewModel.Business
             var firstModel = new ChatAnswerNormalModel()
             {
                 ChatText = selfCognitionAnswerText,
-                ChatType = ChatType.Simple,
+                ChatType = ChatType.Chat,
                 SentenceId = sentenceId
             };
             var secondModel = new ChatAnswerNormalModel()
             {
                 ChatText = "",
-                ChatType = ChatType.Simple,
+                ChatType = ChatType.Chat,
                 SentenceId = sentenceId,
                 IsEnd = true
             };

@@ -1,6 +1,5 @@
 using DravoVel.Framework;
 using DravoVel.Framework.Command;
-using DravoVel.Framework.ExportFile;
 using DravoVel.Framework.Notify;
 using DravoVel.Model.Entity;
 using System;
@@ -90,7 +89,7 @@ namespace DravoVel.ViewModel.ViewModel
             Clipboard.SetDataObject(chat);
             // The tip event is raised only after the clipboard call returns, so a failed copy
             // shows no success tip.
-            ShowTxtTipFunction?.Invoke(this, ChatTipInfoType.CopySuccess);
+            ShowTxtTipFunction?.Invoke(this, ChatTipInfoType.Copy);
             IsShowSuccessTextTip = true;
         }
 
@@ -102,7 +101,7 @@ namespace DravoVel.ViewModel.ViewModel
         private void OnExportWordCommand(string chatBase)
         {
             Logs.Log("AnswerDetailPageVM OnExportWordCommand Start");
-            ExportFile(ChatSelectFileIconType.word, chatBase);
+            ExportFile(ChatSelectFileIconType.DOC, chatBase);
             Logs.Log("AnswerDetailPageVM OnExportWordCommand End");
         }
 
@@ -113,7 +112,7 @@ namespace DravoVel.ViewModel.ViewModel
         private void OnExportPDFCommand(string chatBase)
         {
             Logs.Log("AnswerDetailPageVM OnExportPDFCommand Start");
-            ExportFile(ChatSelectFileIconType.pdf, chatBase);
+            ExportFile(ChatSelectFileIconType.PDF, chatBase);
             Logs.Log("AnswerDetailPageVM OnExportPDFCommand End");
         }
 

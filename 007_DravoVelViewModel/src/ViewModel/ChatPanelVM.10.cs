@@ -1,27 +1,16 @@
 using DravoVel.Assist;
-using DravoVel.Communication.CommandControl;
-using DravoVel.Communication.LVC;
 using DravoVel.Communication.LSM;
-using DravoVel.Communication.MagicCamera;
 using DravoVel.Communication.Service;
 using DravoVel.Framework;
-using DravoVel.Framework.Drag;
 using DravoVel.Framework.ExtendFields;
-using DravoVel.Framework.FileFormat;
-using DravoVel.Framework.Misc;
 using DravoVel.Framework.Notify;
 using DravoVel.Framework.Office;
-using DravoVel.Framework.TextParsing;
 using DravoVel.Localization;
+using DravoVel.Model.Data;
 using DravoVel.Model.Entity;
 using DravoVel.Model.Enums;
-using DravoVel.Model.Structs;
 using DravoVel.ViewModel.Business;
 using DravoVel.ViewModel.Global;
-using DravoVel.ViewModel.Service;
-using DravoVel.ViewModel.SV;
-using DravoVel.ViewModel.UIExtend;
-using DravoVel.WindowService.View;
 using Microsoft.Win32;
 using System;
 using System.Collections.Concurrent;
@@ -39,10 +28,11 @@ namespace DravoVel.ViewModel.ViewModel
 {
     public partial class ChatPanelVM : VMBase
     {
-        private async Task SendRequestAsync(ChatRequestModel request)
+        public async Task SendRequestAsync(ChatReq request, bool isAddIn = false)
         {
 			Logs.Log("ChatPanelVM SendRequestAsync Begin");
-            StateManager.SetIsManualStop(false);
+            SetIsManualStop(false);
+            await ChatWaitingReceiveHandler(request, isAddIn);
             EntityResult<bool> response = null;
 
             // Asking the assistant about itself is answered locally by SelfCognition, so response
@@ -73,7 +63,7 @@ namespace DravoVel.ViewModel.ViewModel
                 if (request.IsUseCloud)
                 {
                     //云端
-                    CloudChatStatus = ChatMessageStatus.Complete;
+                    CloudChatStatus = ChatMessageStatus.RequestWaiting;
                     // The file list is kept for sharing only when files are attached and isAddIn
                     // is false. Otherwise _inviteList keeps its earlier value.
                     if (CloudFileListData != null && CloudFileListData.Count > 0 && !isAddIn)
@@ -84,7 +74,7 @@ namespace DravoVel.ViewModel.ViewModel
                 else
                 {
 
-                    ChatStatus = ChatMessageStatus.Sending;
+                    ChatStatus = ChatMessageStatus.RequestWaiting;
 					if (LocalFileListData != null && LocalFileListData.Count > 0 && !isAddIn)
 					{
 						_inviteList = LocalFileListData.Select(p => p.Path).ToArray();
@@ -152,9 +142,9 @@ namespace DravoVel.ViewModel.ViewModel
 
 			string reValue = string.Empty;
 			var serCommand = MainServiceCommandControl.IsUsingLVC(ref reValue);
-			// Only the Invaild code lets the flow go on, and the query reply is then read from
+			// Only the Success code lets the flow go on, and the query reply is then read from
 			// reValue; any other code ends the command silently.
-			if (serCommand != ServiceCommandCode.Invaild)
+			if (serCommand != ServiceCommandCode.Success)
 			{
 				return;
 			}
@@ -169,7 +159,7 @@ namespace DravoVel.ViewModel.ViewModel
 			{
 				ToastModel toastModel = new ToastModel()
 				{
-					ToastType = ToastType.error,
+					ToastType = ToastType.Error,
 					Content = StringResources.ChatAnswer_NoLVC
 				};
 				EventAggregator.Instance.Publish("Notify_ShowChatPanelToast", toastModel);
@@ -188,7 +178,7 @@ namespace DravoVel.ViewModel.ViewModel
 					Logs.Log("ChatPanelVM OnLeaveTheRoomCommand ActiveTempAvatar Fail");
 					ToastModel toastModel = new ToastModel()
 					{
-						ToastType = ToastType.error,
+						ToastType = ToastType.Error,
 						Content = StringResources.TemporaryAvatar_OpenFailed
 					};
 					EventAggregator.Instance.Publish("Notify_ShowChatPanelToast", toastModel);
@@ -200,7 +190,7 @@ namespace DravoVel.ViewModel.ViewModel
 
 			ToastModel toast = new ToastModel()
 			{
-				ToastType = ToastType.linked,
+				ToastType = ToastType.Info,
 				Content = StringResources.TemporaryAvatar_UsingVirtualAvatar,
 				FirstButtonContent = StringResources.TemporaryAvatar_ComeBackNow,
 				FirstButtonCommand = ExitTemporaryAvatarAsync,

@@ -1,28 +1,15 @@
-using DravoVel.ChatComponet.View;
 using DravoVel.Framework.Command;
 using DravoVel.Framework.Configuration;
-using DravoVel.Framework.Controls;
-using DravoVel.Framework.Factory;
 using DravoVel.Framework.Helper;
-using DravoVel.Framework.Logger;
-using DravoVel.Framework.Models;
 using DravoVel.Framework.Notify;
-using DravoVel.Framework.Utilities;
 using DravoVel.Model;
 using DravoVel.Model.Data;
 using DravoVel.Model.Entity;
 using DravoVel.Model.Entity.Chat;
-using DravoVel.Model.Entity.Model;
-using DravoVel.Model.Plugin;
-using DravoVel.Model.Provider;
-using DravoVel.Model.Share;
 using DravoVel.ViewModel.Business;
 using DravoVel.ViewModel.Global;
 using DravoVel.ViewModel.Helper;
-using DravoVel.ViewModel.PluginEngines;
-using DravoVel.ViewModel.Utils;
 using Microsoft.Win32;
-using PluginEngines;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
@@ -51,28 +38,22 @@ using MessageBox = System.Windows.MessageBox;
 using Path = System.IO.Path;
 using UserControl = System.Windows.Controls.UserControl;
 using File = System.IO.File;
-using VectorConverter;
 using System.Windows.Media.Animation;
-using DravoVel.ViewModel.View;
 using System.Windows.Controls;
 using System.Security.Cryptography;
 using DravoVel.Assist.LocalPlayer;
 using DravoVel.Assist.Ludp;
 using DravoVel.Assist.NativeLauncher;
 using System.Runtime.InteropServices;
-using PowerShellUtility.Common;
 using DravoVel.Assist;
 using DravoVel.Localization;
-using Frame;
 using static DravoVel.ViewModel.ViewModel.ChatPanelVM;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement;
 using static DravoVel.Framework.Logs;
-using static DravoVel.Framework.Factory.NotifyIconFactory;
 using Microsoft.Office.Interop.PowerPoint;
 using System.Net.WebSockets;
 using static System.Net.WebRequestMethods;
 using System.Text.Json;
-using static DravoVel.Frames.Global.Enums;
 using System.Windows.Media.TextFormatting;
 
 namespace DravoVel.ViewModel.ViewModel;
@@ -112,7 +93,7 @@ public partial class ChatPanelVM : VMBase
             return;
         }
 
-        EventAggregator.Instance.Publish(NotifyConstant.Notify_SideChanged, SideExtendMode.Hide);
+        EventAggregator.Instance.Publish(NotifyConstants.Notify_SideChanged, SideExtendMode.Hide);
         string usingCloudText = StringResources.Use_cloud;
 
         // A request bubble holding the "use cloud" text is added to the page before the request
@@ -152,7 +133,7 @@ public partial class ChatPanelVM : VMBase
         // The selected slide image is passed alongside the index model, so the side panel receives
         // both in one payload.
         Tuple<ChatAnswerPPTIndexModel, ChatAnswerPPTItem> pptInfo = new Tuple<ChatAnswerPPTIndexModel, ChatAnswerPPTItem>(pptModel, this.SelectPPTImage);
-        EventAggregator.Instance.Publish(NotifyConstant.Notify_SideChanged, new List<Object> { SideExtendMode.PPTRelated, pptInfo });
+        EventAggregator.Instance.Publish(NotifyConstants.Notify_SideChanged, new List<Object> { SideExtendMode.PPTRelated, pptInfo });
     }
 
     /// <summary>
@@ -176,13 +157,13 @@ public partial class ChatPanelVM : VMBase
 
             // A null second item means no file is preselected; the panel only lists the files.
             Tuple<List<FileModel>, FileModel> relativeData = new Tuple<List<FileModel>, FileModel>(answer.Files, null);
-            EventAggregator.Instance.Publish(NotifyConstant.Notify_SideChanged, new List<Object> { SideExtendMode.RelativeFile, relativeData });
+            EventAggregator.Instance.Publish(NotifyConstants.Notify_SideChanged, new List<Object> { SideExtendMode.RelativeFile, relativeData });
 
           
         }
         else if (_isExtend)
         {
-            EventAggregator.Instance.Publish(NotifyConstant.Notify_SideChanged, SideExtendMode.Hide);
+            EventAggregator.Instance.Publish(NotifyConstants.Notify_SideChanged, SideExtendMode.Hide);
             _isExtend = false;
         }
 
@@ -203,7 +184,7 @@ public partial class ChatPanelVM : VMBase
         // Title - *a*" becomes "   Title    a ".
         chatBase.ChatText = chatBase.ChatText.Replace("#", " ").Replace("*", " ").Replace("-", " ");
         Clipboard.SetDataObject(chatBase.ChatText);
-        ShowTxtTipFunction?.Invoke(this, ChatTipInfoType.Copied);
+        ShowTxtTipFunction?.Invoke(this, ChatTipInfoType.Copy);
         IsShowTextTip = true;
     }
     /// <summary>
@@ -214,7 +195,7 @@ public partial class ChatPanelVM : VMBase
     private void OnExportWordCommand(string chatBase)
     {
         Log("ChatPanelVM OnExportWordCommand Start");
-        ExportFile(ChatSelectFileIconType.Word, chatBase);
+        ExportFile(ChatSelectFileIconType.DOC, chatBase);
         Log("ChatPanelVM OnExportWordCommand End");
     }
     /// <summary>
@@ -243,7 +224,7 @@ public partial class ChatPanelVM : VMBase
         var chatAnswerPPTModel = Conversations.FirstOrDefault(P => P.SentenceId == model.SentenceId);
         if (chatAnswerPPTModel is ChatAnswerPPTIndexModel indexModel)
         {
-            EventAggregator.Instance.Publish(NotifyConstant.Notify_SideChanged, new List<Object> { SideExtendMode.PPTRelated, model });
+            EventAggregator.Instance.Publish(NotifyConstants.Notify_SideChanged, new List<Object> { SideExtendMode.PPTRelated, model });
         }
 
     }
@@ -313,7 +294,7 @@ public partial class ChatPanelVM : VMBase
 
         // The side-panel notice is published before the null check, so a null image still reaches
         // the side panel.
-        EventAggregator.Instance.Publish(NotifyConstant.Notify_SideChanged, new List<Object> { SideExtendMode.ImageAmplify, chatAnswerImage });
+        EventAggregator.Instance.Publish(NotifyConstants.Notify_SideChanged, new List<Object> { SideExtendMode.ImageAmplify, chatAnswerImage });
 
         if (chatAnswerImage is not null)
         {
@@ -378,17 +359,17 @@ public partial class ChatPanelVM : VMBase
                 if (StateManager.CurrentSideExtend != SideExtendMode.RelativeFile)
                 {
                     Tuple<List<FileModel>, FileModel> relativeData = new Tuple<List<FileModel>, FileModel>(fileModelList, null);
-                    EventAggregator.Instance.Publish(NotifyConstant.Notify_SideChanged, new List<Object> { SideExtendMode.RelativeFile, relativeData });
+                    EventAggregator.Instance.Publish(NotifyConstants.Notify_SideChanged, new List<Object> { SideExtendMode.RelativeFile, relativeData });
                     return;
                 }
                 else
                 {
-                    EventAggregator.Instance.Publish(NotifyConstant.Notify_SideChanged, SideExtendMode.Hide);
+                    EventAggregator.Instance.Publish(NotifyConstants.Notify_SideChanged, SideExtendMode.Hide);
                 }
             }
             else
             {
-                EventAggregator.Instance.Publish(NotifyConstant.Notify_SideChanged, new List<Object> { SideExtendMode.RelativeFileView, fileModel });
+                EventAggregator.Instance.Publish(NotifyConstants.Notify_SideChanged, new List<Object> { SideExtendMode.RelativeFileView, fileModel });
 
             }
 
@@ -467,9 +448,9 @@ public partial class ChatPanelVM : VMBase
 
         // These subscriptions are made each time this method runs. Calling it more than once would
         // register the handlers again.
-        EventAggregator.Instance.Subscribe<ChatAnswerMeetingInvitationModel>(NotifyConstant.Notify_MeetingInvite, NOTIFY_MEETINGINVITE);
-        EventAggregator.Instance.Subscribe<string>(NotifyConstant.Notify_CopyText, NOTIFY_COPYTEXT);
-        EventAggregator.Instance.Subscribe<bool>(NotifyConstant.Notify_VideoMainSwith, Notify_VideoMainSwith);
+        EventAggregator.Instance.Subscribe<ChatAnswerMeetingInvitationModel>(NotifyConstants.Notify_MeetingInvite, NOTIFY_MEETINGINVITE);
+        EventAggregator.Instance.Subscribe<string>(NotifyConstants.Notify_CopyText, NOTIFY_COPYTEXT);
+        EventAggregator.Instance.Subscribe<bool>(NotifyConstants.Notify_VideoMainSwith, Notify_VideoMainSwith);
     }
 
     private void Notify_VideoMainSwith(bool swith)
@@ -496,7 +477,7 @@ public partial class ChatPanelVM : VMBase
         }
         Tuple<List<FileModel>, FileModel> relativeData = new Tuple<List<FileModel>, FileModel>(relevantModel.FileList, fileModel);
 
-        EventAggregator.Instance.Publish(NotifyConstant.Notify_SideChanged, new List<Object> { SideExtendMode.RelativeFile, relativeData });
+        EventAggregator.Instance.Publish(NotifyConstants.Notify_SideChanged, new List<Object> { SideExtendMode.RelativeFile, relativeData });
     }
 
     private void SetCardIsEnabled(string text)
@@ -581,7 +562,7 @@ public partial class ChatPanelVM : VMBase
             SetCurrentChat(false);
             IsShowAnnex = true;
             IsShowImage = false;
-            EventAggregator.Instance.Publish(NotifyConstant.Notify_SideChanged, SideExtendMode.Hide);
+            EventAggregator.Instance.Publish(NotifyConstants.Notify_SideChanged, SideExtendMode.Hide);
             PageConversationsAdd(CreateChatRequestData(inputText.BindText));
             _isNewChat = true;
             InputText = string.Empty;
@@ -707,7 +688,7 @@ public partial class ChatPanelVM : VMBase
         SetCurrentChat(false);
         IsShowAnnex = true;
         IsShowImage = false;
-        EventAggregator.Instance.Publish(NotifyConstant.Notify_SideChanged, SideExtendMode.Hide);
+        EventAggregator.Instance.Publish(NotifyConstants.Notify_SideChanged, SideExtendMode.Hide);
         PageConversationsAdd(CreateChatRequestData(answerDevice.DeviceSuggestionText));
         _isNewChat = true;
         InputText = string.Empty;
@@ -727,9 +708,5 @@ public partial class ChatPanelVM : VMBase
         Log("ChatPanelVM OnDeviceSuggestionCommand End");
     }
 
-    /// <summary>
-    /// 重置Dolby设备命令
-    /// </summary>
-    public RelayCommand<ChatAnswerDeviceDolbyModel> SwitchDolbyDeviceCommand { get; set; }
     #endregion
 }

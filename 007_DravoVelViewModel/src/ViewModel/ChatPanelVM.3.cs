@@ -1,7 +1,6 @@
 namespace DravoVel.ViewModel.ViewModel
 {
     using DravoVel.ViewModel.Business;
-    using DravoVel.ViewModel.WindowHelper;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
@@ -15,37 +14,23 @@ namespace DravoVel.ViewModel.ViewModel
     using System.Windows.Threading;
     using DravoVel.Assist.Helper;
     using DravoVel.Assist.LocalPlayer;
-    using DravoVel.Assist.LocalRecord;
-    using DravoVel.Assist.Models;
     using DravoVel.Framework.Command;
     using DravoVel.Framework.Configuration;
-    using DravoVel.Framework.Logs;
     using DravoVel.Framework.Notify;
-    using DravoVel.Framework.Win32;
-    using DravoVel.Framework.Win32.Interop;
     using DravoVel.Localization;
     using DravoVel.Model;
-    using DravoVel.Model.Const;
     using DravoVel.Model.Data;
     using DravoVel.Model.Entity;
     using DravoVel.Model.Entity.Device;
-    using DravoVel.Model.Help;
     using DravoVel.ViewModel.Global;
     using DravoVel.ViewModel.Helper;
     using DravoVel.Communication.LSM;
-    using DravoVel.Model.File;
     using System.Windows.Documents;
     using System.Net.Http;
     using System.Windows.Media.Animation;
-    using DravoVel.ViewModel.Helper.AudioHelper;
-    using static DravoVel.Model.CommonKit.Log.SimpleHelper;
-    using DravoVel.Ui.Chat.Controls;
     using FileMode = System.IO.File;
-    using FilesMode = DravoVel.Model.File;
     using Windows.UI.Input.Inking.Analysis;
-    using DravoVel.ViewModel.Business.Model;
     using System.Windows.Media.TextFormatting;
-    using DravoVel.Ui.Chat.Control;
     using Windows.UI.Notifications;
     using Window = System.Windows.Window;
     using Task = System.Threading.Tasks.Task;
@@ -54,8 +39,6 @@ namespace DravoVel.ViewModel.ViewModel
 
   
    
-    using DravoVel.Model.Enum;
-    using DravoVel.ViewModel.Model;
 
 
     public partial class ChatPanelVM : VMBase
@@ -596,7 +579,7 @@ namespace DravoVel.ViewModel.ViewModel
             // current chat object keyed by the request Lid.
             if (_action == "device_control_image_to_image")
             {
-                CloudChatStatus = ChatMessageStatus.Answering;
+                CloudChatStatus = ChatMessageStatus.Requesting;
                 // The collection is bound to the UI, so the entry is built and added on the
                 // dispatcher thread.
                 Application.Current.Dispatcher.Invoke(() =>

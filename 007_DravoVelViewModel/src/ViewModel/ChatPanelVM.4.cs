@@ -2,14 +2,11 @@ using DravoVel.Framework;
 using DravoVel.Framework.Command;
 using DravoVel.Framework.Configuration;
 using DravoVel.Framework.Helper;
-using DravoVel.Framework.IO;
 using DravoVel.Framework.Notify;
 using DravoVel.Framework.Office;
-using DravoVel.Framework.TraceInfo;
 using DravoVel.Localization;
 using DravoVel.Model.Data;
 using DravoVel.Model.Data.Req;
-using DravoVel.Model.Domain;
 using DravoVel.Model.Entity;
 using DravoVel.Model.Entity.Chat;
 using DravoVel.Model.Enums;
@@ -129,6 +126,8 @@ namespace DravoVel.ViewModel.ViewModel
             // Removing the handler first keeps repeated Loaded events from adding it twice.
             ChatBusiness.LocalChatNormalReceived -= LocalChatNormalReceive;
             ChatBusiness.LocalChatNormalReceived += LocalChatNormalReceive;
+            ChatBusiness.CloudChatNormalReceived -= CloudChatNormalReceived;
+            ChatBusiness.CloudChatNormalReceived += CloudChatNormalReceived;
 
             //NetworkAvailabilityChanged
             NetworkChange.NetworkAvailabilityChanged += NetworkAvailabilityChanged_Callback;
@@ -144,7 +143,7 @@ namespace DravoVel.ViewModel.ViewModel
             // CloudChatStatus.
             if (!e.IsAvailable)
             {
-                CloudChatStatus = ChatMessageStatus.Exception;
+                CloudChatStatus = ChatMessageStatus.Over;
             }
         }
 
@@ -174,7 +173,7 @@ namespace DravoVel.ViewModel.ViewModel
 
             // A new prompt is accepted only when the panel is idle or the last reply ended in an
             // exception. While a reply is streaming, the click is ignored.
-            if (ChatStatus != ChatMessageStatus.StartUp && ChatStatus != ChatMessageStatus.Exception)
+            if (ChatStatus != ChatMessageStatus.Wait && ChatStatus != ChatMessageStatus.Over)
             {
 
                 return;
@@ -193,9 +192,9 @@ namespace DravoVel.ViewModel.ViewModel
                 return;
             }
 
-            // The status is set to Streaming before the first await. A second click during the
+            // The status is set to RequestWaiting before the first await. A second click during the
             // send then fails the check above.
-            ChatStatus = ChatMessageStatus.Streaming;
+            ChatStatus = ChatMessageStatus.RequestWaiting;
             _isManualStop = false;
             IsScrollToEnd = true;
             Logs.Log("ChatPanelVM OnSendRequestCommand Video start");
@@ -252,7 +251,7 @@ namespace DravoVel.ViewModel.ViewModel
                             knowledgeDocInfo = ChatBusiness.AddDocToKB(filePath);
 
                             // If adding to the knowledge base fails, a toast is shown and the send
-                            // stops with the status still Streaming.
+                            // stops with the status still RequestWaiting.
                             if (knowledgeDocInfo == null)
                             {
                                 var toastModel = new ToastModel
@@ -344,7 +343,7 @@ namespace DravoVel.ViewModel.ViewModel
             {
                 var toastModel = new ToastModel
                 {
-                    ToastType = ToastType.Warning,
+                    ToastType = ToastType.Warm,
                     Content = StringResources.Tip_SettingPerformanceMode1
                 };
 
@@ -645,33 +644,33 @@ namespace DravoVel.ViewModel.ViewModel
         /// <returns></returns>
         private ChatSelectFileIconType GetFileExtension(string FileName)
         {
-            ChatSelectFileIconType type = ChatSelectFileIconType.Document;
+            ChatSelectFileIconType type = ChatSelectFileIconType.PDF;
             string str = System.IO.Path.GetExtension(FileName);
             // The comparisons are case-sensitive. ".PDF" or ".DOCX" fall through to Document.
             if (str == ".pdf")
             {
-                type = ChatSelectFileIconType.Document;
+                type = ChatSelectFileIconType.PDF;
             }
             else if (str == ".doc" || str == ".docx")
             {
-                type = ChatSelectFileIconType.Word;
+                type = ChatSelectFileIconType.DOC;
             }
             else if (str == ".xls" || str == ".xlsx")
             {
-                type = ChatSelectFileIconType.Excel;
+                type = ChatSelectFileIconType.XLS;
             }
             else if (str == ".ppt" || str == ".pptx")
             {
                 // PowerPoint files use the Group icon type.
-                type = ChatSelectFileIconType.Group;
+                type = ChatSelectFileIconType.PPT;
             }
             else if (str == ".txt")
             {
-                type = ChatSelectFileIconType.Text;
+                type = ChatSelectFileIconType.TXT;
             }
             else if (str == ".msg")
             {
-                type = ChatSelectFileIconType.Email;
+                type = ChatSelectFileIconType.MSG;
             }
             else if (str == ".png" || str == ".jpg")
             {
@@ -679,7 +678,7 @@ namespace DravoVel.ViewModel.ViewModel
             }
             else
             {
-                type = ChatSelectFileIconType.Document;
+                type = ChatSelectFileIconType.PDF;
             } return type;
 
         }
@@ -708,7 +707,7 @@ namespace DravoVel.ViewModel.ViewModel
             // The reply is marked ended and the status set to Exception, so a new prompt is
             // accepted at once.
             _currentChat.IsEnd = true;
-            ChatStatus = ChatMessageStatus.Exception;
+            ChatStatus = ChatMessageStatus.Over;
             // A plain ChatBaseModel at the end has not turned into a typed answer yet. That entry
             // is removed instead of left empty.
             if (typeof(ChatBaseModel).Equals(_currentChat.GetType()))

@@ -5,7 +5,6 @@ using DravoVel.Assist.Native;
 using DravoVel.Framework;
 using DravoVel.Framework.Command;
 using DravoVel.Framework.Configuration;
-using DravoVel.Framework.Mvvm;
 using DravoVel.Framework.Notify;
 using DravoVel.Localization;
 using DravoVel.Model.Data;
@@ -316,7 +315,7 @@ namespace DravoVel.ViewModel.ViewModel
             }
 
             // 再次生成前，把之前保存的答案移除
-            VMLocator.Instance.OnClearTextFunction(isAdd: false);
+            VMLocator.Instance.OnClearTextFunction(false);
             if (IsUseCloudMark)
             {
                 var count = CloudConversations.Count;
@@ -345,7 +344,7 @@ namespace DravoVel.ViewModel.ViewModel
             Logs.Log("ChatPanelVM OnLastRegenerateCommand Begin");
             // Any playback is stopped before paging, because the answer being read may be swapped
             // out of the list.
-            WaveOutHelper.GetInstance().StopWaveOut(isStopAll:true);
+            WaveOutHelper.GetInstance().StopWaveOut(true);
             if (string.IsNullOrWhiteSpace(chat.ChatGroupID))
             {
                 return;
@@ -422,7 +421,7 @@ namespace DravoVel.ViewModel.ViewModel
         private async void OnNextRegenerateCommand(ChatBaseModel chat)
         {
             Logs.Log("ChatPanelVM OnNextRegenerateCommand Begin");
-            WaveOutHelper.GetInstance().StopWaveOut(isStopAll: true);
+            WaveOutHelper.GetInstance().StopWaveOut(true);
             if (string.IsNullOrWhiteSpace(chat.ChatGroupID))
             {
                 return;
@@ -579,7 +578,7 @@ namespace DravoVel.ViewModel.ViewModel
                         IsDownload = true,
                         ChatText = StringResources.Disk_Shop_BaiYingService_DownloadPrefix,
                         ChatBaiyingText = StringResources.Disk_Shop_BaiYingService_Download,
-                        ChatType = ChatType.Disk_BaiyingService,
+                        ChatType = ChatType.BaiyingService,
                         HasRelevant = false
                     };
                     // Conversations is bound to the UI, so the download prompt is added on the

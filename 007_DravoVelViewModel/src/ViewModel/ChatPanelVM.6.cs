@@ -1,12 +1,7 @@
-using DravoVel.Assist.Download;
 using DravoVel.Assist.LocalFile;
 using DravoVel.Assist.LocalPlayer;
 using DravoVel.Assist.Network;
-using DravoVel.Assist.WindowInterop;
-using DravoVel.Communication.APIComm;
-using DravoVel.Communication.AquilaAigc;
 using DravoVel.Communication.LSM;
-using DravoVel.Framework.Check;
 using DravoVel.Framework.Configuration;
 using DravoVel.Framework.Notify;
 using DravoVel.Framework.Office;
@@ -16,12 +11,7 @@ using DravoVel.Model.Data;
 using DravoVel.Model.Entity;
 using DravoVel.Model.Entity.ExtendFields;
 using DravoVel.Model.Enums;
-using DravoVel.Recommend.Picture;
-using DravoVel.ViewModel.Common.Controls.ExplanationControl;
 using DravoVel.ViewModel.Global;
-using DravoVel.Integration.CloudDrive;
-using DravoVel.ViewModel.Model;
-using DravoVel.ViewModel.Model.ModelAPI;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -32,15 +22,12 @@ using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using System.Windows.Forms;
 using DravoVel.Communication;
-using DravoVel.Download.Helper;
 using DravoVel.Framework;
-using DravoVel.Model.Service;
 using System.Runtime.InteropServices;
 using static Microsoft.Win32.SystemEvents;
 using System.Xml.Linq;
 using System.Windows.Shapes;
 using PowerPoint = Microsoft.Office.Interop.PowerPoint;
-using DravoVel.CommonServices;
 using Windows.System.Profile;
 
 namespace DravoVel.ViewModel.ViewModel
@@ -112,39 +99,16 @@ namespace DravoVel.ViewModel.ViewModel
 
             try
             {
-                // The lock covers only the synchronous Invoke; the awaited CreateChatModel may
+                // The lock covers only the synchronous Invoke; the awaited ChatNormalReceive may
                 // still be running after the lock is released.
                 lock (_ChatReciveLock)//由于同时会被多个线程调用，加锁处理，防止出现错误
                 {
                     // DispatcherPriority.Send runs the delegate ahead of other queued UI work.
-                    // Clearing and then creating makes this result replace every card currently
-                    // shown.
                     System.Windows.Application.Current.Dispatcher.Invoke(async () =>
                     {
-                        ResultVerificationModel model = new ResultVerificationModel()
-                        {
-                            Content = result.Data,
-                            InputText = InputText,
-                            ChatQuestionType = ChatQuestionType,
-                            ChatIntention = _chatIntention,
-                            Type = _type,
-                            TaskId = result.TaskId,
-                            IsAddIn = _IsAddIn,
-                            TaskInstanceId = result.TaskInstanceId,
-                            ChatIdentityType = _chatIdentityType,
-                            IsUseCloudMark = IsUseCloudMark,
-                            ChatType = _chatType,
-                            ChatText = _chatText,
-                            TemplateName = _templateName,
-                            SendPEName = _sendPEName,
-                            CloudTemplateName = _cloudTemplateName,
-                            CloudHeaderName = _cloudHeaderName,
-                        };
-                        //先清空，在继续添加结果
-                        Conversations.Clear();
                         // Exceptions thrown after this await are not caught by the surrounding
                         // try, because the async lambda returns to Invoke at its first await.
-                        await CreateChatModel(model);
+                        await ChatNormalReceive(result);
                     }, DispatcherPriority.Send);
                 }
             }
@@ -201,7 +165,7 @@ namespace DravoVel.ViewModel.ViewModel
             _currentChat.IsValidResp = true;
             // A card of the same type is appended only if the last card differs, so repeated
             // triggers do not stack identical cards in a row.
-            if (ChatType.DUAL_FUSION != Conversations?.LastOrDefault()?.ChatType)
+            if (ChatType.DualFusion != Conversations?.LastOrDefault()?.ChatType)
             {
                 Conversations.Add(_currentChat);
             }
@@ -239,7 +203,7 @@ namespace DravoVel.ViewModel.ViewModel
 
             _currentChat = exitDualFusionModel;
             _currentChat.IsValidResp = true;
-            if (ChatType.EXIT_DUAL_FUSION != Conversations?.LastOrDefault()?.ChatType)
+            if (ChatType.ExitDualFusion != Conversations?.LastOrDefault()?.ChatType)
             {
                 Conversations.Add(_currentChat);
             }
@@ -287,7 +251,7 @@ namespace DravoVel.ViewModel.ViewModel
             // IsTempAvatarActive.
             _currentChat = temporaryAvatarModel;
             _currentChat.IsValidResp = true;
-            if (ChatType.TEMPORARY_AVATAR != Conversations?.LastOrDefault()?.ChatType)
+            if (ChatType.TemporaryAvatar != Conversations?.LastOrDefault()?.ChatType)
             {
                 Conversations.Add(_currentChat);
             }
@@ -320,7 +284,7 @@ namespace DravoVel.ViewModel.ViewModel
 
             _currentChat = exitTemporaryAvatarModel;
             _currentChat.IsValidResp = true;
-            if (ChatType.TEMPORARY_AVATAR_EXIT != Conversations?.LastOrDefault()?.ChatType)
+            if (ChatType.ExitTemporaryAvatar != Conversations?.LastOrDefault()?.ChatType)
             {
                 Conversations.Add(_currentChat);
             }
@@ -334,8 +298,7 @@ namespace DravoVel.ViewModel.ViewModel
             /// <param name="answerNullModel">返回暂无结果时的卡片模型类</param>
             private void CreateNoResultCard(ChatAnswerNullModel answerNullModel)
         {
-            // The cloud flag is read at call time; SendRequestAsync can set it to false after an
-            // SSE failure, which then routes later cards to the local path.
+            // The cloud flag is read at call time.
             if (IsUseCloudMark)
             {
                 CloudCreateNoResultCard(answerNullModel);
@@ -362,7 +325,7 @@ namespace DravoVel.ViewModel.ViewModel
             }
 
             _currentChat = answerNullModel;
-            _currentChat.ChatType = ChatType.NULL;
+            _currentChat.ChatType = ChatType.Null;
 
             // A blank or whitespace text falls back to the generic no-result tip, while
             // caller-supplied text such as the exit tips is kept.
@@ -379,7 +342,7 @@ namespace DravoVel.ViewModel.ViewModel
             System.Windows.Application.Current.Dispatcher.Invoke(() =>
             {
                 //防止EnterStreamResChat事件中出现问题
-                if (ChatType.NULL != Conversations?.LastOrDefault()?.ChatType)
+                if (ChatType.Null != Conversations?.LastOrDefault()?.ChatType)
                 {
                     Conversations.Add(_currentChat);
                 }
@@ -404,10 +367,10 @@ namespace DravoVel.ViewModel.ViewModel
             // The card type is forced to STORE_DOWNLOAD whatever the caller set, so the duplicate
             // check below applies to every store card.
             _currentChat = answerStoreModel;
-            _currentChat.ChatType = ChatType.STORE_DOWNLOAD;
+            _currentChat.ChatType = ChatType.StoreDownload;
             _currentChat.IsValidResp = true;
             // 防止EnterStreamResChat事件中出现问题
-            if (ChatType.STORE_DOWNLOAD != Conversations?.LastOrDefault()?.ChatType)
+            if (ChatType.StoreDownload != Conversations?.LastOrDefault()?.ChatType)
             {
                 Conversations.Add(_currentChat);
             }
@@ -417,85 +380,6 @@ namespace DravoVel.ViewModel.ViewModel
         #endregion
 
         #region Chat模块方法
-
-        /// <summary>
-        /// 发送Chat的网络请求
-        /// </summary>
-        /// <param name="request">请求参数</param>
-        /// <param name="isAddIn">附件</param>
-        public async Task SendRequestAsync(ChatReq request, bool isAddIn = false)
-        {
-            // All network work runs on a thread-pool thread, so the event handlers attached below
-            // are raised off the UI thread.
-            await Task.Run(async () =>
-            {
-                ChatAssist chat = new ChatAssist();
-                chat.ChatStreamResEvent += ChatStreamResEvent;
-                chat.ChatNormalEvent += ChatNormalEvent;
-                // ChatNormalEvent is added and then removed at once, so this ChatAssist never
-                // raises it to this VM; only the stream and AIPC events stay attached.
-                chat.ChatNormalEvent -= ChatNormalEvent;
-                //响应AIPC分身接口
-                chat.AigcPCChatNormalEvent += AigcPCChatNormalEvent;
-                // Only the cloud path attempts SSE; every other path counts as success, which
-                // skips the local fallback below.
-                if (VMLocator.Instance.ChatPanelVM.isUseCloudMark)
-                {
-                    _isSSESucceed = chat.ChatSseAiPc(request);
-                }
-                else
-                {
-                    _isSSESucceed = true;
-                }
-
-                // Local text-to-text and the explain requests on the Turbo model always count as
-                // succeeded, so they never take the local fallback.
-                if (request.ChatIdentityType == ChatIdentityType.LOCAL_CHAT_TXT2TXT)
-                {
-                    _isSSESucceed = true;
-                }
-                if ((request.ChatIdentityType == ChatIdentityType.EXPLAIN_LOCAL_CLIENT
-                   || request.ChatIdentityType == ChatIdentityType.EXPLAIN_LOCAL_ELEMENT
-                   || request.ChatIdentityType == ChatIdentityType.EXPLAIN_CLOUD_IDENTIFY
-                   || request.ChatIdentityType == ChatIdentityType.EXPLAIN_CLOUD_CHAT)
-                    && VMLocator.Instance.ExplanationVM.ExplanationConfigFile.IsCloudModel == ModelNameType.Turbo)
-                {
-                    _isSSESucceed = true;
-                }
-
-
-
-                if (_isSSESucceed)
-                {
-                    return;
-                }
-
-                // This point is reached only after a failed cloud SSE attempt. The cloud flag is
-                // switched off for the rest of the session, so later cards take the local path.
-                IsUseCloudMark = false;
-                chat.ChatStreamResEvent += ChatStreamResEvent;
-                chat.ChatNormalEvent += ChatNormalEvent;
-                chat.ChatNormalEvent -= ChatNormalEvent;
-                _isLocalNetError = false;
-                if (request.ChatIdentityType == ChatIdentityType.VIDEO_SCREEN)//视频直播专用方法
-                {
-                    chat.ChatVideo(request);
-                }
-
-                else if (!chat.Chat(request))
-                {
-                    // If the local chat fails, an empty result is delivered with an error code: a
-                    // file parsing error when an attachment was sent, otherwise a network error.
-                    LocalChatNormalReceive(new EntityResult<ChatBaseModel>()
-                    {
-                        Data = null,
-                        ReturnCodeType = isAddIn ? ReturnCodeType.FILE_PARSING_ERROR : ReturnCodeType.NET_ERROR,
-                    });
-
-                    _isLocalNetError = true;
-                }
-            });
-        }
 
         /// <summary>
         /// 设置需要发送的附件
@@ -520,7 +404,7 @@ namespace DravoVel.ViewModel.ViewModel
             {
                 ToastModel toast = new ToastModel()
                 {
-                    ToastType = ToastType.Warning,
+                    ToastType = ToastType.Warm,
                     Content = StringResources.Select_Up_To_Document,
                 };
                 EventAggregator.Instance.Publish("Notify_ShowChatPanelToast", toast);
@@ -560,7 +444,7 @@ namespace DravoVel.ViewModel.ViewModel
             {
                 ToastModel toast = new ToastModel()
                 {
-                    ToastType = ToastType.Warning,
+                    ToastType = ToastType.Warm,
                     Content = StringResources.Tip_FileSize_Tip,
                 };
                 EventAggregator.Instance.Publish("Notify_ShowChatPanelToast", toast);
@@ -657,9 +541,9 @@ namespace DravoVel.ViewModel.ViewModel
                     // The provenance JSON is built once and passed to whichever exporter runs, so
                     // Word and PDF exports carry the same metadata.
                     var attributeValue = GenerateAttribute(chatBase);
-                    if (chatSelectFile == ChatSelectFileIconType.Pdf)
+                    if (chatSelectFile == ChatSelectFileIconType.PDF)
                     {
-                        ExportTextToPdf(chatBase, folderPath, attributeValue);
+                        ExportTextToPdf(folderPath, chatBase, attributeValue);
                     }
                     else
                     {
@@ -673,7 +557,7 @@ namespace DravoVel.ViewModel.ViewModel
                     }
                     else
                     {
-                        ShowTxtTipFunction?.Invoke(this, ChatTipInfoType.ExportFileSuccess);
+                        ShowTxtTipFunction?.Invoke(this, ChatTipInfoType.Export);
                         IsShowTextTip = true;
                     }
                 }
@@ -693,13 +577,6 @@ namespace DravoVel.ViewModel.ViewModel
             {
                 Logs.Log($"ChatPanelVM ExportTextToWord" + ex.ToString());
             }
-        }
-        /// <summary>
-        /// Unlike the Word export, exceptions here are not caught inside the async void method.
-        /// </summary>
-        private async void ExportTextToPdf(string text, string outputPath1, string attributeValue)
-        {
-            await DravoVel.Framework.Office.PDFMaster.ExportToPdf(text, outputPath1, attributeValue);
         }
         /// <summary>
         /// 设置输入框的文案
@@ -891,7 +768,7 @@ namespace DravoVel.ViewModel.ViewModel
                 List<ChatBaseModel> chatBases = new List<ChatBaseModel>();
                 foreach (var item in talkModel.SessionList)
                 {
-                    if (item.Type == InterlocutorType.User)
+                    if (item.Type == InterlocutorType.USER)
                     {
                         //将系统消息卡片追加至卡片显示集合
                         if (systemList.Count > 0)
@@ -915,7 +792,7 @@ namespace DravoVel.ViewModel.ViewModel
 
                 foreach (var item in allChatList)
                 {
-                    if (item.Type == InterlocutorType.User)
+                    if (item.Type == InterlocutorType.USER)
                     {
                         // More than one answer to the previous question forms a regenerate group,
                         // while a single answer is added as a plain card and its group is

@@ -2,21 +2,14 @@ using DravoVel.Assist.FeatureConfig;
 using DravoVel.Assist.EvritraId;
 using DravoVel.Assist.LocalFile;
 using DravoVel.Assist.LocalPlayer;
-using DravoVel.Assist.Service;
-using DravoVel.Communication.Data.Device;
-using DravoVel.Communication.Data.Request;
-using DravoVel.Communication.Server;
 using DravoVel.Communication.Service;
 using DravoVel.Framework;
 using DravoVel.Framework.Command;
-using DravoVel.Framework.Common;
 using DravoVel.Framework.Configuration;
 using DravoVel.Framework.Notify;
-using DravoVel.Framework.UtilityHelper;
 using DravoVel.Localization;
 using DravoVel.Model;
 using DravoVel.Model.Data;
-using DravoVel.Model.Data.Request;
 using DravoVel.Model.Data.Resp;
 using DravoVel.Model.Entity;
 using DravoVel.Model.Enums;
@@ -31,7 +24,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Threading;
-using PowerPointService = DravoVel.Communication.Service.PowerPointService;
 
 namespace DravoVel.ViewModel.ViewModel
 {
@@ -215,7 +207,7 @@ namespace DravoVel.ViewModel.ViewModel
             // file is inspected.
             if (fileModel != null && TemplateName == StringResources.ChatTemplate_MailDigest)
             {
-                if (fileModel?.FileType != ChatSelectFileIconType.FileCBD)
+                if (fileModel?.FileType != ChatSelectFileIconType.MSG)
                 {
                     EventAggregator.Instance.Publish("Notify_ShowChatPanelToast", new ToastModel() { ToastType = ToastType.Error, Content = StringResources.Tip_EmailPEFailed });
                     return false;

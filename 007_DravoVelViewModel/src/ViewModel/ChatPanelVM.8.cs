@@ -126,7 +126,7 @@ public partial class ChatPanelVM : VMBase
                     var chatResp = result.Result;
                     if (chatResp?.IsValidResp == true)
                     {
-                        CloudChatStatus = ChatMessageStatus.Answer;
+                        CloudChatStatus = ChatMessageStatus.Requesting;
                         Logs.Log("ChatPanelVM CloudChatNormalReceived Chat responding");
                     }
 
@@ -146,7 +146,7 @@ public partial class ChatPanelVM : VMBase
 
                     switch (chatResp.ChatType)
                     {
-                        case ChatType.Normal:
+                        case ChatType.Chat:
                             // A new sentence id starts a new answer, so files collected for the
                             // previous one are cleared first.
                             if (_cloudLastSentenceId != chatResp.SentenceId)
@@ -231,7 +231,7 @@ public partial class ChatPanelVM : VMBase
                     // A normal or text-to-image answer that ends with blank text is swapped for a
                     // no-result card. The card is added to the list only when the list is empty.
                     // Otherwise it just becomes the current chat object.
-                    var isNormalEmptyResp = _cloudCurrentChat.ChatType == ChatType.Normal &&
+                    var isNormalEmptyResp = _cloudCurrentChat.ChatType == ChatType.Chat &&
                                             _cloudCurrentChat.IsEnd && string.IsNullOrWhiteSpace(_cloudCurrentChat.ChatText);
                     var isImageEmptyResp = _cloudCurrentChat.ChatType == ChatType.TextToImage && _cloudCurrentChat.IsEnd &&
                                       string.IsNullOrWhiteSpace(_cloudCurrentChat.ChatText);
@@ -281,7 +281,7 @@ public partial class ChatPanelVM : VMBase
                     if (chatResp.IsEnd)
                     {
                         _cloudConversations.Last().IsEnd = true;
-                        CloudChatStatus = ChatMessageStatus.Normal;
+                        CloudChatStatus = ChatMessageStatus.Wait;
                         _isRegenerate = false;
                     }
 
@@ -309,7 +309,7 @@ public partial class ChatPanelVM : VMBase
         {
             var toastModel = new ToastModel()
             {
-                ToastType = ToastType.Warning,
+                ToastType = ToastType.Warm,
                 Content = StringResources.Select_Up_To_Document
             };
             EventAggregator.Instance.Publish("Notify_ShowChatPanelToast", toastModel);
@@ -330,7 +330,7 @@ public partial class ChatPanelVM : VMBase
         {
             var toastModel = new ToastModel()
             {
-                ToastType = ToastType.Warning,
+                ToastType = ToastType.Warm,
                 Content = StringResources.Tip_FileSize_Tip10
             };
             EventAggregator.Instance.Publish("Notify_ShowChatPanelToast", toastModel);
@@ -352,7 +352,7 @@ public partial class ChatPanelVM : VMBase
         {
             var toastModel = new ToastModel()
             {
-                ToastType = ToastType.Warning,
+                ToastType = ToastType.Warm,
                 Content = StringResources.Tip_FileSize_Tip10
             };
             EventAggregator.Instance.Publish("Notify_ShowChatPanelToast", toastModel);
@@ -392,7 +392,7 @@ public partial class ChatPanelVM : VMBase
         {
             var toastModel = new ToastModel()
             {
-                ToastType = ToastType.Warning,
+                ToastType = ToastType.Warm,
                 Content = StringResources.Select_Up_To_Document
             };
             EventAggregator.Instance.Publish("Notify_ShowChatPanelToast", toastModel);
@@ -431,7 +431,7 @@ public partial class ChatPanelVM : VMBase
         {
             var toastModel = new ToastModel()
             {
-                ToastType = ToastType.Warning,
+                ToastType = ToastType.Warm,
                 Content = StringResources.Tip_FileSize_Tip
             };
             EventAggregator.Instance.Publish("Notify_ShowChatPanelToast", toastModel);
@@ -459,7 +459,7 @@ public partial class ChatPanelVM : VMBase
         {
             var toastModel = new ToastModel()
             {
-                ToastType = ToastType.Warning,
+                ToastType = ToastType.Warm,
                 Content = StringResources.Select_Up_To_Document
             };
             EventAggregator.Instance.Publish("Notify_ShowChatPanelToast", toastModel);
@@ -472,7 +472,7 @@ public partial class ChatPanelVM : VMBase
         {
             var toastModel = new ToastModel()
             {
-                ToastType = ToastType.Warning,
+                ToastType = ToastType.Warm,
                 Content = StringResources.Tip_FileSize_Tip10
             };
             EventAggregator.Instance.Publish("Notify_ShowChatPanelToast", toastModel);

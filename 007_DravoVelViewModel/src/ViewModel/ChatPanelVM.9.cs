@@ -1,42 +1,29 @@
 using Microsoft.Win32;
-using DravoVel.Assist.Messenger;
-using DravoVel.Assist.OfficeAutomation;
-using DravoVel.Communication.Requester.AILake;
 using DravoVel.Framework;
 using DravoVel.Model.Entity;
+using DravoVel.Model.Entity.Applet;
 using DravoVel.Model.Entity.Chat;
 using DravoVel.Model.Entity.Device;
-using DravoVel.Model.Enum;
-using DravoVel.ViewModel.Entity;
 using System.Windows;
 using System.IO;
 using System.Windows.Forms;
 using DravoVel.Assist;
 using System.Diagnostics;
-using DravoVel.Framework.AppManager;
 using DravoVel.Localization;
 using DravoVel.Framework.Notify;
-using DravoVel.Assist.CheckSafety;
 using Microsoft.Windows;
 using ApplicationModel = System.Windows.Application;
 using DravoVel.Framework.Configuration;
 using DravoVel.Communication;
-using Message = DravoVel.Framework.Notify.Message;
 using DravoVel.Assist.Native;
 using System.Drawing;
 using DravoVel.Assist.BaiYing;
 
 using DravoVel.Assist.EvritraId;
-using DravoVel.Communication.Helper;
-using DravoVel.Communication.Encryption;
 using DravoVel.Model.Data;
 using System.Threading.Tasks;
-using DravoVel.Assist.AIDD;
-using DravoVel.Communication.Requester;
 
-using DravoVel.Communication.Services.MXM;
 using DravoVel.ViewModel.Global;
-using DravoVel.Assist.CheckSafety.enums;
 
 
 namespace DravoVel.ViewModel.ViewModel;
@@ -66,18 +53,18 @@ public partial class ChatPanelVM : VMBase
             // Only a safety termination is shown to the user. It is turned into an ErrorLink chunk
             // so that the switch below builds the no-result card; every other error leaves the
             // panel unchanged.
-            if (result.ErrorCode == EErrorCode.ConversationSafetyTerminated)
+            if (result.ErrorCode == EntityResultErrorCode.ConversationSafetyTerminated)
             {
                 // A termination can arrive without a payload, so an empty model is created here.
                 // Later steps read result.Result and chat without a null check.
                 if (result.Result == null)
                 {
                     result.Result = new ChatBaseModel();
-                    result.Result.ChatType = ChatType.ErrorLink;
+                    result.Result.ChatType = ChatType.Null;
                 }
                 else
                 {
-                    result.Result.ChatType = ChatType.ErrorLink;
+                    result.Result.ChatType = ChatType.Null;
                 }
 
             }
@@ -90,7 +77,7 @@ public partial class ChatPanelVM : VMBase
 
         if (chat?.IsValidResp ?? false)
         {
-            ChatStatus = ChatMessageStatus.Answering;
+            ChatStatus = ChatMessageStatus.Requesting;
             Logs.Log($"ChatPanelVM ChatNormalReceive Chat responding");
         }
 
@@ -158,7 +145,7 @@ public partial class ChatPanelVM : VMBase
         ChatType type = chat.ChatType;
         switch (type)
         {
-            case ChatType.Normal:
+            case ChatType.Chat:
                 // A new sentence id starts a new answer. The file lists are shared with the
                 // previous card by reference, so clearing them also empties that card's lists.
                 if (_lastSentenceId != chat.SentenceId)
@@ -234,7 +221,7 @@ public partial class ChatPanelVM : VMBase
                 }
 
                 break;
-            case ChatType.Widget:
+            case ChatType.WidgetResolved:
                 // A widget card is marked as ended as soon as it is created. Later chunks update
                 // its text and its Resolved state.
                 if (_currentChat is ChatWidgetResolvedModel)
@@ -251,7 +238,7 @@ public partial class ChatPanelVM : VMBase
                 }
 
                 break;
-            case ChatType.MagicWidget:
+            case ChatType.Magic:
                 // Magic widget chunks each bring at most one file. The first file gives the widget
                 // name and the second gives the answer text, so the two fields stay empty until
                 // enough files have arrived.
@@ -324,7 +311,7 @@ public partial class ChatPanelVM : VMBase
                 AutoPlayVidoe(chat);
                 break;
 
-            case ChatType.ErrorLink:
+            case ChatType.Null:
                 AutoPlayVidoe(chat);
                 CreateNoResultCard(chat as ChatAnswerNullModel);
                 break;
@@ -368,7 +355,7 @@ public partial class ChatPanelVM : VMBase
                     Conversations.Add(_currentChat);
                 }
                 break;
-            case ChatType.Dolby:
+            case ChatType.DeviceDolby:
                 if (_currentChat is ChatAnswerDeviceDolbyModel)
                 {
                     _currentChat.ChatText += chat.ChatText;
@@ -385,7 +372,7 @@ public partial class ChatPanelVM : VMBase
                 }
                 break;
 
-            case ChatType.DevicePortableStorage:
+            case ChatType.DeviceUSB:
                 if (_currentChat is ChatAnswerDeviceUSBModel)
                 {
                     _currentChat.ChatText += chat.ChatText;
@@ -440,7 +427,7 @@ public partial class ChatPanelVM : VMBase
                 }
                 break;
 
-            case ChatType.DeviceHardwareInfo:
+            case ChatType.DeviceHardware:
                 if (_currentChat is ChatAnswerHardwareInfoModel)
                 {
                     _currentChat.ChatText += chat.ChatText;
@@ -453,11 +440,11 @@ public partial class ChatPanelVM : VMBase
                 }
                 break;
 
-            case ChatType.DocumentServicesDualFusion:
+            case ChatType.DualFusion:
                 CreateDualFusionCard(chat as ChatAnswerDualFusionModel);
                 break;
 
-            case ChatType.UserExitDocumentServicesDualFusion:
+            case ChatType.ExitDualFusion:
                 CreateExitDualFusionCard(chat as ChatAnswerExitDualFusionModel);
                 break;
             case ChatType.DeviceBattery:
@@ -473,7 +460,7 @@ public partial class ChatPanelVM : VMBase
                 }
                 break;
 
-            case ChatType.DocumentSummary:
+            case ChatType.DocSummary:
                 if (_currentChat is ChatAnswerDocumentSummaryModel)
                 {
                     if (chat.Files?.Count > 0)
@@ -489,7 +476,7 @@ public partial class ChatPanelVM : VMBase
                 }
                 AutoPlayVidoe(chat);
                 break;
-            case ChatType.DocumentTranslate:
+            case ChatType.Translation:
                 if (_currentChat is ChatAnswerTranslationModel)
                 {
                     if (chat.Files?.Count > 0)
@@ -537,7 +524,7 @@ public partial class ChatPanelVM : VMBase
                 }
                 break;
 
-            case ChatType.DocumentOptimization:
+            case ChatType.DocRefine:
                 if (_currentChat is ChatAnswerDocumentPolishingModel)
                 {
                     if (chat.Files?.Count > 0)
@@ -562,7 +549,7 @@ public partial class ChatPanelVM : VMBase
                 Conversations.Add(_currentChat);
                 break;
 
-            case ChatType.DualFusionLocalModelClose:
+            case ChatType.Switch_To_Cloud:
                 if (_currentChat is ChatAnswerLocalModelCloseModel)
                 {
                     _currentChat.ChatText += chat.ChatText;
@@ -576,7 +563,7 @@ public partial class ChatPanelVM : VMBase
                 break;
             // This chunk adds no card. It stores the sub-menu intents and marks the open card as
             // not yet valid.
-            case ChatType.AIDDLocalPeripheralsSub://设备转计算机外设，增加二级菜单节点
+            case ChatType.DevicePE://设备转计算机外设，增加二级菜单节点
                 if (chat is DeviceToPEModel)
                 {
                     _currentChat.IsValidResp = false;
@@ -591,7 +578,7 @@ public partial class ChatPanelVM : VMBase
                 }
                 break;
 
-            case ChatType.AIDDBattery://设备问答提到开机问卡片，增加二级菜单节点
+            case ChatType.DeviceToAskCard://设备问答提到开机问卡片，增加二级菜单节点
                 if (chat is DeviceToAskCardModel)
                 {
                     _currentChat.IsValidResp = false;
@@ -680,7 +667,7 @@ public partial class ChatPanelVM : VMBase
                 {
                     chat.ChatText = Conversations?.LastOrDefault()?.ChatText;
                     _currentChat = chat;
-                    OpenApplet(DetectAppletType.AIPPT.ToString(), chat.ChatText);
+                    OpenApplet(AppletType.AIPPT.ToString(), chat.ChatText);
                     Conversations?.Add(_currentChat);
                 }
 
@@ -716,7 +703,7 @@ public partial class ChatPanelVM : VMBase
         // An ended Normal or MeetingInvitation answer with blank text is replaced by a no-result
         // card. That card is added only when the last card is not already a no-result card, so
         // repeated empty chunks show it once.
-        var isShowNormalNoResult = _currentChat.ChatType == ChatType.Normal && _currentChat.IsEnd && string.IsNullOrWhiteSpace(_currentChat.ChatText);
+        var isShowNormalNoResult = _currentChat.ChatType == ChatType.Chat && _currentChat.IsEnd && string.IsNullOrWhiteSpace(_currentChat.ChatText);
         var isShowRelevantNoResult = _currentChat.ChatType == ChatType.MeetingInvitation && _currentChat.IsEnd && string.IsNullOrWhiteSpace(_currentChat.ChatText);
         if (isShowNormalNoResult || isShowRelevantNoResult)//数据为空
         {
@@ -760,7 +747,7 @@ public partial class ChatPanelVM : VMBase
         if (chat.IsEnd)
         {
             _conversations.Last().IsEnd = true;
-            ChatStatus = ChatMessageStatus.WaitingUserInput;
+            ChatStatus = ChatMessageStatus.Wait;
             _isRegenerate = false;
             // The empty-content text replaces the empty text only for normal answers that end with
             // no text.

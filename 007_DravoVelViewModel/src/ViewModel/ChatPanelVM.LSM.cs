@@ -1,40 +1,23 @@
 namespace DravoVel.ViewModel.ViewModel
 {
-    using DravoVel.ViewModel.Model;
     using DravoVel.ViewModel.Business;
-    using DravoVel.ViewModel.Enum;
-    using DravoVel.ViewModel.WindowHelper;
     using System;
     using System.Linq;
     using System.Windows;
     using System.Windows.Threading;
     using DravoVel.Assist.Helper;
     using DravoVel.Assist.LocalPlayer;
-    using DravoVel.Assist.LocalRecord;
-    using DravoVel.Assist.Models;
     using DravoVel.Framework.Command;
     using DravoVel.Framework.Configuration;
-    using DravoVel.Framework.FileSystem;
-    using DravoVel.Framework.Logs;
     using DravoVel.Framework.Notify;
-    using DravoVel.Framework.Win32;
-    using DravoVel.Framework.Win32.Interop;
     using DravoVel.Localization;
     using DravoVel.Model;
-    using DravoVel.Model.Const;
     using DravoVel.Model.Data;
     using DravoVel.Model.Entity;
     using DravoVel.Model.Entity.Device;
-    using DravoVel.Model.Help;
-    using DravoVel.Model.Line;
     using DravoVel.ViewModel.Global;
     using DravoVel.ViewModel.Helper;
-    using DravoVel.Ui.Common.Controls;
-    using DravoVel.ViewModel.DataHelper;
-    using DravoVel.ViewModel.Apps;
     using DravoVel.Communication.LSM;
-    using DravoVel.ViewModel.Helper.LSM;
-    using DravoVel.Communication.Manager;
     public partial class ChatPanelVM : VMBase
     {
         public RelayCommand OpenDualFusionCommand { get; set; }
@@ -46,7 +29,7 @@ namespace DravoVel.ViewModel.ViewModel
             // If a temporary avatar is active, it is closed before the dual-screen extension
             // opens; the handler is removed first so a late leave notification cannot close the
             // card a second time.
-            if (await LSMCommandControl.SendLSMCommandAsync(LSMCommand.Command_CheckTempAvatar))
+            if (await LSMCommandControl.SendLSMCommandAsync(LSMCommand.GetDigitalAvatarState))
             {
                 LogHelper.Instance.Info(LogModule.Chat, $"ChatPanelVM OnOpenDualFusionCommand TempAvatar Exist");
                 // 判断正在临时空间

@@ -1,29 +1,19 @@
-using DravoVel.Assist.Constant;
-using DravoVel.Assist.FileReadWrite;
 using DravoVel.Assist.LocalPlayer;
-using DravoVel.Assist.LogWriter;
 using DravoVel.Assist.EvritraId;
 using DravoVel.Assist.Network;
-using DravoVel.Communication.Network;
-using DravoVel.Communication.Network.Common;
-using DravoVel.Communication.NetAsync;
 using DravoVel.Framework.Command;
 using DravoVel.Framework.Configuration;
-using DravoVel.Framework.Crypto;
 using static DravoVel.Framework.Logs;
 using DravoVel.Framework.Notify;
 using DravoVel.Framework.Office;
-using DravoVel.Framework.Services;
 using DravoVel.Localization;
 using DravoVel.Model;
 using DravoVel.Model.Data;
-using DravoVel.Model.Data.Chat;
 using DravoVel.Model.Entity;
 using DravoVel.Model.Entity.Chat;
 using DravoVel.Model.Enums;
 using DravoVel.ViewModel.Business;
 using DravoVel.ViewModel.Global;
-using DravoVel.ViewModel.Manager;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -41,7 +31,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-using ErrorEventArgs = DravoVel.Communication.NetSocket.Protocol.SocketIO.Misc.ErrorEventArgs;
 using LogArgs = DravoVel.Framework.Logs.LogArgs;
 
 namespace DravoVel.ViewModel.ViewModel
@@ -101,9 +90,6 @@ namespace DravoVel.ViewModel.ViewModel
         public ChatType CurrentTtype { set; get; }
 
         private bool _mainSwitch;
-        private bool? _dolbyIsenabled;
-      
-        private DispatcherTimer timer;
         private bool _isShowUsingVirtualAvatar;
 
         public bool IsEnabledOOBEAI
@@ -438,7 +424,7 @@ namespace DravoVel.ViewModel.ViewModel
                     // Offline, no request is queued and the side panel is left as it is.
                     ToastModel toast = new ToastModel()
                     {
-                        ToastType = ToastType.Warning,
+                        ToastType = ToastType.Warm,
                         Content = StringResources.Network_Disconnect_Tips
                     };
 
@@ -473,7 +459,7 @@ namespace DravoVel.ViewModel.ViewModel
             // switches unchanged.
             if (!NetworkTool.IsConnectedToInternet())
             {
-                VMLocator.Instance.MainVM.ShowChatPanlToastControl(ToastType.Warning, StringResources.AccountUnblocking_Submit_FailTip);
+                VMLocator.Instance.MainVM.ShowChatPanlToastControl(ToastType.Warm, StringResources.AccountUnblocking_Submit_FailTip);
                 return;
             }
             // When something was already selected, the old card is reset and the new card is
@@ -806,7 +792,7 @@ namespace DravoVel.ViewModel.ViewModel
             }
             // Related-search answers toggle the file panel instead of the detail panel. If the
             // related-file or knowledge-base panel is showing, it is closed.
-            if (model.ChatType == ChatType.RelevantSearch)
+            if (model.ChatType == ChatType.Relevant)
             {
                 if (StateManager.CurrentSideExtend == SideExtendMode.RelativeFile)
                 {

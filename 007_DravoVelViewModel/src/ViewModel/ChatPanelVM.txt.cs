@@ -1,7 +1,6 @@
 namespace DravoVel.ViewModel.ViewModel
 {
     using DravoVel.ViewModel.Business;
-    using DravoVel.ViewModel.WindowHelper;
     using System.Windows.Controls;
     using System.Windows;
     using System;

@@ -6,7 +6,6 @@ using DravoVel.Framework.Notify;
 using DravoVel.Model.Entity;
 using DravoVel.Model;
 using DravoVel.Model.Enums;
-using DravoVel.Model.Global;
 using DravoVel.ViewModel.Global;
 using System.Runtime.InteropServices.WindowsRuntime;
 using System.Windows;
@@ -64,9 +63,9 @@ namespace DravoVel.ViewModel.ViewModel
             // If the init command fails, a start command is tried instead, and the open fails only
             // when both fail. This avoids a hard failure when the service rejects init but can
             // still start.
-            if (!await LSMCommandControl.SendLSMCommandAsync(LSMCommand.DualCameraInit))
+            if (!await LSMCommandControl.SendLSMCommandAsync(LSMCommand.GetDualCameraState))
             {
-                if (!await LSMCommandControl.SendLSMCommandAsync(LSMCommand.DualCameraStart))
+                if (!await LSMCommandControl.SendLSMCommandAsync(LSMCommand.EntryDualCameraMode))
                 {
                     ToastModel toast = new ToastModel()
                     {
@@ -100,7 +99,7 @@ namespace DravoVel.ViewModel.ViewModel
 
             ToastModel model = new ToastModel()
             {
-                ToastType = ToastType.Tip,
+                ToastType = ToastType.Info,
                 Content = StringResources.DualFusion_Using,
                 FirstButtonContent = StringResources.DualFusion_Exit,
                 FirstButtonCommand = ExitDualFusion,
@@ -127,10 +126,10 @@ namespace DravoVel.ViewModel.ViewModel
                     await LSMCommandControl.SetDualCameraLayoutModeAsync((int)DualCameraLayoutMode.PIP);
                     break;
                 case "BuiltIn":
-                    await LSMCommandControl.SetDualCameraLayoutModeAsync((int)DualCameraLayoutMode.PrimaryCamera);
+                    await LSMCommandControl.SetDualCameraLayoutModeAsync((int)DualCameraLayoutMode.Integrated);
                     break;
                 case "External":
-                    await LSMCommandControl.SetDualCameraLayoutModeAsync((int)DualCameraLayoutMode.SecondaryCamera);
+                    await LSMCommandControl.SetDualCameraLayoutModeAsync((int)DualCameraLayoutMode.External);
                     break;
                 default:
                     break;
@@ -329,7 +328,7 @@ namespace DravoVel.ViewModel.ViewModel
             {
                 Log("DualFusionPageVM CloseDualFusion SendLSMCommandAsync");
                 EventAggregator.Instance.Publish("Notify_ResetToast");
-                await LSMCommandControl.SendLSMCommandAsync(LSMCommand.DualCameraStop);
+                await LSMCommandControl.SendLSMCommandAsync(LSMCommand.ExitDualCameraMode);
             }
 
             EventAggregator.Instance.Publish("Notify_SideChanged", SideExtendMode.Hide);

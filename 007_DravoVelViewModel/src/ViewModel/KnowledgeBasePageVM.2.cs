@@ -46,7 +46,7 @@ namespace DravoVel.ViewModel.ViewModel
                 // only a warning is shown.
                 if (!OfficeCheckManager.Instance.IsAnyOfficeInstalled())
                 {
-                    ToastModel toastModel = new ToastModel { ToastType = ToastType.Warn, Content = StringResources.KnowBaseNoneInstalled };
+                    ToastModel toastModel = new ToastModel { ToastType = ToastType.Warm, Content = StringResources.KnowBaseNoneInstalled };
                     EventAggregator.Instance.Publish("Notify_ShowToast", toastModel);
                     return;
                 }
@@ -70,7 +70,7 @@ namespace DravoVel.ViewModel.ViewModel
                             }
                             else
                             {
-                                ToastModel toastModel = new ToastModel { ToastType = ToastType.Warn, Content = StringResources.KnowBaseEmptyDoc };
+                                ToastModel toastModel = new ToastModel { ToastType = ToastType.Warm, Content = StringResources.KnowBaseEmptyDoc };
                                 EventAggregator.Instance.Publish("Notify_ShowToast", toastModel);
                             }
                         }
@@ -84,7 +84,7 @@ namespace DravoVel.ViewModel.ViewModel
                             }
                             else
                             {
-                                ToastModel toastModel = new ToastModel { ToastType = ToastType.Warn, Content = StringResources.Tip_FileSize_Tip };
+                                ToastModel toastModel = new ToastModel { ToastType = ToastType.Warm, Content = StringResources.Tip_FileSize_Tip };
                                 // The size warning goes to the chat panel toast channel, unlike
                                 // the other warnings here.
                                 EventAggregator.Instance.Publish("Notify_ShowChatPanelToast", toastModel);
@@ -100,7 +100,7 @@ namespace DravoVel.ViewModel.ViewModel
                             }
                             else
                             {
-                                ToastModel toastModel = new ToastModel { ToastType = ToastType.Warn, Content = StringResources.KnowBase_LiMit_DeleteTipThree };
+                                ToastModel toastModel = new ToastModel { ToastType = ToastType.Warm, Content = StringResources.KnowBase_LiMit_DeleteTipThree };
                                 EventAggregator.Instance.Publish("Notify_ShowToast", toastModel);
                             }
                         }
@@ -238,7 +238,7 @@ namespace DravoVel.ViewModel.ViewModel
                 _isUIOpt = true;
                 if (!OfficeCheckManager.Instance.IsAnyOfficeInstalled())
                 {
-                    ToastModel toastModel = new ToastModel { ToastType = ToastType.Warn, Content = StringResources.KnowBaseNoneInstalled };
+                    ToastModel toastModel = new ToastModel { ToastType = ToastType.Warm, Content = StringResources.KnowBaseNoneInstalled };
                     EventAggregator.Instance.Publish("Notify_ShowToast", toastModel);
                     return;
                 }
@@ -458,7 +458,7 @@ namespace DravoVel.ViewModel.ViewModel
             try
             {
                 // 获取当前文件夹下的文档
-                var documentsInfo = await Task.Run(async () =>
+                var documentsInfo = await Task.Run(() =>
                 {
                     lock (lockObject)
                     {
@@ -685,7 +685,7 @@ namespace DravoVel.ViewModel.ViewModel
                                         string[] keyWords = source.ErrorDescription.Split(':');
                                         if (keyWords.Length > 1)
                                         {
-                                            ToastModel toastModel = new ToastModel { ToastType = ToastType.Warn, Content = keyWords[1] };
+                                            ToastModel toastModel = new ToastModel { ToastType = ToastType.Warm, Content = keyWords[1] };
                                             EventAggregator.Instance.Publish("Notify_ShowToast", toastModel);
                                         }
                                     }

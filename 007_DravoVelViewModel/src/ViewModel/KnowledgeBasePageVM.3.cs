@@ -1,22 +1,14 @@
-using DravoVel.Assist.File;
 using DravoVel.Assist.LocalFile;
 using DravoVel.Framework;
-using DravoVel.Framework.Entity;
-using DravoVel.Framework.Global;
-using DravoVel.Framework.Logging;
 using DravoVel.Framework.NamedPipe;
-using DravoVel.Framework.Network;
 using DravoVel.Framework.Notify;
 using DravoVel.Framework.Office;
-using DravoVel.Framework.Security;
 using DravoVel.Localization;
 using DravoVel.Model.Data;
 using DravoVel.Model.Entity;
 using DravoVel.Model.Enums;
-using DravoVel.Model.Json;
 using DravoVel.ViewModel.Business;
 using DravoVel.ViewModel.Global;
-using DravoVel.ViewModel.Helper;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -268,7 +260,7 @@ namespace DravoVel.ViewModel.ViewModel
                                              // 灰色提示
                                              ToastModel toastModel = new ToastModel
                                              {
-                                                 ToastType = ToastType.Warning,
+                                                 ToastType = ToastType.Warm,
                                                  Content = StringResources.KnowBase_LiMit_DeleteTipTwo
                                              };
                                              EventAggregator.Instance.Publish("Notify_ShowToast", toastModel);
@@ -400,7 +392,7 @@ namespace DravoVel.ViewModel.ViewModel
                                                 // 灰色提示
                                                 ToastModel toastModel = new ToastModel
                                                 {
-                                                    ToastType = ToastType.Warning,
+                                                    ToastType = ToastType.Warm,
                                                     Content = StringResources.KnowBase_LiMit_DeleteTipOne
                                                 };
                                                 EventAggregator.Instance.Publish("Notify_ShowToast", toastModel);
@@ -487,7 +479,7 @@ namespace DravoVel.ViewModel.ViewModel
                                 // 灰色提示
                                 ToastModel toastModel = new ToastModel
                                 {
-                                    ToastType = ToastType.Warning,
+                                    ToastType = ToastType.Warm,
                                     Content = StringResources.KnowBase_LiMit_DeleteTipOne
                                 };
                                 EventAggregator.Instance.Publish("Notify_ShowToast", toastModel);
@@ -631,7 +623,7 @@ namespace DravoVel.ViewModel.ViewModel
                 {
                     ToastModel toastModel = new ToastModel
                     {
-                        ToastType = ToastType.Warning,
+                        ToastType = ToastType.Warm,
                         Content = StringResources.KnowBaseNoneInstalled
                     };
                     EventAggregator.Instance.Publish("Notify_ShowToast", toastModel);
@@ -649,7 +641,7 @@ namespace DravoVel.ViewModel.ViewModel
                     {
                         ToastModel toastModel = new ToastModel
                         {
-                            ToastType = ToastType.Warning,
+                            ToastType = ToastType.Warm,
                             Content = StringResources.KnowBaseEmptyDoc
                         };
                         EventAggregator.Instance.Publish("Notify_ShowToast", toastModel);
@@ -666,7 +658,7 @@ namespace DravoVel.ViewModel.ViewModel
                     {
                         ToastModel toastModel = new ToastModel
                         {
-                            ToastType = ToastType.Warning,
+                            ToastType = ToastType.Warm,
                             Content = StringResources.Tip_FileSize_Tip
                         };
                         // The oversize warning goes to the chat-panel toast channel, unlike the
@@ -688,7 +680,7 @@ namespace DravoVel.ViewModel.ViewModel
                     {
                         ToastModel toastModel = new ToastModel
                         {
-                            ToastType = ToastType.Warning,
+                            ToastType = ToastType.Warm,
                             Content = StringResources.KnowBase_LiMit_DeleteTipThree
                         };
                         EventAggregator.Instance.Publish("Notify_ShowToast", toastModel);
@@ -754,10 +746,10 @@ namespace DravoVel.ViewModel.ViewModel
                             // upload page instead.
                             if (fileModel != null)
                             {
-                                _tipFiles.Add([fileModel.FileName, _pathUtf16, newPath, fileModel.FullPath]);
+                                _tipFiles.Add([fileModel.FileName, _pathUtf16, newPath, fileModel.Path]);
                                 ToastModel toastModel = new ToastModel
                                 {
-                                    ToastType = ToastType.Warning,
+                                    ToastType = ToastType.Warm,
                                     Content = StringResources.KnowBase_LiMit_AddTipTwo
                                 };
                                 EventAggregator.Instance.Publish("Notify_ShowToast", toastModel);

@@ -6,21 +6,15 @@ using System.Net.WebSockets;
 using DravoVel.Communication;
 using DravoVel.Localization;
 using DravoVel.Model.Entity;
-using DravoVel.Model.Entity.Context;
-using DravoVel.Model.Data.GraphinAid;
-using DravoVel.ViewModel.Tools;
 using DravoVel.ViewModel.ViewModel;
 using System.Collections.Generic;
 using DravoVel.Model.Data;
-using DravoVel.Controls;
 using System.Windows.Controls;
 using DravoVel.ViewModel.Business;
 using System.Linq;
 using System.Threading.Tasks;
-using DravoVel.Utility;
 using DravoVel.Framework;
 using System.Collections.Concurrent;
-using DravoVel.ViewModel.Command;
 namespace DravoVel.ViewModel.ViewModel
 {
     public partial class KnowledgeBasePageVM : VMBase

@@ -1,11 +1,7 @@
 using DravoVel.Framework;
 using DravoVel.Framework.Notify;
-using DravoVel.Localization.Extensions;
-using DravoVel.Localization.Model;
 using DravoVel.Model.Entity;
-using DravoVel.ViewModel.Communication.Document;
 using DravoVel.ViewModel.Global;
-using Microsoft.EntityFrameworkCore;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -15,6 +11,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
+using Microsoft.EntityFrameworkCore;
 
 namespace DravoVel.ViewModel.ViewModel;
 
@@ -27,7 +24,7 @@ public partial class KnowledgeBasePageVM : VMBase
     /// 3 for the folder if any item is 3, otherwise 2. Cancellation ends the method quietly, and
     /// the finally block always resets the shared flags.
     /// </summary>
-    public async Task SetCatalogPath_Handler(string directoryPath, bool isIO = false)
+    public async Task GetAllDocumentsTasks(string directoryPath, bool isIO = false)
     {
         if (isIO == true)
         {
@@ -67,7 +64,7 @@ public partial class KnowledgeBasePageVM : VMBase
         {
             // Clearing this makes the first pass read from the database rather than reuse a list
             // from an earlier run.
-            cachedDocumentsInfo = null; // SetCatalogPath_Handler 호출 시 cachedDocumentsInfo 초기화
+            cachedDocumentsInfo = null; // GetAllDocumentsTasks 호출 시 cachedDocumentsInfo 초기화
         }
 
         bool isCanceledOrFaulted = false; // 취소 또는 예외 발생 여부를 나타내는 플래그
@@ -422,7 +419,7 @@ public partial class KnowledgeBasePageVM : VMBase
     }
 
     /// <summary>
-    /// Cancels the running analysis and installs a fresh source, so the next SetCatalogPath_Handler
+    /// Cancels the running analysis and installs a fresh source, so the next GetAllDocumentsTasks
     /// call gets a live token. The animation handler is kept for reuse.
     /// </summary>
     private async void SetCancelAnalysing_Handler()

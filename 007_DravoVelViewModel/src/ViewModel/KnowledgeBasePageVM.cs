@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Threading;
@@ -285,7 +286,7 @@ namespace DravoVel.ViewModel.ViewModel
                             {
                                 ToastModel toastModel = new ToastModel
                                 {
-                                    ToastType = ToastType.Warning,
+                                    ToastType = ToastType.Warm,
                                     Content = StringResources.KnowLedgeBase_FileErr_LargerThan500
                                 };
 
@@ -298,7 +299,7 @@ namespace DravoVel.ViewModel.ViewModel
                             {
                                 ToastModel toastModel = new ToastModel
                                 {
-                                    ToastType = ToastType.Warning,
+                                    ToastType = ToastType.Warm,
                                     Content = StringResources.KnowBase_LiMit_DocType,
                                 };
 
@@ -311,7 +312,7 @@ namespace DravoVel.ViewModel.ViewModel
                             {
                                 ToastModel toastModel = new ToastModel
                                 {
-                                    ToastType = ToastType.Warning,
+                                    ToastType = ToastType.Warm,
                                     Content = StringResources.KnowLedgeBase_FileErr_500orDocType,
                                 };
 

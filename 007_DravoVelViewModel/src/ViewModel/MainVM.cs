@@ -1,13 +1,9 @@
 using DravoVel.Assist;
-using DravoVel.Assist.CacheManager;
 using DravoVel.Assist.FeatureConfig;
 using DravoVel.Assist.Ludp;
 using DravoVel.Assist.EvritraId;
 using DravoVel.Assist.LocalPlayer;
 using DravoVel.Assist.Network;
-using DravoVel.Assist.Security;
-using DravoVel.Assist.Tts;
-using DravoVel.Assist.Utils;
 using DravoVel.Communication.Service;
 using DravoVel.Framework;
 using DravoVel.Framework.Command;
@@ -450,7 +446,7 @@ namespace DravoVel.ViewModel.ViewModel
             {
                 var tm = new ToastModel()
                 {
-                    ToastType = ToastType.Default,
+                    ToastType = ToastType.Info,
                     Content = StringResources.Tip_CloudVoice_Tip
                 };
                 Notify_ShowChatPanelToast(tm);

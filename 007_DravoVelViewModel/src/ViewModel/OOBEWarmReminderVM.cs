@@ -12,6 +12,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Timers;
+using Timer = System.Timers.Timer;
 using System.Windows;
 using System.Windows.Threading;
 
@@ -354,6 +355,7 @@ namespace DravoVel.ViewModel.ViewModel
                 // The field is updated first, because the check below reads the new value rather
                 // than the incoming parameter.
                 SetProperty(ref _isApplyPublicBeta, value, "IsApplyPublicBeta");
+                if (_isApplyPublicBeta) ShowSysNotify($"-PublicBeta \"{DravoVel.Localization.StringResources.OOBE_PublicBeta_Applied}\"");
                 // Leaving the beta clears the stored toast token, so the notification helper no
                 // longer has the access token copied in by ShowSysNotify; an already empty token
                 // is left alone.
@@ -705,7 +707,7 @@ namespace DravoVel.ViewModel.ViewModel
                 IsShowWarmReminder = false;
                 // Login is shown when the user is not signed in, or when a public beta is running
                 // and the stored apply status is not a successful application.
-                if ((!AccountManager.IsLogin) || ((AppConfiguration.Instance.IfPublicBeta) && (AppConfiguration.Instance.ApplyStatus != (int)PublicBetaStatus.APPLY_SUCESS)))
+                if ((!AccountManager.IsLogin) || ((AppConfiguration.Instance.IfPublicBeta) && (AppConfiguration.Instance.ApplyStatus != (int)PublicBetaStatus.ApplyApproved)))
                 {
                     IsShowLogin = true;
                 }

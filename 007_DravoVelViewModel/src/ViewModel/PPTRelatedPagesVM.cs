@@ -194,7 +194,7 @@ namespace DravoVel.ViewModel.ViewModel
                 {
                     var toast = new ToastModel
                     {
-                        ToastType = Model.Enums.ToastType.Warning,
+                        ToastType = Model.Enums.ToastType.Warm,
                         Content = obj.Message
                     };
                     EventAggregator.Instance.Publish("Notify_ShowChatPanelToast", toast);

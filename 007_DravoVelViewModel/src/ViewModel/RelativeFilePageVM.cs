@@ -91,7 +91,7 @@ namespace DravoVel.ViewModel.ViewModel
             Logs.Log("RelativeFilePageVM OnPreviewFileCommand");
             // Only TYPE_OTHER gets an error toast. Other unlisted types fall through and are
             // ignored without any message.
-            if (file != null && file.FileType == Model.Entity.ChatSelectFileIconType.TYPE_OTHER)
+            if (file != null && file.FileType == Model.Entity.ChatSelectFileIconType.OTHER)
             {
                 VMLocator.Instance.MainVM.ShowToastControl(Model.Enums.ToastType.Error, StringResources.Preview_File_NotSupport);
                 return;
@@ -104,12 +104,12 @@ namespace DravoVel.ViewModel.ViewModel
                 return;
             }
             // 支持：图片、pdf、txt、json、log、csv
-            if (file.FileType == ChatSelectFileIconType.TYPE_IMAGE ||
-                file.FileType == ChatSelectFileIconType.TYPE_PDF ||
-                file.FileType == ChatSelectFileIconType.TYPE_TXT ||
-                file.FileType == ChatSelectFileIconType.TYPE_JSON ||
-                file.FileType == ChatSelectFileIconType.TYPE_LOG || 
-                file.FileType == ChatSelectFileIconType.TYPE_CSV)
+            if (file.FileType == ChatSelectFileIconType.Image ||
+                file.FileType == ChatSelectFileIconType.PDF ||
+                file.FileType == ChatSelectFileIconType.TXT ||
+                file.FileType == ChatSelectFileIconType.JSON ||
+                file.FileType == ChatSelectFileIconType.LOG || 
+                file.FileType == ChatSelectFileIconType.CSV)
             {
                 ShowPreview = true;
                 PreviewSource = file.PreviewPath;

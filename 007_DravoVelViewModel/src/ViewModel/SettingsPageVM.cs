@@ -13,7 +13,6 @@ using DravoVel.Model.Data;
 using DravoVel.Model.Entity;
 using DravoVel.Model.Entity.FeedBack;
 using DravoVel.Model.Entity.PromptBox;
-using DravoVel.Model.Entity.Setting;
 using DravoVel.Model.Enums;
 using DravoVel.ViewModel.Business;
 using DravoVel.ViewModel.Global;
@@ -1046,7 +1045,7 @@ namespace DravoVel.ViewModel.ViewModel
                 // The form is cleared only after the submit call returns without throwing. On
                 // failure the input stays but the panel is already hidden.
                 OnCancelFeedbackCommand();
-                ToastModel toast = new ToastModel { ToastType = ToastType.Succeeded, Content = StringResources.Feedback_Successful_Prompt, ShowToHome = false };
+                ToastModel toast = new ToastModel { ToastType = ToastType.Success, Content = StringResources.Feedback_Successful_Prompt, ShowToHome = false };
                 EventAggregator.Instance.Publish("Notify_ShowToast", toast);
             }
             catch (Exception ex)
@@ -1064,7 +1063,7 @@ namespace DravoVel.ViewModel.ViewModel
         /// <summary>
         /// 反馈类型
         /// </summary>
-        private FeedBackTypeEnum _feedBackType = FeedBackTypeEnum.AIFunctionProblem;
+        private FeedBackTypeEnum _feedBackType = FeedBackTypeEnum.FAULT;
 
         public FeedBackTypeEnum FeedBackType
         {
@@ -1186,7 +1185,7 @@ namespace DravoVel.ViewModel.ViewModel
             // Only the description is required. Contact details and images are optional.
             if (string.IsNullOrEmpty(ProblemDescription))
             {
-                ToastModel toast = new ToastModel { ToastType = ToastType.Fail, Content = StringResources.Tip_Fill_ProblemDescription, ShowToHome = false };
+                ToastModel toast = new ToastModel { ToastType = ToastType.Error, Content = StringResources.Tip_Fill_ProblemDescription, ShowToHome = false };
                 EventAggregator.Instance.Publish("Notify_ShowToast", toast);
             }
             else

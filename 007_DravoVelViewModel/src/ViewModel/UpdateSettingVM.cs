@@ -10,6 +10,7 @@ using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
+using App = System.Windows.Application;
 using DravoVel.Localization;
 
 namespace DravoVel.ViewModel.ViewModel

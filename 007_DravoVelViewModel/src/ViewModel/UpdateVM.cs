@@ -11,6 +11,7 @@ using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
+using App = System.Windows.Application;
 
 namespace DravoVel.ViewModel.ViewModel
 {

@@ -112,7 +112,7 @@ namespace DravoVel.WinUI.View.OOBE
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            EventAggregator.Instance.Publish("Notify_SideChanged", SideExtendMode.OOBECVPage);
+            EventAggregator.Instance.Publish("Notify_SideChanged", SideExtendMode.Hide);
         }
     }
 }

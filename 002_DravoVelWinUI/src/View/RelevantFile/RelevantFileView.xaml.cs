@@ -44,7 +44,7 @@ namespace DravoVel.WinUI.View.RelevantFile
             {
                 // The shared cache folder and the current UI culture are used so the preview
                 // matches the app language.
-                _webView2Env = await CoreWebView2Environment.CreateAsync(null, Webview2CachePath.WV2CachePath, new CoreWebView2EnvironmentOptions(null, ViewModel.Global.CultureInfoManager.CurrentUICulture.Name));
+                _webView2Env = await CoreWebView2Environment.CreateAsync(null, Webview2CachePath.WV2CachePath, new CoreWebView2EnvironmentOptions(null, DravoVel.ViewModel.Global.CultureInfoManager.CurrentUICulture.Name));
                 await webviewPdf.EnsureCoreWebView2Async(_webView2Env);
                 var dir = AppDomain.CurrentDomain.BaseDirectory;
                 Framework.Logs.Log($"RelevantFileView RelevantFileView_Loaded ExePath: {dir}");

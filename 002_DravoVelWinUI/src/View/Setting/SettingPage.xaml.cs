@@ -15,7 +15,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Diagnostics;
-using DravoVel.Model.Command;
 using DravoVel.Model.Enums;
 using System;
 using Microsoft.Web.WebView2.Core;

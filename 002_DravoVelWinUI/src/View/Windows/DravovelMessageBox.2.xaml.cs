@@ -1,5 +1,4 @@
 using DravoVel.Framework.Notify;
-using DravoVel.WinUI.Extensions;
 using DravoVel.WinUI.ViewModel;
 using System.Windows;
 using System.Windows.Controls;
@@ -18,41 +17,6 @@ namespace DravoVel.WinUI.View.Windows
         ScreenCenter,
         DravovelConversationWindow,
         DravovelExpandWindow,
-    }
-
-    /// <summary>
-    /// 消息提示的结果
-    /// </summary>
-    public enum DravovelMessageBoxResult
-    {
-        /// <summary>
-        /// None is the result when no button was chosen.
-        /// </summary>
-        None,
-        OK,
-        Cancel,
-        Yes,
-        No
-    }
-
-
-    /// <summary>
-    /// 消息提示的按钮
-    /// </summary>
-    public enum DravovelMessageBoxButton
-    {
-        /// <summary>
-        /// 只有一个按钮
-        /// </summary>
-        OK,
-        /// <summary>
-        /// 有两个按钮
-        /// </summary>
-        OKCancel,
-        /// <summary>
-        /// Two buttons, giving Yes or No.
-        /// </summary>
-        YesNo
     }
 
     /// <summary>

@@ -3,17 +3,12 @@ using System.Windows;
 using System.Windows.Controls;
 using DravoVel.ViewModel;
 using DravoVel.Localization;
-using Se;
 using static DravoVel.Framework.Helper.EnumHelper;
-using DravoVel.Framework.Util;
 using DravoVel.ViewModel.ViewModel;
-using DravoVel.Framework.Global;
 using DravoVel.Framework.Helper;
 using DravoVel.Framework;
 using DravoVel.Model.Entity.Chat;
-using DravoVel.Framework.DataBase;
 using DravoVel.Framework.Notify;
-using DravoVel.Framework.Request;
 using DravoVel.Framework.Configuration;
 using DravoVel.Model.Entity;
 using System.Windows.Forms;
@@ -21,8 +16,6 @@ using System.Windows.Threading;
 using Action = System.Action;
 using DravoVel.Model.Entity.PromptBox;
 using static DravoVel.WinUI.View.Windows.DravovelMessageBox;
-using static DravoVel.Model.Entity.Common.StartWindowInfo;
-using static DravoVel.Model.Entity.Explorer.ExplorerMessage;
 using Screen = System.Windows.Forms.Screen;
 using DravoVel.ViewModel.Global;
 
@@ -54,11 +47,6 @@ namespace DravoVel.WinUI.View.Windows
         No,
     }
 
-    public enum DravovelMessageBoxLocal
-    {
-        ScreenCenter,      //窗口在屏幕中心
-        DravovelConversationWindow,  //跟随UI主界面
-    }
     /// <summary>
     /// DravovelMessageBox.xaml 的交互逻辑
     /// </summary>

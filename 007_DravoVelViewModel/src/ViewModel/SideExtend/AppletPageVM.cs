@@ -2,12 +2,10 @@ using DravoVel.Assist.Applet.Runtime;
 using DravoVel.Assist.Applet;
 using DravoVel.Framework;
 using DravoVel.Framework.Notify;
-using DravoVel.Framework.XLWSAssist;
 using DravoVel.Model.Data.Resp;
 using DravoVel.Model.Entity.Applet;
 using DravoVel.Model.Entity;
 using DravoVel.ViewModel.Business;
-using DravoVel.ViewModel.Business.EdbAgent.AppletAgent;
 using DravoVel.ViewModel.Global;
 using System;
 using System.IO;
@@ -86,7 +84,7 @@ namespace DravoVel.ViewModel.ViewModel.SideExtend
             var details = JsonSerializeAssist.DeserializeByJsonNet<AppletDetails>(obj.Data?.ToString());
             // AI-type mini-apps are not launched in the external runtime; a missing or unparsable
             // payload is also skipped.
-            if (details == null || details.MiniAppType == (int)AppletType.Ai)
+            if (details == null || details.MiniAppType == (int)AppletType.AIPPT)
             {
                 return;
             }
@@ -201,11 +199,11 @@ namespace DravoVel.ViewModel.ViewModel.SideExtend
                 }
             }
 
-            if (AppletManager.Instance.Value.PendingRequest.AppletType == AppletType.XLWS)
+            if (AppletManager.Instance.Value.PendingRequest.AppletType == AppletType.Generic)
             {
                 loadUrl = $@"{CommonInfoProd.AppletIndexUrl}";
             }
-            else if (AppletManager.Instance.Value.PendingRequest.AppletType == AppletType.Ai)
+            else if (AppletManager.Instance.Value.PendingRequest.AppletType == AppletType.AIPPT)
             {
                 // The message is escaped so spaces or ampersands cannot break the query string;
                 // null becomes an empty prompt.

@@ -1,4 +1,4 @@
-namespace DravoVel.WinUI
+namespace DravoVel.ViewModel.Global
 {
     /// <summary>
     /// Process-wide layout values shared between windows; all start at 0 until something assigns
