@@ -30,7 +30,9 @@ public class Service
     private string _appealProgress = "";
 
     private class Sentence { public string Content, Type, Time; public bool Regen; }
-    private class Session { public string Id = Guid.NewGuid().ToString(); public List<Sentence> Sentences = new(); }
+    private class Session { public string Id; public List<Sentence> Sentences = new(); }
+    // The app sorts sessions by their ids as integers: ids count up.
+    private int _lastSessionId;
     private readonly List<Session> _sessions = new();
     private Session _current;
     private readonly Dictionary<string, CancellationTokenSource> _answers = new();
@@ -131,11 +133,10 @@ public class Service
                         answer.Cancel();
                     return Ok(null);
                 case "AIGCCreateSession":
-                    _current = new Session();
-                    _sessions.Add(_current);
+                    _current = NewSession();
                     return Ok(new JsonObject { ["id"] = _current.Id });
                 case "AIGCGetAllSession":
-                    return Ok(new JsonArray(_sessions.Where(s => s.Sentences.Count > 0).Reverse().Select(SessionInfo).ToArray()));
+                    return Ok(new JsonArray(_sessions.Select(SessionInfo).ToArray()));
                 case "AIGCDeleteSession":
                     var ids = Strs(q, "ids");
                     _sessions.RemoveAll(s => ids.Contains(s.Id));
@@ -277,7 +278,7 @@ public class Service
     private void Chat(string method, JsonObject q)
     {
         string lid = Str(q, "lid") ?? Guid.NewGuid().ToString();
-        string file = Str(q, "file");
+        string file = Str(q, "file") ?? Strs(q, "fileList").FirstOrDefault();
         string question = Str(q, "msg") ?? $"{method} {Path.GetFileName(file)}";
         string type = method switch
         {
@@ -287,13 +288,10 @@ public class Service
             "DocumentContinuation" => "ToBeContinued",
             _ => string.IsNullOrWhiteSpace(Str(q, "type")) ? "SimpleChat" : Str(q, "type")
         };
-        bool cloud = (bool?)q["cloud"] ?? false, regen = (bool?)q["regen"] ?? false;
+        bool cloud = method.StartsWith("Document") || ((bool?)q["cloud"] ?? false), regen = (bool?)q["regen"] ?? false;
 
         if (_current == null)
-        {
-            _current = new Session();
-            _sessions.Add(_current);
-        }
+            _current = NewSession();
         var session = _current;
         var earlier = session.Sentences.Where(s => s.Type == "USER").TakeLast(_turns - 1).Select(s => s.Content).ToList();
         if (!regen)
@@ -502,6 +500,13 @@ public class Service
         string json = Ok(new JsonObject { ["status"] = status, ["progress"] = progress, ["data"] = data, ["download"] = download }).ToJsonString(Json);
         Update.Raise("OTAStatus", json);
         Main.Raise("UpdateStatus", json);
+    }
+
+    private Session NewSession()
+    {
+        var session = new Session { Id = (++_lastSessionId).ToString() };
+        _sessions.Add(session);
+        return session;
     }
 
     private static JsonObject SessionInfo(Session session)

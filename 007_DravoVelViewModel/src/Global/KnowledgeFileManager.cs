@@ -36,7 +36,7 @@ namespace DravoVel.ViewModel.Global
         public void SaveFile(string sourcePath, string directoryPath)
         {
             Directory.CreateDirectory(directoryPath);
-            string target = Path.Combine(directoryPath, Path.GetFileName(sourcePath));
+            string target = KnowledgeServiceCaller.ProcessStringForAdd(directoryPath, Path.GetFileName(sourcePath), sourcePath);
             if (!File.Exists(target))
             {
                 File.Copy(sourcePath, target);

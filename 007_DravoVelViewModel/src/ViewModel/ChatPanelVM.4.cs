@@ -537,7 +537,7 @@ namespace DravoVel.ViewModel.ViewModel
         {
             if (!AccountManager.IsLogin)
             {
-                EventAggregator.Instance.Publish("Notify_ShowLogin");
+                EventAggregator.Instance.Publish("Notify_ShowLogin", true);
                 return;
             }
             if (tuple != null)

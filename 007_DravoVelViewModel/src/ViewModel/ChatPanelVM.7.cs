@@ -453,7 +453,7 @@ namespace DravoVel.ViewModel.ViewModel
             // itself is dropped, not queued.
             if (!AccountManager.IsLogin)
             {
-                EventAggregator.Instance.Publish("Notify_ShowLogin");
+                EventAggregator.Instance.Publish("Notify_ShowLogin", true);
                 return;
             }
 
@@ -743,6 +743,7 @@ namespace DravoVel.ViewModel.ViewModel
                     // clears the conversations.
                     int index = his.Count - 1;
                     await ChatHistoryBusiness.SwitchChatSessionAsync(his[index].Sid);
+                    EventAggregator.Instance.Publish("Notify_SwitchHistorySid", his[index].Sid);
                     Logs.Log("ChatPanelVM Notify_CreateConverFunction sid=" + his[index].Sid);
                 }
 

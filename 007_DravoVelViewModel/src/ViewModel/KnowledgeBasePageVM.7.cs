@@ -132,10 +132,10 @@ namespace DravoVel.ViewModel.ViewModel
         /// </summary>
         private void MoveFile(string documentPath, string targetFolder)
         {
-            var deleted = KnowledgeBaseBusiness.DeleteDocument(new[] { documentPath });
-            if (deleted != null && deleted.Any(d => d.Result))
+            var added = KnowledgeBaseBusiness.AddDocument(new[] { documentPath }, GetRelativePath(targetFolder, KnowBaseDicPath));
+            if (added != null && added.Any(a => a.TargetPath != documentPath))
             {
-                KnowledgeBaseBusiness.AddDocument(new[] { documentPath }, GetRelativePath(targetFolder, KnowBaseDicPath));
+                KnowledgeBaseBusiness.DeleteDocument(new[] { documentPath });
             }
         }
 
