@@ -11,7 +11,7 @@ namespace DravoVel.Tests.Assist;
 /// </summary>
 public sealed class LoopbackServer : IDisposable
 {
-    public record Received(string Method, NameValueCollection Headers, string Body);
+    public record Received(string Method, NameValueCollection Headers, string Body, string Path);
 
     private readonly HttpListener _listener = new();
     private readonly Queue<(int Status, string Body)> _replies;
@@ -42,7 +42,7 @@ public sealed class LoopbackServer : IDisposable
             var body = await reader.ReadToEndAsync();
             lock (Requests)
             {
-                Requests.Add(new Received(context.Request.HttpMethod, new NameValueCollection(context.Request.Headers), body));
+                Requests.Add(new Received(context.Request.HttpMethod, new NameValueCollection(context.Request.Headers), body, context.Request.RawUrl));
             }
             var (status, reply) = _replies.Count > 0 ? _replies.Dequeue() : (404, string.Empty);
             var bytes = Encoding.UTF8.GetBytes(reply);
