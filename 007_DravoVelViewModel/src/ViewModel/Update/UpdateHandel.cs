@@ -31,7 +31,8 @@ namespace DravoVel.ViewModel.ViewModel.Update
         public event UpdateVMDelegate UpdateVMEvent;
         /// <summary>
         /// The manual check request and the connect retries run concurrently. Status comes back
-        /// through UpdateStatusHandler only after RegisterHandle has been called.
+        /// through UpdateStatusHandler, so the handler is registered again (a cancel may have
+        /// unregistered it) before the request is sent.
         /// </summary>
         public void CheckUpdate()
         {
@@ -49,6 +50,7 @@ namespace DravoVel.ViewModel.ViewModel.Update
                 //手动检查更新，UI阻塞，在另一个线程请求
                 Task.Run(() =>
                 {
+                    RegisterHandle().Wait();
                     StateManager.IsUpdateDownloadOrInstall = true;
                     string message = string.Empty;
                     MainServiceCommandControl.ManualUpdate(ref message);
@@ -68,10 +70,10 @@ namespace DravoVel.ViewModel.ViewModel.Update
         /// service. The delegate is stored in a static field so it stays referenced for as long as
         /// native code may call it.
         /// </summary>
-        public void RegisterHandle()
+        public Task RegisterHandle()
         {
 
-            Task.Run(async () =>
+            return Task.Run(async () =>
             {
                 Logs.Log("UpdateHandel RegisterHandle Begin");
                 try
