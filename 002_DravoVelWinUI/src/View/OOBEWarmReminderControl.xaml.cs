@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using System.Windows.Media;
 using DravoVel.Assist.EvritraId;
 using DravoVel.Framework;
@@ -52,6 +53,11 @@ namespace DravoVel.WinUI.View
         {
             InitializeComponent();
             DataContext = _viewModel;
+            // The read flags the links set are carried to the view model, whose IsAgreeBtnEnabled
+            // enables Agree once all three are true.
+            SetBinding(IsLicenseReadProperty, new Binding(nameof(OOBEWarmReminderVM.LicenseIsRead)) { Mode = BindingMode.OneWayToSource });
+            SetBinding(IsServiceAgreementReadProperty, new Binding(nameof(OOBEWarmReminderVM.GenerativeIsRead)) { Mode = BindingMode.OneWayToSource });
+            SetBinding(IsReminderYoungReadProperty, new Binding(nameof(OOBEWarmReminderVM.ReminderYoungIsRead)) { Mode = BindingMode.OneWayToSource });
             // The subscriptions are never removed here, so the aggregator keeps this control alive
             // and calls the handlers for as long as it exists.
             EventAggregator.Instance.Subscribe("Notify_ShowOOBENextPage", Notify_ShowOOBENextPage);
