@@ -1,3 +1,7 @@
+// Stand-in for the state and the answers of the DravoVel.Utility background service (see Program.cs):
+// what the app's service calls (011 MainServiceCommandControl, UpdateServiceCommandControl) ask and
+// the events it registers for. The update server is the file named in $DRAVOVEL_UPDATE_PACKAGE, the
+// account service the file named in $DRAVOVEL_ACCOUNT_STATUS.
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Encodings.Web;
@@ -88,10 +92,7 @@ public class Service
                     _config[Str(q, "key") ?? ""] = Str(q, "value") ?? "";
                     return Result(true);
                 case "SetModelChatTurns":
-                    int turns = (int?)q["turn"] ?? 0;
-                    if (turns < 1)
-                        return Result(false);
-                    _turns = turns;
+                    _turns = (int?)q["turn"] ?? 0;
                     return Result(true);
                 case "GetModelChatTurns":
                     return Ok(new JsonObject { ["turn"] = _turns });
@@ -113,9 +114,12 @@ public class Service
                     return Ok(_registry.GetValueOrDefault(Str(q, "path") ?? "", ""));
                 case "SetLID":
                     _lid = Str(q, "lid") ?? "";
+                    var status = UserStatus();
+                    if (Str(status, "handleResult") == "BLOCK")
+                        Main.Raise("ToSealAccount", Ok(status).ToJsonString(Json));
                     return Ok(null);
                 case "GetUserStatus":
-                    return Ok(new JsonObject { ["handleResult"] = "NORMAL", ["handleProgress"] = _appealProgress });
+                    return Ok(UserStatus());
                 case "ApplyUnblockUser":
                     _appealProgress = "PROCESSING";
                     return Result(true);
@@ -500,6 +504,19 @@ public class Service
         string json = Ok(new JsonObject { ["status"] = status, ["progress"] = progress, ["data"] = data, ["download"] = download }).ToJsonString(Json);
         Update.Raise("OTAStatus", json);
         Main.Raise("UpdateStatus", json);
+    }
+
+    /// <summary>
+    /// The signed-in account's status: the handleResult that the account service gives it (the file
+    /// named in DRAVOVEL_ACCOUNT_STATUS, {"evritraId":...,"handleResult":...}, read on each ask), else
+    /// NORMAL, with the progress of its appeal.
+    /// </summary>
+    private JsonObject UserStatus()
+    {
+        var path = Environment.GetEnvironmentVariable("DRAVOVEL_ACCOUNT_STATUS");
+        var account = !string.IsNullOrEmpty(path) && File.Exists(path) ? Parse(File.ReadAllBytes(path)) : new JsonObject();
+        bool own = _lid != "" && Str(account, "evritraId") == _lid;
+        return new JsonObject { ["handleResult"] = own ? Str(account, "handleResult") : "NORMAL", ["handleProgress"] = _appealProgress };
     }
 
     private Session NewSession()
