@@ -12,6 +12,7 @@ namespace DravoVel.Tests.Communication
     {
         public readonly string Dir = Directory.CreateTempSubdirectory("dravovel-").FullName;
         public string UpdatePackage => Path.Combine(Dir, "DravoVel_2.1.0.zip");
+        public string AccountStatus => Path.Combine(Dir, "account.json");
         static readonly string Dll = Find();
         Process _process;
 
@@ -30,6 +31,7 @@ namespace DravoVel.Tests.Communication
             };
             info.Environment["DRAVOVEL_IPC_DIR"] = Dir;
             info.Environment["DRAVOVEL_UPDATE_PACKAGE"] = UpdatePackage;
+            info.Environment["DRAVOVEL_ACCOUNT_STATUS"] = AccountStatus;
             _process = Process.Start(info);
             _process.StandardOutput.ReadLine();
         }
