@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Text.RegularExpressions;
 using DravoVel.Localization;
 
 namespace DravoVel.Tests.Localization;
@@ -6,13 +7,29 @@ namespace DravoVel.Tests.Localization;
 public class StringResourcesTests
 {
     [Fact]
-    public void Gives_text_for_a_key_under_the_culture_the_app_sets()
+    public void Gives_text_for_every_key_the_code_reads_under_the_culture_the_app_sets()
     {
+        var root = new DirectoryInfo(AppContext.BaseDirectory);
+        while (!File.Exists(Path.Combine(root.FullName, "DravoVel.sln")))
+        {
+            root = root.Parent!;
+        }
+
+        // C# reads StringResources.<key>, XAML {x:Static loc:StringResources.<key>}; 006 itself and build output are skipped.
+        var keys = Directory.EnumerateFiles(root.FullName, "*", SearchOption.AllDirectories)
+            .Where(f => f.EndsWith(".cs") || f.EndsWith(".xaml"))
+            .Where(f => !Path.GetRelativePath(root.FullName, f).Split(Path.DirectorySeparatorChar)
+                .Any(d => d is "006_DravoVelLocalization" or "bin" or "obj"))
+            .SelectMany(f => Regex.Matches(File.ReadAllText(f), @"\bStringResources\.(\w+)").Select(m => m.Groups[1].Value))
+            .Where(k => k is not (nameof(StringResources.Culture) or nameof(StringResources.ResourceManager)))
+            .Distinct()
+            .ToList();
         try
         {
             // CultureInfoManager sets zh-CN; with only the neutral resx the text falls back to it.
             StringResources.Culture = new CultureInfo("zh-CN");
-            Assert.False(string.IsNullOrWhiteSpace(StringResources.KnowBase_LiMit_AddTipTwo));
+            Assert.NotEmpty(keys);
+            Assert.All(keys, k => Assert.False(string.IsNullOrWhiteSpace(typeof(StringResources).GetProperty(k)?.GetValue(null) as string), k));
         }
         finally
         {
