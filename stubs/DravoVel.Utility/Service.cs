@@ -4,6 +4,7 @@ using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
+using PdfSharp.Pdf;
 
 namespace DravoVel.Utility;
 
@@ -37,7 +38,7 @@ public class Service
     private Session _current;
     private readonly Dictionary<string, CancellationTokenSource> _answers = new();
 
-    private class Doc { public string Source, Md5, Status = "ADDED", Error; public HashSet<string> Words = new(); }
+    private class Doc { public string Source, Md5, Status = "ADDED", Error, Preview; public HashSet<string> Words = new(); }
     private string _root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "pfm_e_service", "document");
     private readonly Dictionary<string, Doc> _docs = new();
     private bool _vectorizing = true;
@@ -196,9 +197,10 @@ public class Service
                     return result;
                 case "IsDocFav":
                     dir = Full(Str(q, "folderPath"));
-                    return Ok(new JsonArray(Strs(q, "fileList").Select(f => Path.Combine(dir, Path.GetFileName(f))).Select(t => (JsonNode)new JsonObject
+                    // Each document as sent, and whether the folder already holds it; the app adds the absent ones by that path.
+                    return Ok(new JsonArray(Strs(q, "fileList").Select(f => (JsonNode)new JsonObject
                     {
-                        ["result"] = File.Exists(t), ["targetPath"] = t
+                        ["result"] = File.Exists(Path.Combine(dir, Path.GetFileName(f))), ["targetPath"] = f
                     }).ToArray()));
                 case "GetSrcFileFavInfo":
                     return Ok(new JsonArray(Strs(q, "fileList").Select(Target).Where(File.Exists).Select(Item).ToArray()));
@@ -206,13 +208,24 @@ public class Service
                     dir = Full(Str(q, "folderPath"));
                     Directory.CreateDirectory(dir);
                     var added = new List<JsonNode>();
-                    foreach (var source in Strs(q, "fileList").Where(File.Exists))
+                    foreach (var path in Strs(q, "fileList"))
                     {
-                        string target = Path.Combine(dir, Path.GetFileName(source));
-                        if (Path.GetFullPath(source) != target)
-                            File.Copy(source, target, true);
-                        _docs[target] = new Doc { Source = source, Md5 = Md5(target) };
-                        added.Add(Item(target));
+                        // A folder comes in under its own name, with its subfolders and files.
+                        bool folder = Directory.Exists(path);
+                        if (!folder && !File.Exists(path))
+                            continue;
+                        string from = Path.GetDirectoryName(Path.TrimEndingDirectorySeparator(Path.GetFullPath(path)));
+                        if (folder)
+                            foreach (var sub in Directory.GetDirectories(path, "*", SearchOption.AllDirectories).Append(path))
+                                Directory.CreateDirectory(Path.Combine(dir, Path.GetRelativePath(from, sub)));
+                        foreach (var source in folder ? Directory.GetFiles(path, "*", SearchOption.AllDirectories) : [path])
+                        {
+                            string target = Path.Combine(dir, Path.GetRelativePath(from, source));
+                            if (Path.GetFullPath(source) != target)
+                                File.Copy(source, target, true);
+                            _docs[target] = new Doc { Source = source, Md5 = Md5(target) };
+                            added.Add(Item(target));
+                        }
                     }
                     return Changed(Ok(new JsonArray(added.ToArray())));
                 case "RemoveFromFav":
@@ -380,9 +393,11 @@ public class Service
                 if (TextFiles.Contains(Path.GetExtension(target).ToLowerInvariant()))
                     content += " " + File.ReadAllText(target);
                 var words = Regex.Matches(content, @"\w{3,}").Select(m => m.Value.ToLowerInvariant()).ToHashSet();
+                string preview = IsPdf(target) ? null : Preview(doc, content);
                 lock (_lock)
                 {
                     doc.Words = words;
+                    doc.Preview = preview;
                     doc.Status = "COMPLETED";
                 }
             }
@@ -420,11 +435,36 @@ public class Service
             ["targetPath"] = target,
             ["filePath"] = doc.Source,
             ["targetLastModifyTime"] = File.GetLastWriteTime(target).ToString("yyyy-MM-dd HH:mm:ss"),
-            ["previewPDFPath"] = Path.GetExtension(target).Equals(".pdf", StringComparison.OrdinalIgnoreCase) ? target : null,
+            ["previewPDFPath"] = IsPdf(target) ? target : doc.Preview,
             ["status"] = doc.Status,
             ["errorDesc"] = doc.Error,
             ["md5"] = doc.Md5
         };
+    }
+
+    private static bool IsPdf(string path) => Path.GetExtension(path).Equals(".pdf", StringComparison.OrdinalIgnoreCase);
+
+    /// <summary>
+    /// The preview PDF of an indexed document that is not a PDF: the text read from it, one line a
+    /// line, in a standard font (no font file needed), kept in "preview" beside the knowledge base.
+    /// </summary>
+    private string Preview(Doc doc, string text)
+    {
+        string path = Path.Combine(Path.GetDirectoryName(_root), "preview", doc.Md5 + ".pdf");
+        Directory.CreateDirectory(Path.GetDirectoryName(path));
+        var pdf = new PdfDocument();
+        var page = pdf.AddPage();
+        var font = new PdfDictionary(pdf);
+        font.Elements.SetName("/Type", "/Font");
+        font.Elements.SetName("/Subtype", "/Type1");
+        font.Elements.SetName("/BaseFont", "/Helvetica");
+        var fonts = new PdfDictionary(pdf);
+        fonts.Elements["/F1"] = font;
+        page.Resources.Elements["/Font"] = fonts;
+        var lines = text.Split('\n').Take(55).Select(l => "(" + Regex.Replace(l.TrimEnd('\r'), @"[\\()]", @"\$0") + ") Tj T*");
+        page.Contents.AppendContent().CreateStream(Encoding.Latin1.GetBytes($"BT /F1 11 Tf 14 TL 40 800 Td {string.Join(" ", lines)} ET"));
+        pdf.Save(path);
+        return path;
     }
 
     /// <summary>The knowledge-base copy of a path: the path itself, or the copy of a source file.</summary>
