@@ -65,6 +65,8 @@ public partial class KnowledgeBasePageVM : VMBase
             // Clearing this makes the first pass read from the database rather than reuse a list
             // from an earlier run.
             cachedDocumentsInfo = null; // GetAllDocumentsTasks 호출 시 cachedDocumentsInfo 초기화
+            // The first pass puts the folder's entries in the list; later passes refresh them.
+            IsUpdatedDics = false;
         }
 
         bool isCanceledOrFaulted = false; // 취소 또는 예외 발생 여부를 나타내는 플래그
@@ -104,6 +106,8 @@ public partial class KnowledgeBasePageVM : VMBase
 
                 if (documentsInfo != null && documentsInfo.Count > 0)
                 {
+                    // An indexed document is previewed from the preview path it reports.
+                    documentsInfo.Where(model => !model.IsDirectoryType && model.DocumentStatus == 2).ToList().ForEach(GeneratePDFRes);
 
                     if (IsUpdatedDics)
                     {
@@ -134,6 +138,8 @@ public partial class KnowledgeBasePageVM : VMBase
                         IEnumerable<KnowledgeModel> targetModels = documentsInfo.Where(model => model.IsDirectoryType);
 
                         await UpdateFolderPathAsync(targetModels);
+
+                        await Task.WhenAll(targetModels.Select(model => UpdateFolderStatusAsync(model, directoryPath, timeoutMilliseconds, token)));
 
                         lock (lockObject)
                         {
@@ -335,10 +341,14 @@ public partial class KnowledgeBasePageVM : VMBase
                                     var existsOrNot = KnowLedgeSource.Any(p => p.DocumentName == model.DocumentName); //Added or Upended 일때 중복 체크
                                     model.IsEnabled = true;
                                     if (!existsOrNot)
+                                    {
                                         KnowLedgeSource.Add(model);
+                                        _localKnowLedgeList.FirstOrDefault().LedgeModelDataList.Add(model);
+                                    }
                                 }));
                             }
                         }
+                        IsUpdatedDics = true;
                     }
                 }
 

@@ -1,5 +1,6 @@
 using DravoVel.Framework;
 using DravoVel.Framework.Configuration;
+using DravoVel.Localization;
 using DravoVel.Model.Data;
 using DravoVel.Model.Entity;
 using DravoVel.ViewModel.Business;
@@ -49,10 +50,16 @@ namespace DravoVel.ViewModel.ViewModel
 
         private bool loopStarted;
 
+        /// <summary>
+        /// 列表已含当前文件夹的条目，之后的轮询只刷新其状态
+        /// </summary>
         private bool IsUpdatedDics { get; set; }
 
         private string[] _localDocumentCheckList;
 
+        /// <summary>
+        /// 为空时轮询加入的条目进页面列表 InnerRAGSource
+        /// </summary>
         private ObservableCollection<KnowledgeModel> localKnowBaseSource;
 
         private ObservableCollection<KnowledgeModel> InnerRAGSource => _crruentKnowLedgeSource;
@@ -96,14 +103,22 @@ namespace DravoVel.ViewModel.ViewModel
         }
 
         /// <summary>
-        /// 读取所有子文件夹的文档
+        /// 文件夹树（移动的目标）并读取所有子文件夹的文档
         /// </summary>
         private void GetAllDicPathTreeList(string mainFolderPath)
         {
             if (Directory.Exists(mainFolderPath))
             {
+                KnowLedgeInfos = new List<KnowLedgeInfoDetail> { GetDicPathTree(mainFolderPath, StringResources.KnowLedgeBase_Title) };
                 _ = GetDirectoryInfosAsync(mainFolderPath);
             }
+
+            static KnowLedgeInfoDetail GetDicPathTree(string folderPath, string name) => new KnowLedgeInfoDetail
+            {
+                name = name,
+                path = folderPath,
+                childs = Directory.GetDirectories(folderPath).Select(d => GetDicPathTree(d, Path.GetFileName(d))).ToList()
+            };
         }
 
         /// <summary>

@@ -92,7 +92,7 @@ namespace DravoVel.ViewModel.ViewModel
         public List<KnowLedgeInfoDetail> KnowLedgeInfos
         {
             get => _knowLedgeInfos;
-            set => _knowLedgeInfos = value;
+            set => SetProperty(ref _knowLedgeInfos, value);
         }
 
         private bool _isDetailModle;
