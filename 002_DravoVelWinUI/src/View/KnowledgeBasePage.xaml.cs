@@ -453,7 +453,8 @@ namespace DravoVel.WinUI.View
 
 
         /// <summary>
-        /// True when the confirm dialog was opened from the toolbar delete button. In that case
+        /// True when the confirm dialog was opened from the toolbar delete button with several
+        /// entries checked (one checked entry is deleted as _currentSingleDelete). In that case
         /// confirming deletes every checked document instead of _currentSingleDelete. Every close
         /// path resets it.
         /// </summary>
@@ -559,7 +560,7 @@ namespace DravoVel.WinUI.View
             if (_viewModel.GetCanExcute())
             {
                 RemoveTipPanelCommand?.Execute(_currentSingleDelete, null);
-                _isDeleteMutil = true;
+                _isDeleteMutil = _viewModel.IsMutilMode;
             }
 
 
@@ -579,9 +580,8 @@ namespace DravoVel.WinUI.View
 
         private void MoveFile_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            // The "as" cast yields null for a non-KnowLedgeInfoDetail item, and reading .path
-            // would then throw.
-            _moveToPath = (e.NewValue as KnowLedgeInfoDetail).path;
+            // No item (the tree was filled again) leaves no target folder.
+            _moveToPath = (e.NewValue as KnowLedgeInfoDetail)?.path;
 
         }
 
@@ -639,7 +639,10 @@ namespace DravoVel.WinUI.View
         }
         private void BtAsk_Click(object sender, RoutedEventArgs e)
         {
-            _viewModel.AskLocalCommand?.Execute(null);
+            if (_viewModel.GetCanExcute())
+            {
+                _viewModel.AskLocalCommand?.Execute(_currentSingleDelete);
+            }
         }
 
         private void BtnAddDoc_Click(object sender, RoutedEventArgs e)
