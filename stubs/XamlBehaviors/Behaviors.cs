@@ -4,6 +4,7 @@
 // their bindings see the element's DataContext and names.
 using System;
 using System.Collections.Specialized;
+using System.Reflection;
 using System.Windows;
 using System.Windows.Input;
 
@@ -62,7 +63,11 @@ namespace Microsoft.Xaml.Behaviors
         }
     }
 
-    /// <summary>Runs its actions when the associated element raises the routed event EventName.</summary>
+    /// <summary>
+    /// Runs its actions when the associated element raises the event EventName. The handler is bound
+    /// to the event's own delegate type (RoutedEventHandler, MouseEventHandler, ...): every such
+    /// delegate takes (object, some EventArgs), which OnEvent accepts.
+    /// </summary>
     [System.Windows.Markup.ContentProperty(nameof(Actions))]
     public class EventTrigger : TriggerBase
     {
@@ -71,8 +76,11 @@ namespace Microsoft.Xaml.Behaviors
         protected override void OnAttached()
         {
             var evt = AssociatedObject.GetType().GetEvent(EventName) ?? throw new ArgumentException("No event " + EventName);
-            evt.AddEventHandler(AssociatedObject, new RoutedEventHandler((s, e) => InvokeActions(e)));
+            var onEvent = typeof(EventTrigger).GetMethod(nameof(OnEvent), BindingFlags.NonPublic | BindingFlags.Instance);
+            evt.AddEventHandler(AssociatedObject, Delegate.CreateDelegate(evt.EventHandlerType, this, onEvent));
         }
+
+        private void OnEvent(object sender, EventArgs e) => InvokeActions(e);
     }
 
     public class InvokeCommandAction : TriggerAction
