@@ -61,7 +61,7 @@ namespace DravoVel.ViewModel.ViewModel
             // Only the "\r\n" pair is removed so the question fits on one title line; a lone "\n"
             // or "\r" stays in the text.
             MarkTitleText = model.ProblemChatText?.Replace("\r\n", "");
-            MarkdownText = _markdownText;
+            MarkdownText = model.ChatText;
         }
 
         /// <summary>
