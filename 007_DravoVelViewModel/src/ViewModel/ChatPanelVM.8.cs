@@ -165,10 +165,11 @@ public partial class ChatPanelVM : VMBase
                                 ChatAnswerNormalModel result1 = _cloudCurrentChat as ChatAnswerNormalModel;
                                 if (_filesCloud.Count > 0)
                                 {
-                                    // The answer holds the same list instance as _filesCloud.
-                                    // Later AddRange calls show up on it, and a Clear on the next
-                                    // sentence empties it too.
-                                    result1.Files = _filesCloud;
+                                    // The files come with the answer's last chunk. The answer
+                                    // gets a copy of _filesCloud, a new list that notifies its
+                                    // view, and that chunk's HasRelevant.
+                                    result1.Files = new List<FileModel>(_filesCloud);
+                                    result1.HasRelevant |= chatResp.HasRelevant;
                                     _cloudCurrentChat = result1;
                                 }
 

@@ -171,7 +171,10 @@ public partial class ChatPanelVM : VMBase
                     ChatAnswerNormalModel cam = _currentChat as ChatAnswerNormalModel;
                     if (_files.Count > 0)
                     {
-                        cam.Files = _files;
+                        // The files come with the answer's last chunk. A new list is what makes
+                        // the card notify its view, and that chunk's HasRelevant goes to the card.
+                        cam.Files = new List<FileModel>(_files);
+                        cam.HasRelevant |= chat.HasRelevant;
                         _currentChat = cam;
                     }
                     _currentChat.ChatText += chat.ChatText;
