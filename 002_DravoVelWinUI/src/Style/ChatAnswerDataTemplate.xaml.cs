@@ -12,6 +12,7 @@ using System.Windows.Controls.Primitives;
 using DravoVel.Model.Entity;
 using DravoVel.Model.Entity.Device;
 using DravoVel.ViewModel;
+using DravoVel.ViewModel.ViewModel;
 using Point = System.Windows.Point;
 using Size = System.Windows.Size;
 using System.Windows.Navigation;
@@ -34,6 +35,18 @@ namespace DravoVel.WinUI.Style
             }
         }
         #endregion
+
+        /// <summary>
+        /// 使用云端：Click runs before the button's UseCloudCommand, so the panel is switched to cloud
+        /// first, as the Cloud radio does; the command then resends the question from the local list.
+        /// </summary>
+        private void UseCloud_Click(object sender, RoutedEventArgs e)
+        {
+            if (sender is Button { Tag: ChatPanelVM viewModel })
+            {
+                viewModel.IsUseCloudMark = true;
+            }
+        }
 
         /// <summary>
         /// 复制文本消息
