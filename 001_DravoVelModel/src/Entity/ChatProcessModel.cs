@@ -210,25 +210,17 @@ namespace DravoVel.Model.Entity
         TipsCard,       // 提示卡片
 
         // 以下由 ViewModel 的卡片与设备回答使用
-        CloudAIPPTResp,
-        DLPDevicePerformance,
         Device,
         DeviceCompleteSetup,
         DeviceListPerformance,
         DeviceNoResult,
-        DevicePerformanceMode,
         DevicePeripheralModes,
         DeviceSwitch,
-        DeviceSwitchKeyboardBackLight,
         DocumentSummaryEmptyFile,
         EnableLocalModelWidget,
         ExceptMessage,
         FivemTiSupplementaryQuestions,
         ReminderRestartDevice,
-        SensitiveContent,
-        TextToImage,
-        sensitiveDiskOnline,
-        sensitiveDiskType,
     }
 
     /// <summary>

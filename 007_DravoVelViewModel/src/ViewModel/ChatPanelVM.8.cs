@@ -201,7 +201,7 @@ public partial class ChatPanelVM : VMBase
                             }
 
                             break;
-                        case ChatType.CloudAIPPTResp:
+                        case ChatType.PPTGenerate:
                             // Slide-deck chunks are ignored until the final one. Its text is
                             // copied from the last conversation entry and passed to the AIPPT
                             // applet.
@@ -234,7 +234,7 @@ public partial class ChatPanelVM : VMBase
                     // Otherwise it just becomes the current chat object.
                     var isNormalEmptyResp = _cloudCurrentChat.ChatType == ChatType.Chat &&
                                             _cloudCurrentChat.IsEnd && string.IsNullOrWhiteSpace(_cloudCurrentChat.ChatText);
-                    var isImageEmptyResp = _cloudCurrentChat.ChatType == ChatType.TextToImage && _cloudCurrentChat.IsEnd &&
+                    var isImageEmptyResp = _cloudCurrentChat.ChatType == ChatType.Image && _cloudCurrentChat.IsEnd &&
                                       string.IsNullOrWhiteSpace(_cloudCurrentChat.ChatText);
 
                     if (isNormalEmptyResp || isImageEmptyResp)

@@ -333,7 +333,7 @@ public partial class ChatPanelVM : VMBase
                 AutoPlayVidoe(chat);
                 break;
 
-            case ChatType.DLPDevicePerformance:
+            case ChatType.DeviceListPerformance:
                 if (_currentChat is ChatAnswerDeviceListPerformanceModel)
                 {
                     _currentChat.ChatText += chat.ChatText;
@@ -417,7 +417,7 @@ public partial class ChatPanelVM : VMBase
 
                 break;
 
-            case ChatType.DeviceSwitchKeyboardBackLight:
+            case ChatType.DeviceSwitch:
                 if (_currentChat is ChatAnswerDeviceSwitchModel)
                 {
                     _currentChat.ChatText += chat.ChatText;
@@ -450,6 +450,7 @@ public partial class ChatPanelVM : VMBase
             case ChatType.ExitDualFusion:
                 CreateExitDualFusionCard(chat as ChatAnswerExitDualFusionModel);
                 break;
+            case ChatType.TextButton:// 电量卡片的首个片段（DataToEntityParser）
             case ChatType.DeviceBattery:
                 if (_currentChat is ChatAnswerDeviceBatteryModel)
                 {
@@ -514,7 +515,7 @@ public partial class ChatPanelVM : VMBase
                 AutoPlayVidoe(chat);
                 break;
 
-            case ChatType.DevicePerformanceMode:
+            case ChatType.DeviceCompleteSetup:
                 if (_currentChat is ChatAnswerCompleteSetupDeviceModel)
                 {
                     _currentChat.ChatText += chat.ChatText;
@@ -624,7 +625,7 @@ public partial class ChatPanelVM : VMBase
                 Conversations.Add(chat);
                 break;
 
-            case ChatType.sensitiveDiskType:
+            case ChatType.BaiyingService:
                 _currentChat = chat;
                 Conversations.Add(chat);
                 // This only runs when the chunk text equals the resource string exactly. The
@@ -642,7 +643,7 @@ public partial class ChatPanelVM : VMBase
                 }
                 break;
 
-            case ChatType.sensitiveDiskOnline:
+            case ChatType.BaiyingOnline:
                 _currentChat = chat;
                 Conversations.Add(chat);
                 //跳转在线技术人员
@@ -663,7 +664,7 @@ public partial class ChatPanelVM : VMBase
                 }
                 break;
 
-            case ChatType.SensitiveContent:
+            case ChatType.PPTGenerate:
                 // Only the final chunk is used. It takes the text of the last card in the list and
                 // passes that text to the PPT applet.
                 if (chat.IsEnd)
