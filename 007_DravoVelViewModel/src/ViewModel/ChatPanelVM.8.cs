@@ -165,10 +165,11 @@ public partial class ChatPanelVM : VMBase
                                 ChatAnswerNormalModel result1 = _cloudCurrentChat as ChatAnswerNormalModel;
                                 if (_filesCloud.Count > 0)
                                 {
-                                    // The answer holds the same list instance as _filesCloud.
-                                    // Later AddRange calls show up on it, and a Clear on the next
-                                    // sentence empties it too.
-                                    result1.Files = _filesCloud;
+                                    // The files come with the answer's last chunk. The answer
+                                    // gets a copy of _filesCloud, a new list that notifies its
+                                    // view, and that chunk's HasRelevant.
+                                    result1.Files = new List<FileModel>(_filesCloud);
+                                    result1.HasRelevant |= chatResp.HasRelevant;
                                     _cloudCurrentChat = result1;
                                 }
 
@@ -200,7 +201,7 @@ public partial class ChatPanelVM : VMBase
                             }
 
                             break;
-                        case ChatType.CloudAIPPTResp:
+                        case ChatType.PPTGenerate:
                             // Slide-deck chunks are ignored until the final one. Its text is
                             // copied from the last conversation entry and passed to the AIPPT
                             // applet.
@@ -233,7 +234,7 @@ public partial class ChatPanelVM : VMBase
                     // Otherwise it just becomes the current chat object.
                     var isNormalEmptyResp = _cloudCurrentChat.ChatType == ChatType.Chat &&
                                             _cloudCurrentChat.IsEnd && string.IsNullOrWhiteSpace(_cloudCurrentChat.ChatText);
-                    var isImageEmptyResp = _cloudCurrentChat.ChatType == ChatType.TextToImage && _cloudCurrentChat.IsEnd &&
+                    var isImageEmptyResp = _cloudCurrentChat.ChatType == ChatType.Image && _cloudCurrentChat.IsEnd &&
                                       string.IsNullOrWhiteSpace(_cloudCurrentChat.ChatText);
 
                     if (isNormalEmptyResp || isImageEmptyResp)

@@ -171,7 +171,10 @@ public partial class ChatPanelVM : VMBase
                     ChatAnswerNormalModel cam = _currentChat as ChatAnswerNormalModel;
                     if (_files.Count > 0)
                     {
-                        cam.Files = _files;
+                        // The files come with the answer's last chunk. A new list is what makes
+                        // the card notify its view, and that chunk's HasRelevant goes to the card.
+                        cam.Files = new List<FileModel>(_files);
+                        cam.HasRelevant |= chat.HasRelevant;
                         _currentChat = cam;
                     }
                     _currentChat.ChatText += chat.ChatText;
@@ -330,7 +333,7 @@ public partial class ChatPanelVM : VMBase
                 AutoPlayVidoe(chat);
                 break;
 
-            case ChatType.DLPDevicePerformance:
+            case ChatType.DeviceListPerformance:
                 if (_currentChat is ChatAnswerDeviceListPerformanceModel)
                 {
                     _currentChat.ChatText += chat.ChatText;
@@ -414,7 +417,7 @@ public partial class ChatPanelVM : VMBase
 
                 break;
 
-            case ChatType.DeviceSwitchKeyboardBackLight:
+            case ChatType.DeviceSwitch:
                 if (_currentChat is ChatAnswerDeviceSwitchModel)
                 {
                     _currentChat.ChatText += chat.ChatText;
@@ -447,6 +450,7 @@ public partial class ChatPanelVM : VMBase
             case ChatType.ExitDualFusion:
                 CreateExitDualFusionCard(chat as ChatAnswerExitDualFusionModel);
                 break;
+            case ChatType.TextButton:// 电量卡片的首个片段（DataToEntityParser）
             case ChatType.DeviceBattery:
                 if (_currentChat is ChatAnswerDeviceBatteryModel)
                 {
@@ -511,7 +515,7 @@ public partial class ChatPanelVM : VMBase
                 AutoPlayVidoe(chat);
                 break;
 
-            case ChatType.DevicePerformanceMode:
+            case ChatType.DeviceCompleteSetup:
                 if (_currentChat is ChatAnswerCompleteSetupDeviceModel)
                 {
                     _currentChat.ChatText += chat.ChatText;
@@ -621,7 +625,7 @@ public partial class ChatPanelVM : VMBase
                 Conversations.Add(chat);
                 break;
 
-            case ChatType.sensitiveDiskType:
+            case ChatType.BaiyingService:
                 _currentChat = chat;
                 Conversations.Add(chat);
                 // This only runs when the chunk text equals the resource string exactly. The
@@ -639,7 +643,7 @@ public partial class ChatPanelVM : VMBase
                 }
                 break;
 
-            case ChatType.sensitiveDiskOnline:
+            case ChatType.BaiyingOnline:
                 _currentChat = chat;
                 Conversations.Add(chat);
                 //跳转在线技术人员
@@ -660,7 +664,7 @@ public partial class ChatPanelVM : VMBase
                 }
                 break;
 
-            case ChatType.SensitiveContent:
+            case ChatType.PPTGenerate:
                 // Only the final chunk is used. It takes the text of the last card in the list and
                 // passes that text to the PPT applet.
                 if (chat.IsEnd)
