@@ -1,8 +1,15 @@
 // Stands in for the Office interop assemblies (Microsoft.Office.Core and the Word, PowerPoint and
 // Outlook interop namespaces). Office is a host program that is not installed on this machine, so
-// this is a plain stand-in: creating an Office application fails the way COM activation fails on a
-// machine without Office, and nothing is converted or exported. Only the members callers use are here.
+// this is a plain stand-in that lets the project's code run: documents and decks hold their text
+// (.docx and .pptx read and written with DocumentFormat.OpenXml), PDFs of that text are written with
+// PDFsharp, slide images are blank, and an Outlook item is shown on the console. Only the members
+// callers use are here.
+using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.InteropServices;
+using System.Text;
+using PdfSharp.Drawing;
+using PdfSharp.Pdf;
 
 namespace Microsoft.Office.Core
 {
@@ -14,8 +21,45 @@ namespace Microsoft.Office.Core
 
     internal static class OfficeHost
     {
-        // REGDB_E_CLASSNOTREG: what creating an Office application gives where Office is not installed.
-        public static COMException NotInstalled(string app) =>
-            new COMException($"{app} is not installed on this machine (class not registered).", unchecked((int)0x80040154));
+        // What Office gives for a file it can't open.
+        public static COMException CannotOpen(object file, System.Exception e) =>
+            new COMException($"The file {file} could not be opened: {e.Message}", e);
+
+        // The text's paragraphs: Word ends each with "\r"; text handed in may use "\n".
+        public static string[] Paragraphs(string text) =>
+            (text ?? "").Split(new[] { "\r\n", "\r", "\n", "\v" }, System.StringSplitOptions.None);
+
+        // The text as lines of at most 90 characters, which is what fits a page line at 10 points.
+        public static IEnumerable<string> Lines(string text) =>
+            Paragraphs(text).SelectMany(line => line.Length == 0 ? new[] { line } : line.Chunk(90).Select(c => new string(c)));
+
+        // Writes a PDF with one page of the given size (points) for each list of lines, set in the
+        // standard Helvetica font, which a PDF reader has without a font file (Latin text only).
+        public static void WritePdf(string path, double width, double height, IEnumerable<IEnumerable<string>> pages)
+        {
+            using var document = new PdfDocument();
+            var font = new PdfDictionary(document);
+            font.Elements.SetName("/Type", "/Font");
+            font.Elements.SetName("/Subtype", "/Type1");
+            font.Elements.SetName("/BaseFont", "/Helvetica");
+            font.Elements.SetName("/Encoding", "/WinAnsiEncoding");
+            document.Internals.AddObject(font);
+            foreach (var lines in pages)
+            {
+                var page = document.AddPage();
+                page.Width = XUnit.FromPoint(width);
+                page.Height = XUnit.FromPoint(height);
+                var fonts = new PdfDictionary(document);
+                fonts.Elements.SetReference("/F1", font);
+                page.Resources.Elements["/Font"] = fonts;
+                var content = new StringBuilder($"BT /F1 10 Tf 12 TL 40 {height - 40} Td");
+                foreach (var line in lines)
+                {
+                    content.Append(" (").Append(line.Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)")).Append(") '");
+                }
+                page.Contents.AppendContent().CreateStream(Encoding.Latin1.GetBytes(content.Append(" ET").ToString()));
+            }
+            document.Save(path);
+        }
     }
 }

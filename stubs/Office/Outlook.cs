@@ -1,11 +1,12 @@
 // Stands in for the Outlook interop assembly (Microsoft.Office.Interop.Outlook): a plain stand-in for
 // the Outlook host, which is not installed here. See Core.cs.
-using Microsoft.Office.Core;
-
 namespace Microsoft.Office.Interop.Outlook
 {
     public partial class Application
     {
-        public Application() => throw OfficeHost.NotInstalled("Microsoft Outlook");
+        // A new Outlook, with a session of its own.
+        public Application() : this(new NameSpace())
+        {
+        }
     }
 }

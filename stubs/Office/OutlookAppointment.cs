@@ -1,5 +1,6 @@
 // Stands in for the meeting-request part of the Outlook interop assembly (Microsoft.Office.Interop.Outlook):
-// a plain stand-in, see Core.cs. Only the members callers use.
+// a plain stand-in, see Core.cs. Only the members callers use. Display shows the item on the console,
+// where a run can read it.
 using System.Collections.Generic;
 
 namespace Microsoft.Office.Interop.Outlook
@@ -21,7 +22,8 @@ namespace Microsoft.Office.Interop.Outlook
         public OlMeetingStatus MeetingStatus { get; set; }
         public Recipients Recipients { get; } = new Recipients();
 
-        public void Display(object Modal = null) => throw Microsoft.Office.Core.OfficeHost.NotInstalled("Microsoft Outlook");
+        public void Display(object Modal = null) => System.Console.WriteLine(
+            $"Outlook {(MeetingStatus == OlMeetingStatus.olMeeting ? "meeting request" : "appointment")}\nTo: {string.Join("; ", Recipients)}\nSubject: {Subject}\nLocation: {Location}\n{Body}");
     }
 
     public class Recipients : List<string>
