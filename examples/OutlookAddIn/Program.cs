@@ -13,11 +13,16 @@ foreach (var subject in new[] { "Budget/Q3", "Team lunch", "Release plan" })
 }
 
 new ThisAddIn(outlook).ThisAddIn_Startup(outlook, EventArgs.Empty);
+// A request's handlers run in the order they were added: this one runs once the add-in has handled the whole request
+// (its first "true" reply goes out from inside its loop over the inbox).
+var handled = new TaskCompletionSource();
+NamedPipeService.ReveivedMessageEvent += (_, _) => handled.TrySetResult();
 
 // Two saved mails were removed from the knowledge base.
 string[] deleteArr = { @"C:\KnowledgeBase\Mail\Budget Q3.msg", @"C:\KnowledgeBase\Mail\Release plan.msg" };
 var send = NamedPipeClient.SendMessageToServerAsync(JsonSerializeAssist.SerializeByJsonNet(deleteArr), NamedPipeClient._DravoVelToOutLookName);
 Console.WriteLine("reply: " + (await Task.WhenAny(send, Task.Delay(10000)) == send ? send.Result : "none (the pipe server did not start)"));
+await Task.WhenAny(handled.Task, Task.Delay(10000));
 foreach (MailItem mail in inbox.Items)
 {
     Console.WriteLine($"{mail.Subject}: {mail.MessageClass}");
