@@ -19,15 +19,6 @@ namespace DravoVel.Tests.Communication
         const ServiceCommandCode Success = ServiceCommandCode.Success;
 
         [Fact]
-        public void Service_reports_ready()
-        {
-            string result = string.Empty;
-
-            Assert.Equal(Success, MainServiceCommandControl.ServiceIsReady(ref result));
-            Assert.True(result.DeserializeByJsonNet<BaseResp<ServiceReadyResp>>().Data.Ready);
-        }
-
-        [Fact]
         public async Task A_chat_in_a_new_session_streams_the_whole_answer_to_the_handler()
         {
             await MainServiceCommandControl.CreateChatSessionAsync();

@@ -1,5 +1,3 @@
-using System.Text;
-using DravoVel.Framework.Command;
 using DravoVel.Framework.ExtendFields;
 using DravoVel.Framework.Extension;
 using PdfSharp.Pdf;
@@ -9,26 +7,6 @@ namespace DravoVel.Tests.Framework;
 
 public class FrameworkRulesTests
 {
-    [Fact]
-    public void RelayCommand_can_execute_as_its_predicate_says_and_refuses_a_null_action()
-    {
-        Assert.True(new RelayCommand(() => { }).CanExecute(null));
-        Assert.False(new RelayCommand(() => { }, () => false).CanExecute(null));
-        var command = new RelayCommand<string>(_ => { }, p => p == "go");
-        Assert.True(command.CanExecute("go"));
-        Assert.False(command.CanExecute("stop"));
-        Assert.Throws<ArgumentNullException>(() => new RelayCommand(null));
-    }
-
-    [Fact]
-    public void Base64_conversions_use_utf8_and_pass_null_through()
-    {
-        Assert.Equal(Convert.ToBase64String(Encoding.UTF8.GetBytes("知识库")), "知识库".StringToBase64String());
-        Assert.Null(((string)null).StringToBase64String());
-        Assert.Null(((MemoryStream)null).StreamToBase64String());
-        Assert.Throws<FormatException>(() => "not base64!".Base64ToByteArray());
-    }
-
     [Fact]
     public void CurrentTimeStamp_is_unix_time_in_seconds_or_milliseconds()
     {

@@ -4,11 +4,12 @@ namespace DravoVel.Tests.Invoke
 {
     /// <summary>
     /// Runs the built DravoVel.Invoke.dll as a process, beside the pfmService stand-in the build lays out at
-    /// &lt;parent of its folder&gt;/Evritra.PFMService/pfmService.exe, and stops every pfmService afterwards.
+    /// &lt;parent of its folder&gt;/Evritra.PFMService/pfmService.exe, and stops the pfmService it started afterwards.
     /// </summary>
     public class InvokeTests : IDisposable
     {
         static readonly string InvokeDll = FindInvoke();
+        readonly List<Process> _started = new();
 
         [Fact]
         public void StartsPfmServiceWhenNoneRunsAndEndsOnceSeen()
@@ -17,13 +18,16 @@ namespace DravoVel.Tests.Invoke
 
             Assert.True(RunInvoke(TimeSpan.FromSeconds(30)), "Invoke did not end");
 
-            Assert.Single(Process.GetProcessesByName("pfmService"));
+            // None ran before, so each one now is Invoke's.
+            _started.AddRange(Process.GetProcessesByName("pfmService"));
+            Assert.Single(_started);
         }
 
         [Fact]
         public void EndsAtOnceWhenPfmServiceRuns()
         {
-            using var running = Process.Start(StandIn(InvokeDll));
+            var running = Process.Start(StandIn(InvokeDll));
+            _started.Add(running);
             SpinWait.SpinUntil(() => Process.GetProcessesByName("pfmService").Length > 0, 5000);
 
             Assert.True(RunInvoke(TimeSpan.FromSeconds(10)), "Invoke did not end");
@@ -33,7 +37,7 @@ namespace DravoVel.Tests.Invoke
 
         public void Dispose()
         {
-            foreach (var service in Process.GetProcessesByName("pfmService"))
+            foreach (var service in _started)
             {
                 service.Kill();
                 service.WaitForExit();
