@@ -8,7 +8,7 @@ using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
-using PdfSharp.Pdf;
+using Microsoft.Office.Core;
 
 namespace DravoVel.Utility;
 
@@ -449,25 +449,14 @@ public class Service
     private static bool IsPdf(string path) => Path.GetExtension(path).Equals(".pdf", StringComparison.OrdinalIgnoreCase);
 
     /// <summary>
-    /// The preview PDF of an indexed document that is not a PDF: the text read from it, one line a
-    /// line, in a standard font (no font file needed), kept in "preview" beside the knowledge base.
+    /// The preview PDF of an indexed document that is not a PDF: the text read from it on Letter pages,
+    /// written as the Office stand-in exports text (stubs/Office/TextPdf.cs), kept in "preview" beside the knowledge base.
     /// </summary>
     private string Preview(Doc doc, string text)
     {
         string path = Path.Combine(Path.GetDirectoryName(_root), "preview", doc.Md5 + ".pdf");
         Directory.CreateDirectory(Path.GetDirectoryName(path));
-        var pdf = new PdfDocument();
-        var page = pdf.AddPage();
-        var font = new PdfDictionary(pdf);
-        font.Elements.SetName("/Type", "/Font");
-        font.Elements.SetName("/Subtype", "/Type1");
-        font.Elements.SetName("/BaseFont", "/Helvetica");
-        var fonts = new PdfDictionary(pdf);
-        fonts.Elements["/F1"] = font;
-        page.Resources.Elements["/Font"] = fonts;
-        var lines = text.Split('\n').Take(55).Select(l => "(" + Regex.Replace(l.TrimEnd('\r'), @"[\\()]", @"\$0") + ") Tj T*");
-        page.Contents.AppendContent().CreateStream(Encoding.Latin1.GetBytes($"BT /F1 11 Tf 14 TL 40 800 Td {string.Join(" ", lines)} ET"));
-        pdf.Save(path);
+        OfficeHost.WritePdf(path, 612, 792, OfficeHost.Lines(text).Chunk(60));
         return path;
     }
 

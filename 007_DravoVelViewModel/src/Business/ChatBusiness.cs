@@ -518,8 +518,7 @@ namespace DravoVel.ViewModel.Business
                         Result = false,
                         Message = StringResources.Current_Task_In_Progress
                     };
-                    var busy = JsonSerializeAssist.SerializeByJsonNet(sss);
-                    SendDataToOutlook(id, busy);
+                    SendDataToOutlook(id, JsonSerializeAssist.SerializeByJsonNet(sss));
                     return;
                 }
                 bool res = await CheckKnowledgeIsExist(data.Select(c => c.EmailPath).ToArray());
@@ -582,8 +581,7 @@ namespace DravoVel.ViewModel.Business
                         Result = false,
                         Message = StringResources.Current_Task_In_Progress
                     };
-                    var busy = JsonSerializeAssist.SerializeByJsonNet(sss);
-                    SendDataToOutlook(id, busy);
+                    SendDataToOutlook(id, JsonSerializeAssist.SerializeByJsonNet(sss));
                     return;
                 }
                 bool res = await CheckKnowledgeIsExist(data.Select(c => c.EmailPath).ToArray());
@@ -663,8 +661,7 @@ namespace DravoVel.ViewModel.Business
                         Result = false,
                         Message = StringResources.Current_Task_In_Progress
                     };
-                    var busy = JsonSerializeAssist.SerializeByJsonNet(sss);
-                    SendDataToOutlook(id, busy);
+                    SendDataToOutlook(id, JsonSerializeAssist.SerializeByJsonNet(sss));
                     return;
                 }
                 bool res = await CheckKnowledgeIsExist(data.Select(c => c.EmailPath).ToArray());
