@@ -31,6 +31,7 @@ namespace DravoVel.Tests.Communication
             };
             info.Environment["DRAVOVEL_IPC_DIR"] = Dir;
             info.Environment["DRAVOVEL_UPDATE_PACKAGE"] = UpdatePackage;
+            info.Environment["TMPDIR"] = Dir;
             info.Environment["DRAVOVEL_ACCOUNT_STATUS"] = AccountStatus;
             _process = Process.Start(info);
             _process.StandardOutput.ReadLine();
