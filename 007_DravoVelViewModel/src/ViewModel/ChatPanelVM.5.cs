@@ -368,6 +368,8 @@ namespace DravoVel.ViewModel.ViewModel
                 {
                     chatRes = multipleConversations.ElementAt(chat.ChatNoInGroup - 2);
                 }
+                // The answer paged in takes the shown one's place, IsLast (which shows Regenerate) included.
+                chatRes.IsLast = chat.IsLast;
 
                 if (IsUseCloudMark)
                 {
@@ -446,6 +448,7 @@ namespace DravoVel.ViewModel.ViewModel
                 {
                     chatRes = multipleConversations.ElementAt(chat.ChatNoInGroup);
                 }
+                chatRes.IsLast = chat.IsLast;
 
                 if (IsUseCloudMark)
                 {

@@ -858,12 +858,13 @@ namespace DravoVel.ViewModel.ViewModel
                     }
                 }
 
-                // The trailing group is handled the same way, except that a lone final answer is
-                // marked IsLast so it is shown as the newest card.
+                // The trailing group is handled the same way, except that its shown answer (a lone
+                // final answer or the group's last) is marked IsLast so it is shown as the newest card.
                 if (chatRecordNum > 1)
                 {
                     chatRecordNum = 0;
                     AddHistoryToConversations(chatGroupID, chatBases);
+                    chatBases[chatBases.Count - 1].IsLast = true;
                 }
                 else if (chatBases.Count > 0)
                 {

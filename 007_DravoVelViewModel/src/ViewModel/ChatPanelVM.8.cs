@@ -147,11 +147,11 @@ public partial class ChatPanelVM : VMBase
                     switch (chatResp.ChatType)
                     {
                         case ChatType.Chat:
-                            // A new sentence id starts a new answer, so files collected for the
-                            // previous one are cleared first.
+                            // A new sentence id starts a new answer. Its files are collected in
+                            // a new list, so the previous answer keeps its own.
                             if (_cloudLastSentenceId != chatResp.SentenceId)
                             {
-                                _filesCloud?.Clear();
+                                _filesCloud = new List<FileModel>();
                                 _cloudLastSentenceId = chatResp.SentenceId;
                             }
 

@@ -146,12 +146,12 @@ public partial class ChatPanelVM : VMBase
         switch (type)
         {
             case ChatType.Chat:
-                // A new sentence id starts a new answer. The file lists are shared with the
-                // previous card by reference, so clearing them also empties that card's lists.
+                // A new sentence id starts a new answer. Its files are collected in new lists, so
+                // the previous card keeps its own.
                 if (_lastSentenceId != chat.SentenceId)
                 {
-                    _files?.Clear();
-                    _relavantFiles?.Clear();
+                    _files = new List<FileModel>();
+                    _relavantFiles = new List<FileModel>();
                     _lastSentenceId = chat.SentenceId;
                 }
                 //RAG按照需求，只显示2条相关文件
@@ -165,7 +165,7 @@ public partial class ChatPanelVM : VMBase
                     _files.AddRange(chat.Files);
                 }
                 // Later chunks append text to the open card. The first chunk becomes the card
-                // itself and takes the shared file lists.
+                // itself and takes this answer's file lists.
                 if (_currentChat is ChatAnswerNormalModel)
                 {
                     ChatAnswerNormalModel cam = _currentChat as ChatAnswerNormalModel;
@@ -616,6 +616,8 @@ public partial class ChatPanelVM : VMBase
                 Conversations.Add(_currentChat);
                 break;
 
+            case ChatType.DeviceMaintenceInfo:// 保修信息卡片（C_AskToOperateDevice）
+            case ChatType.TipsCard:// 提示卡片（ChatDataToTipCardModel）
             case ChatType.ReminderRestartDevice:
                 _currentChat = chat;
                 Conversations.Add(chat);
