@@ -1,13 +1,15 @@
 // Stand-in for the state and the answers of the DravoVel.Utility background service (see Program.cs):
 // what the app's service calls (011 MainServiceCommandControl, UpdateServiceCommandControl) ask and
 // the events it registers for. The update server is the file named in $DRAVOVEL_UPDATE_PACKAGE, the
-// account service the file named in $DRAVOVEL_ACCOUNT_STATUS.
+// account service the file named in $DRAVOVEL_ACCOUNT_STATUS. The knowledge base's entries are kept in
+// the table Knowledge of the service's database (pfm_e_service/Knowledge.db in the local application data folder).
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
+using Microsoft.Data.Sqlite;
 using Microsoft.Office.Core;
 
 namespace DravoVel.Utility;
@@ -44,6 +46,7 @@ public class Service
 
     private class Doc { public string Source, Md5, Status = "ADDED", Error, Preview; public HashSet<string> Words = new(); }
     private string _root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "pfm_e_service", "document");
+    private static readonly string Database = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "pfm_e_service", "Knowledge.db");
     private readonly Dictionary<string, Doc> _docs = new();
     private bool _vectorizing = true;
     private string _begin = "", _end = "";
@@ -55,6 +58,7 @@ public class Service
         _notifyLog = notifyLog;
         // Files waiting for the vectoring time window are picked up when it opens.
         _vectorTimer = new Timer(_ => Vectorize(), null, 60000, 60000);
+        Store();
     }
 
     public string Call(string pipe, string method, ReadOnlySpan<byte> message) => Handle(method, Parse(message)).ToJsonString(Json);
@@ -172,6 +176,7 @@ public class Service
                         return Result(false);
                     _root = Path.GetFullPath(Str(q, "rootKBPath"));
                     Directory.CreateDirectory(_root);
+                    Store();
                     return Result(true);
                 case "GetRootKBPath":
                     return Ok(new JsonObject { ["rootKBPath"] = _root, ["userUuid"] = _lid });
@@ -361,9 +366,10 @@ public class Service
         Main.Raise("AIGCChat", message.ToJsonString(Json));
     }
 
-    /// <summary>Tells the app the knowledge base changed (after this answer) and indexes new files.</summary>
+    /// <summary>Stores the entries, tells the app the knowledge base changed (after this answer) and indexes new files.</summary>
     private JsonNode Changed(JsonObject response)
     {
+        Store();
         string json = response.ToJsonString(Json);
         Task.Run(() =>
         {
@@ -418,6 +424,36 @@ public class Service
         lock (_lock)
             changed = Ok(new JsonArray(waiting.Where(d => File.Exists(d.Key)).Select(d => Item(d.Key)).ToArray()));
         Main.Raise("KBFilesChanged", changed.ToJsonString(Json));
+    }
+
+    /// <summary>
+    /// Keeps the knowledge base's entries, each file and folder under the root by its name, in the table
+    /// Knowledge of the service's database; WAL, so the app reads it while the service writes.
+    /// </summary>
+    private void Store()
+    {
+        Directory.CreateDirectory(Path.GetDirectoryName(Database));
+        using var db = new SqliteConnection($"Data Source={Database}");
+        db.Open();
+        using (var create = db.CreateCommand())
+        {
+            create.CommandText = "PRAGMA journal_mode=WAL; CREATE TABLE IF NOT EXISTS Knowledge (Id INTEGER PRIMARY KEY, DocumentName TEXT, IsDirectoryType INTEGER NOT NULL)";
+            create.ExecuteNonQuery();
+        }
+        using var transaction = db.BeginTransaction();
+        using var insert = db.CreateCommand();
+        insert.CommandText = "DELETE FROM Knowledge";
+        insert.ExecuteNonQuery();
+        insert.CommandText = "INSERT INTO Knowledge (DocumentName, IsDirectoryType) VALUES ($name, $folder)";
+        var root = new DirectoryInfo(_root);
+        foreach (var entry in root.Exists ? root.EnumerateFileSystemInfos("*", SearchOption.AllDirectories) : [])
+        {
+            insert.Parameters.Clear();
+            insert.Parameters.AddWithValue("$name", entry.Name);
+            insert.Parameters.AddWithValue("$folder", entry is DirectoryInfo);
+            insert.ExecuteNonQuery();
+        }
+        transaction.Commit();
     }
 
     private bool InWindow()

@@ -365,7 +365,7 @@ namespace DravoVel.WinUI.View
         }
         /// <summary>
         /// Syncs the view model's checked state with the ListBox selection after the click has
-        /// toggled it. A selected item also becomes the target for single delete or move.
+        /// toggled it.
         /// </summary>
         private void KnowledgeNormalStyleList_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
@@ -425,8 +425,7 @@ namespace DravoVel.WinUI.View
         }
 
         /// <summary>
-        /// Toggles select-all. A fresh empty KnowledgeModel replaces the single target, so a later
-        /// single delete or move does not act on an item chosen earlier.
+        /// Toggles select-all.
         /// </summary>
         private void CbAll_Click(object sender, RoutedEventArgs e)
         {
@@ -556,9 +555,12 @@ namespace DravoVel.WinUI.View
         private void BtnDelete_Click(object sender, RoutedEventArgs e)
         {
             // The toolbar delete only opens the confirmation. The flag is set after Execute, but
-            // the popup only reads it when confirm is pressed, so the order works.
+            // the popup only reads it when confirm is pressed, so the order works. Delete, Move
+            // and Ask take the entry selected when clicked (in multi mode the view model acts
+            // on every selected one).
             if (_viewModel.GetCanExcute())
             {
+                _currentSingleDelete = _viewModel.CrruentKnowLedgeSource.FirstOrDefault(t => t.IsSelectedItem);
                 RemoveTipPanelCommand?.Execute(_currentSingleDelete, null);
                 _isDeleteMutil = _viewModel.IsMutilMode;
             }
@@ -570,6 +572,7 @@ namespace DravoVel.WinUI.View
         {
             if (_viewModel.GetCanExcute())
             {
+                _currentSingleDelete = _viewModel.CrruentKnowLedgeSource.FirstOrDefault(t => t.IsSelectedItem);
                 OpenMovePanelCommand?.Execute(_currentSingleDelete, null);
             }
 
@@ -641,6 +644,7 @@ namespace DravoVel.WinUI.View
         {
             if (_viewModel.GetCanExcute())
             {
+                _currentSingleDelete = _viewModel.CrruentKnowLedgeSource.FirstOrDefault(t => t.IsSelectedItem);
                 _viewModel.AskLocalCommand?.Execute(_currentSingleDelete);
             }
         }

@@ -322,6 +322,8 @@ namespace DravoVel.ViewModel.ViewModel
                             }));
                         }
                     });
+                    // 导入的文件夹也成为移动的目标
+                    GetAllDicPathTreeList(KnowBaseDicPath);
 
                     Task.Run(() => GetAllDocumentsTasks(_currentDirectoryInfo.FullName, true));
                 }

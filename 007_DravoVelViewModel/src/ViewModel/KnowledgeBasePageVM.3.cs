@@ -605,6 +605,8 @@ namespace DravoVel.ViewModel.ViewModel
                     }
                 }
             }
+            // 删除的文件夹不再是移动的目标
+            GetAllDicPathTreeList(KnowBaseDicPath);
         }
 
         /// <summary>

@@ -139,6 +139,8 @@ public partial class KnowledgeBasePageVM : VMBase
 
                         await UpdateFolderPathAsync(targetModels);
 
+                        // Each pass works out every listed folder's status from its contents, so
+                        // the check at the end of the pass sees a folder once its entries are done.
                         await Task.WhenAll(targetModels.Select(model => UpdateFolderStatusAsync(model, directoryPath, timeoutMilliseconds, token)));
 
                         lock (lockObject)
@@ -374,7 +376,8 @@ public partial class KnowledgeBasePageVM : VMBase
                 }
 
                 // The loop only finishes once every current item is at status 2 or higher.
-                // Otherwise it starts another pass with the same token.
+                // Otherwise it waits 2 seconds, as the folder monitor does, and starts another
+                // pass with the same token; the delay takes the token, so a cancel ends the wait.
                 if (_crruentKnowLedgeSource.Count > 0)
                 {
                     bool allDocumentsCompleted = _crruentKnowLedgeSource.All(doc => doc.DocumentStatus >= 2);
@@ -396,6 +399,8 @@ public partial class KnowledgeBasePageVM : VMBase
                         break; // 루프 종료
                     }
                 }
+
+                await Task.Delay(2000, token);
             }
         }
         catch (OperationCanceledException)

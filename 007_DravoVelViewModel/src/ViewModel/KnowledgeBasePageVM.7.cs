@@ -1,5 +1,4 @@
 using DravoVel.Framework;
-using DravoVel.Framework.Configuration;
 using DravoVel.Localization;
 using DravoVel.Model.Data;
 using DravoVel.Model.Entity;
@@ -18,9 +17,9 @@ namespace DravoVel.ViewModel.ViewModel
     public partial class KnowledgeBasePageVM : VMBase
     {
         /// <summary>
-        /// 知识库服务的数据库文件
+        /// 知识库服务的数据库文件，在服务的数据文件夹中（知识库文件夹 document 旁）
         /// </summary>
-        public static string DBFilePath { get; set; } = Path.Combine(AppConfiguration.Instance.AppdataPath, "Knowledge.db");
+        public static string DBFilePath { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "pfm_e_service", "Knowledge.db");
 
         /// <summary>
         /// 当前打开的知识库文件夹

@@ -100,6 +100,8 @@ namespace DravoVel.Tests.Launcher
         {
             var info = new ProcessStartInfo(Path.Combine(_dir, "DravoVel.Utility.exe"), "startservice") { RedirectStandardOutput = true };
             info.Environment["DRAVOVEL_IPC_DIR"] = _dir;
+            // Its knowledge-base database too stays in this folder, apart from the other tests' stand-in.
+            info.Environment["XDG_DATA_HOME"] = Path.Combine(_dir, "data");
             Process.Start(info).StandardOutput.ReadLine();
         }
 

@@ -2,6 +2,8 @@ using System.Text;
 using DravoVel.Model.Entity;
 using DravoVel.Tests.Communication;
 using DravoVel.ViewModel.Business;
+using DravoVel.ViewModel.Global;
+using Microsoft.EntityFrameworkCore;
 using PdfSharp.Pdf.IO;
 
 namespace DravoVel.Tests.ViewModel
@@ -86,6 +88,30 @@ namespace DravoVel.Tests.ViewModel
             Assert.Equal(2, info.DocumentStatus);
             using var pdf = PdfReader.Open(info.previewPath, PdfDocumentOpenMode.Import);
             Assert.Contains("launch plan", Encoding.Latin1.GetString(pdf.Pages[0].Contents.CreateSingleContent().Stream.UnfilteredValue));
+        }
+
+        [Fact]
+        public void The_folder_status_monitor_reads_the_folders_the_service_keeps()
+        {
+            Assert.True(KnowledgeBaseBusiness.SetKBRootPath(_root));
+            var folder = Path.Combine(service.Dir, "ledgers");
+            Directory.CreateDirectory(Path.Combine(folder, "2023"));
+
+            // Add folder, then the monitor's query (GetAllDocumentsTasks) on the service's database.
+            KnowledgeBaseBusiness.AddDocument([folder], "");
+            Assert.Contains("ledgers", Folders());
+            Assert.Contains("2023", Folders());
+
+            // Delete folder (DeleteDirecs): the monitor no longer checks it.
+            Assert.True(KnowledgeBaseBusiness.DeleteFolder(Path.Combine(_root, "ledgers")).Result);
+            Assert.DoesNotContain("ledgers", Folders());
+
+            // DBFilePath's value, written out: KnowledgeBasePageVM itself needs WPF to load.
+            static List<string> Folders()
+            {
+                using var context = EFCoreContext.GetAINContextContext(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "pfm_e_service", "Knowledge.db"));
+                return context.Knowledge.AsNoTracking().Where(k => k.IsDirectoryType).ToList().ConvertAll(k => k.DocumentName);
+            }
         }
 
         /// <summary>A document outside the knowledge base, as picked in a dialog.</summary>
