@@ -55,7 +55,11 @@ namespace DravoVel.Model.Entity.Chat
         public override ChatAnswerPPTItem  Read(
             ref Utf8JsonReader reader,
             Type typeToConvert,
-            JsonSerializerOptions options) => new ChatAnswerPPTItem();
+            JsonSerializerOptions options)
+        {
+            reader.Skip();
+            return new ChatAnswerPPTItem();
+        }
 
         public override void Write(Utf8JsonWriter writer,
             ChatAnswerPPTItem value, JsonSerializerOptions options)
