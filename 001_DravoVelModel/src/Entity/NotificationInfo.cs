@@ -102,7 +102,7 @@ namespace DravoVel.Model.Entity
         private void AutoHide(int autoHideTime)
         {
             // An interactive toast with no explicit time stays up until HideIt is called.
-            if (IsInteractive == true && autoHideTime == 0)
+            if (Dispatcher.Invoke(() => IsInteractive) && autoHideTime == 0)
             {
                 return;
             }
