@@ -134,8 +134,8 @@ namespace DravoVel.WinUI
             }
 
             LudpNativeControl.UserExperience = AppConfiguration.Instance.UserExperienceIsOpen;
-            // Must run before the main window's handle is used; StartLudp reads the handle via
-            // WindowInteropHelper, which is zero until the window has a source.
+            // Must run before the main window's handle is used; StartLudp creates the handle via
+            // WindowInteropHelper.EnsureHandle, since the window has no source until it is shown.
             StartLudp();
             _dravoVelMainWindow.Show();
             Application.Current.MainWindow = _dravoVelMainWindow;
@@ -196,7 +196,7 @@ namespace DravoVel.WinUI
         private void StartLudp()
         {
             Logs.Log("App StartLudp");
-            LudpNativeControl.Initialize(new System.Windows.Interop.WindowInteropHelper(_dravoVelMainWindow).Handle);
+            LudpNativeControl.Initialize(new System.Windows.Interop.WindowInteropHelper(_dravoVelMainWindow).EnsureHandle());
         }
 
         private async Task<int> GetExplorerStatusAsync()
