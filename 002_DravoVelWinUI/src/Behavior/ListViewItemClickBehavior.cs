@@ -38,8 +38,9 @@ namespace DravoVel.WinUI.Behavior
                 //消息
                 if (e.NewValue is ICommand)
                 {
-                    // Setting a command twice adds the handler twice, so it would run twice per
-                    // click.
+                    // The handler is removed before it is added, so replacing the command keeps
+                    // a single handler and it runs once per click.
+                    uiElement.PreviewMouseLeftButtonUp -= ListViewItem_PreviewMouseLeftButtonUp;
                     uiElement.PreviewMouseLeftButtonUp += ListViewItem_PreviewMouseLeftButtonUp;
                     return;
                 }

@@ -35,6 +35,7 @@ namespace DravoVel.WinUI.Behavior
                 {
                     // The preview event runs before the TextBlock's own handling and is not marked
                     // handled, so the click still goes on.
+                    uiElement.PreviewMouseLeftButtonDown -= ListViewItem_MouseDoubleClick;
                     uiElement.PreviewMouseLeftButtonDown += ListViewItem_MouseDoubleClick;
                     return;
                 }
