@@ -296,9 +296,9 @@ namespace DravoVel.WinUI.Controls
             int index = 0;
             for (int i = 0; i < Content.Children.Count; i++)
             {
-                // Tags are compared by reference here, not by string value. When nothing matches,
+                // Tags are compared by string value. When nothing matches,
                 // index stays 0 and every button after the first is removed.
-                if (Content.Children[i] is Button && (Content.Children[i] as Button).Tag == tag)
+                if (Content.Children[i] is Button && (Content.Children[i] as Button).Tag as string == tag)
                 {
                     index = i;
                 }
