@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Input;
 
@@ -51,9 +52,11 @@ namespace DravoVel.WinUI.Controls
         {
         }
 
+        private static readonly ConditionalWeakTable<object, TouchCapture> _touchCaptures = new ConditionalWeakTable<object, TouchCapture>();
+
         private static TouchCapture AddOrGetTouchCapture(object obj)
         {
-            return new TouchCapture();
+            return _touchCaptures.GetValue(obj, _ => new TouchCapture());
         }
         #endregion
 
