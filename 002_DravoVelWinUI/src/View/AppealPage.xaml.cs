@@ -61,7 +61,7 @@ namespace DravoVel.WinUI.View
                 var appealResp = JsonSerializeAssist.DeserializeByJsonNet<BaseResp<AppealResponse>>(result);
                 // Only an explicit true counts as success; a missing or false result shows the
                 // error toast.
-                if (appealResp?.Data.Result == true)
+                if (appealResp?.Data?.Result == true)
                 {
                     ToastModel model = new() { ToastType = ToastType.Info, Content = Localization.StringResources.SealAccount_AppealSuccess, ShowToHome = false };
                     EventAggregator.Instance.Publish("Notify_ShowToast", model);
