@@ -414,8 +414,8 @@
                       }
                   }
 
-                  // IsEnableSend is assigned again below, so the value from the max-length block
-                  // above is overwritten here.
+                  // IsEnableSend is assigned again below. In max-length mode the value from the
+                  // max-length block above is kept unless a required file is missing.
                   bool isConferenceSummaryChat = _viewModel._type == ChatIntention.CloudPolish.ToString() || _viewModel._type == ChatIntention.OpenPolish.ToString() || _viewModel._type == ChatIntention.CloudProcessMeeting.ToString();
                   bool isEmailSummaryChat = _viewModel._type == ChatIntention.Document.ToString() || _viewModel._type == ChatIntention.ProcessEmail.ToString();
 
@@ -428,7 +428,10 @@
                   }
                   else
                   {
-                      _viewModel.IsEnableSend = _isHaveFle && !_viewModel.IsShowMaxLength;
+                      if (!_viewModel.IsShowMaxLength)
+                      {
+                          _viewModel.IsEnableSend = _isHaveFle;
+                      }
                   }
 
                   if (_viewModel.IsShowTemplateBtnToInputBox == false)
