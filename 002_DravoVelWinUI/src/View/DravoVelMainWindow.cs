@@ -389,6 +389,17 @@ namespace DravoVel.WinUI.View
                     return;
                 }
 
+                if (string.IsNullOrEmpty(filePath))
+                {
+                    e.Handled = true;
+                    return;
+                }
+                if (Directory.Exists(filePath))
+                {
+                    VMLocator.Instance.MainVM.ShowChatPanlToastControl(ToastType.Warm, StringResources.Tip_FileType_Tip);
+                    e.Handled = true;
+                    return;
+                }
                 var document = new FileInfo(filePath);
                 // The Office, type and size checks run only for a path that exists on disk.
                 if (document.Exists)
