@@ -53,9 +53,13 @@ namespace DravoVel.WinUI.View.Setting
         {
             InitializeComponent();
             this.DataContext = this._viewModel;
-            // Not awaited, so GetSetTimeData may read the stored indexing window before this load
-            // finishes.
-            FileCacheManager<string, int, string>.Instance.LoadVectoringTimeAsync(true);
+            // GetSetTimeData runs once the stored indexing window has finished loading.
+            LoadSetTimeData();
+        }
+
+        private async void LoadSetTimeData()
+        {
+            await FileCacheManager<string, int, string>.Instance.LoadVectoringTimeAsync();
             GetSetTimeData();
         }
 
