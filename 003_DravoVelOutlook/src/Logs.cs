@@ -44,7 +44,13 @@ namespace DravoVel.Outlook
                     while (LogList.TryDequeue(out log))
                     {
 
-                        File.AppendAllText(FileName, log, Encoding.UTF8);
+                        try
+                        {
+                            File.AppendAllText(FileName, log, Encoding.UTF8);
+                        }
+                        catch (IOException)
+                        {
+                        }
                     }
                 }
             });

@@ -43,7 +43,13 @@ namespace DravoVel.Launcher
                     string log;
                     while (LogList.TryDequeue(out log))
                     {
-                        File.AppendAllText(newLogfile, log, Encoding.UTF8);
+                        try
+                        {
+                            File.AppendAllText(newLogfile, log, Encoding.UTF8);
+                        }
+                        catch (IOException)
+                        {
+                        }
                     }
                 }
             });

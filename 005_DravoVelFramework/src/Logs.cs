@@ -60,7 +60,13 @@ namespace DravoVel.Framework
                     string logResult;
                     while (LogList.TryDequeue(out logResult))
                     {
-                        File.AppendAllText(logFile, logResult, Encoding.UTF8);
+                        try
+                        {
+                            File.AppendAllText(logFile, logResult, Encoding.UTF8);
+                        }
+                        catch (IOException)
+                        {
+                        }
                     }
                 }
             });

@@ -54,7 +54,13 @@ namespace DravoVel.TostNotification
                     string logResult;
                     while (LogList.TryDequeue(out logResult))
                     {
-                        File.AppendAllText(logFile, logResult, Encoding.UTF8);
+                        try
+                        {
+                            File.AppendAllText(logFile, logResult, Encoding.UTF8);
+                        }
+                        catch (IOException)
+                        {
+                        }
                     }
                 }
             });

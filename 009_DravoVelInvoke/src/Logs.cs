@@ -47,7 +47,13 @@ namespace DravoVel.Invoke
                     // time.
                     while (LogList.TryDequeue(out log))
                     {
-                        File.AppendAllText(logFile, log, System.Text.Encoding.UTF8);
+                        try
+                        {
+                            File.AppendAllText(logFile, log, System.Text.Encoding.UTF8);
+                        }
+                        catch (IOException)
+                        {
+                        }
                     }
                 }
             });
