@@ -1007,9 +1007,9 @@ namespace DravoVel.Framework.Configuration
 
             if (File.Exists(ParamPath))
             {
-                // ReadFile returns null on an empty or unreadable file, which would replace the
-                // default instance with null.
-                ParamConfig = ReadFile<ParamConfiguration>(ParamPath);
+                // ReadFile returns null on an empty or unreadable file, in which case the
+                // current instance is kept.
+                ParamConfig = ReadFile<ParamConfiguration>(ParamPath) ?? ParamConfig;
             }
 
             value = ReadConfig("SettingView", "IsFirstUseVoiceIn");

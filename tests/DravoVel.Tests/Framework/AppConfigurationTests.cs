@@ -37,7 +37,7 @@ public class AppConfigurationTests
     }
 
     [Fact]
-    public void ReadFile_gives_default_for_a_file_that_is_not_json()
+    public void ReadFile_gives_default_for_a_file_that_is_not_json_and_an_empty_param_json_keeps_the_settings()
     {
         var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".json");
         File.WriteAllText(path, "{\"UrlCsf\":\"http://127.0.0.1:1/csf\"}");
@@ -46,5 +46,13 @@ public class AppConfigurationTests
         File.WriteAllText(path, "not json");
         Assert.Null(AppConfiguration.Instance.ReadFile<ParamConfiguration>(path));
         File.Delete(path);
+
+        var config = AppConfiguration.Instance;
+        var param = config.ParamConfig;
+        Directory.CreateDirectory(config.BasePath);
+        File.WriteAllText(config.ParamPath, "");
+        try { config.ReadConfigToMemory(); }
+        finally { File.Delete(config.ParamPath); }
+        Assert.Same(param, config.ParamConfig);
     }
 }
