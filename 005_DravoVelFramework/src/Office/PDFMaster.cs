@@ -35,11 +35,10 @@ namespace DravoVel.Framework.Office
         /// <param name="outputFilePath">The desired output path for the converted PDF file.</param>
         public static async Task ConvertToPdfAsync(string inputFilePath, string outputFilePath)
         {
-            // The extension is matched case-sensitively here, so ".DOCX" is rejected even though
-            // the switch below lowercases it.
+            // The extension is matched case-insensitively here, the same way as the switch below.
             var extension = Path.GetExtension(inputFilePath);
 
-            if (!supportedFormat.Contains(extension))
+            if (!supportedFormat.Contains(extension.ToLower()))
             {
                 Logs.Log("PDFMaster ConvertToPdf Format not Support");
                 return;

@@ -699,8 +699,8 @@ namespace DravoVel.ViewModel.ViewModel
                 List<string> formatDocs = new List<string>();
                 foreach (string path in docs)
                 {
-                    string ext = Path.GetExtension(path);
-                    // The extension keeps its leading dot and is matched as is against
+                    string ext = Path.GetExtension(path).ToLower();
+                    // The extension keeps its leading dot and is matched in lower case against
                     // supportedFormat. Unsupported files are dropped without a toast.
                     if (supportedFormat.Contains(ext))
                     {
