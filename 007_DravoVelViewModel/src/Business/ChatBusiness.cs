@@ -487,7 +487,7 @@ namespace DravoVel.ViewModel.Business
         }
         public static void RemoveKnowLedge(List<OutlookAddinResq> data, string id)
         {
-            var filepath = new string[] { data[0].EmailPath };
+            var filepath = data.Select(c => c.EmailPath).ToArray();
             Logs.Log($"RemoveKnowLedge data : {JsonSerializeAssist.SerializeByJsonNet(data)}");
             if (filepath != null && filepath.Length > 0)
             {
