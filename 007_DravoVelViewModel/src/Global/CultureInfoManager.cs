@@ -32,8 +32,9 @@ namespace DravoVel.ViewModel.Global
         }
         public static void Init()
         {
-            // The value read is discarded, so this call does not change the culture.
-            AppConfiguration.Instance.Read("setting", "Language", "zh-CN");
+            // Applies the configured language, defaulting to Simplified Chinese.
+            var language = AppConfiguration.Instance.Read("setting", "Language", "zh-CN");
+            SetProductCulture(CultureInfo.GetCultureInfo(language));
         }
 
         /// <summary>
