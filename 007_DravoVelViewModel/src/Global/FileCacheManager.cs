@@ -336,6 +336,13 @@ namespace DravoVel.ViewModel.Global
                     token.ThrowIfCancellationRequested();
                 }
 
+                // No reply from the service: the folder keeps the waiting status, which is not
+                // cached, so it is asked again on the next pass.
+                if (documentsInfo == null)
+                {
+                    return folderStatus;
+                }
+
                 var filesList = documentsInfo.Where(model => !model.IsDirectoryType).ToList();
                 // A folder is 2 only when every file and every subfolder is 2; an empty folder
                 // therefore gets 2. Otherwise any 0 wins over 3, any 3 wins over the rest, and
@@ -381,19 +388,22 @@ namespace DravoVel.ViewModel.Global
         {
             string normalizedPath = Path.GetFullPath(folderPath);
 
-            if (FolderStatusCache.ContainsKey(normalizedPath))
+            lock (Object)
             {
-                FolderStatusCache[normalizedPath] = folderStatus;
-                // The disk write is started and not awaited; the semaphore inside UpdateAsync and
-                // AddAsync keeps file writes in order.
-                FileCacheManager<string, int, string>.Instance.UpdateAsync(id, normalizedPath, folderStatus);
-            }
-            else
-            {
-                FolderStatusCache.Add(normalizedPath, folderStatus);
-                // Goes through the <string, int, string> singleton, whatever the type arguments of
-                // this instance are.
-                FileCacheManager<string, int, string>.Instance.AddAsync(id, normalizedPath, folderStatus);
+                if (FolderStatusCache.ContainsKey(normalizedPath))
+                {
+                    FolderStatusCache[normalizedPath] = folderStatus;
+                    // The disk write is started and not awaited; the semaphore inside UpdateAsync and
+                    // AddAsync keeps file writes in order.
+                    FileCacheManager<string, int, string>.Instance.UpdateAsync(id, normalizedPath, folderStatus);
+                }
+                else
+                {
+                    FolderStatusCache.Add(normalizedPath, folderStatus);
+                    // Goes through the <string, int, string> singleton, whatever the type arguments of
+                    // this instance are.
+                    FileCacheManager<string, int, string>.Instance.AddAsync(id, normalizedPath, folderStatus);
+                }
             }
         }
 

@@ -630,15 +630,18 @@ namespace DravoVel.ViewModel.ViewModel
         {
             // 判断当前文件夹的缓存数据，如果存在，则更新，否则便添加
             string key = Path.GetFullPath(folderPath);
-            if (FileCacheManager<string, int, string>.FolderStatusCache.ContainsKey(key))
+            lock (lockObject)
             {
-                FileCacheManager<string, int, string>.FolderStatusCache[key] = folderStatus;
-                FileCacheManager<string, int, string>.Instance.UpdateAsync("00000000", key, folderStatus);
-            }
-            else
-            {
-                FileCacheManager<string, int, string>.FolderStatusCache.Add(key, folderStatus);
-                FileCacheManager<string, int, string>.Instance.AddAsync("00000000", key, folderStatus);
+                if (FileCacheManager<string, int, string>.FolderStatusCache.ContainsKey(key))
+                {
+                    FileCacheManager<string, int, string>.FolderStatusCache[key] = folderStatus;
+                    FileCacheManager<string, int, string>.Instance.UpdateAsync("00000000", key, folderStatus);
+                }
+                else
+                {
+                    FileCacheManager<string, int, string>.FolderStatusCache.Add(key, folderStatus);
+                    FileCacheManager<string, int, string>.Instance.AddAsync("00000000", key, folderStatus);
+                }
             }
         }
 
