@@ -63,7 +63,7 @@ public abstract class VMBase : BindableBase
     /// </summary>
     protected Window GetWindow(string name)
     {
-        var win = new Window();
+        Window? win = null;
         foreach (Window item in Application.Current.Windows)
         {
             if (name.Equals(item?.Name))
@@ -73,6 +73,6 @@ public abstract class VMBase : BindableBase
             }
         }
 
-        return win;
+        return win ?? new Window();
     }
 }
