@@ -220,8 +220,8 @@ namespace DravoVel.ViewModel.ViewModel
             Log("ChatHistoryPanelVM OnSelectAllHistoryCommand Start");
             var selectHistoryTalk = ChatHistoryDataList.Where(item => item.IsCheckHistory).ToList();
             // With nothing selected, an unchecked request is turned into select-all. The exception
-            // is when _isSeealsoDelete marks a return from a cancelled single-item dialog, which
-            // must stay a clear.
+            // is when _isSeealsoDelete marks a return from a cancelled single-item dialog or a
+            // cancelled selection, which must stay a clear.
             if (!isChecked && !_isSeealsoDelete && selectHistoryTalk.Count == 0)
             {
                 isChecked = true;
@@ -288,8 +288,9 @@ namespace DravoVel.ViewModel.ViewModel
             Log("ChatHistoryPanelVM OnCancleSelectHistoryCommand Start");
             IsDeleteAllHistory = true;
             IsSelectRegionToHistory = false;
-            // Passing false clears all checks. However, if nothing was checked and
-            // _isSeealsoDelete is false, line 204 turns this into a select-all.
+            // Passing false clears all checks. _isSeealsoDelete is set so that an empty
+            // selection stays a clear.
+            _isSeealsoDelete = true;
             OnSelectAllHistoryCommand(false);
             Log("ChatHistoryPanelVM OnCancleSelectHistoryCommand End");
         }
@@ -313,10 +314,10 @@ namespace DravoVel.ViewModel.ViewModel
                     {
                         await ChatHistoryBusiness.DeleteChatSession(_historyTalk?.Select(item => item.Sid).ToList());
                     }
-                    // Items are removed by their flags, not by _historyTalk. For a single delete,
-                    // _historyTalk holds only a placeholder, so the list item is matched by its
-                    // open dialog flag.
-                    var delObjectList = ChatHistoryDataList.Where(item => item.IsCheckHistory || item.IsOpenDeleteChatHistoryDialog).ToList();
+                    // Items are removed by the sids in _historyTalk. For a single delete,
+                    // _historyTalk holds only a placeholder, so the list item is matched by its sid.
+                    var delSids = _historyTalk.Select(item => item.Sid).ToList();
+                    var delObjectList = ChatHistoryDataList.Where(item => delSids.Contains(item.Sid)).ToList();
                     ChatHistoryDataList = new ObservableCollection<HistoryTalkModel>(ChatHistoryDataList.Except(delObjectList).ToList());
                     if (_historyTalk.Count == 1)
                     {

@@ -6,6 +6,7 @@ using DravoVel.Model.Data;
 using DravoVel.Tests.Communication;
 using DravoVel.ViewModel.Business;
 using DravoVel.ViewModel.Global;
+using DravoVel.ViewModel.ViewModel;
 using DravoVel.ViewModel.ViewModel.Update;
 
 namespace DravoVel.Tests.ViewModel
@@ -34,6 +35,31 @@ namespace DravoVel.Tests.ViewModel
 
             Assert.True(await ChatHistoryBusiness.DeleteChatSession([session.Sid]));
             Assert.DoesNotContain(await ChatHistoryBusiness.GetAllChatSessionsAsync(), s => s.Sid == session.Sid);
+        }
+
+        [Fact]
+        public async Task Deleting_one_session_after_a_cancelled_empty_selection_removes_only_that_item_from_the_panel()
+        {
+            string[] questions = ["Panel item one", "Panel item two", "Panel item three"];
+            foreach (var question in questions)
+            {
+                await ChatHistoryBusiness.CreateChatSessionAsync();
+                await Ask(question);
+            }
+            var items = (await ChatHistoryBusiness.GetAllChatSessionsAsync()).Where(s => questions.Contains(s.HistoryName)).ToList();
+            var panel = new ChatHistoryPanelVM { ChatHistoryDataList = new(items) };
+            var replaced = new TaskCompletionSource();
+
+            panel.BatchDeletionCommand.Execute(null);
+            panel.CancleSelectHistoryCommand.Execute(null);
+            panel.DeleteChatHistoryCommand.Execute(items[0]);
+            panel.PropertyChanged += (_, e) => { if (e.PropertyName == nameof(panel.ChatHistoryDataList)) replaced.TrySetResult(); };
+            panel.DeleteYesCommand.Execute(null);
+            Assert.Same(replaced.Task, await Task.WhenAny(replaced.Task, Task.Delay(10000)));
+
+            var kept = items.Skip(1).Select(s => s.Sid);
+            Assert.Equal(kept, panel.ChatHistoryDataList.Select(s => s.Sid));
+            Assert.Equal(kept, (await ChatHistoryBusiness.GetAllChatSessionsAsync()).Select(s => s.Sid).Intersect(items.Select(s => s.Sid)));
         }
 
         [Fact]
