@@ -179,11 +179,11 @@ public partial class ChatPanelVM : VMBase
     private void OnCopyContentCommand(ChatBaseModel chatBase)
     {
         Log($"ChatPanelVM OnCopyContentCommand ChatText: {chatBase.ChatText}");
-        // Markdown markers are replaced with spaces before copying. The displayed model's ChatText
-        // itself is overwritten, so the shown answer also loses these characters. For example, "##
+        // Markdown markers are replaced with spaces before copying. Only the copied text is
+        // changed; the displayed model's ChatText is left as it is. For example, "##
         // Title - *a*" becomes "   Title    a ".
-        chatBase.ChatText = chatBase.ChatText.Replace("#", " ").Replace("*", " ").Replace("-", " ");
-        Clipboard.SetDataObject(chatBase.ChatText);
+        string copyText = chatBase.ChatText.Replace("#", " ").Replace("*", " ").Replace("-", " ");
+        Clipboard.SetDataObject(copyText);
         ShowTxtTipFunction?.Invoke(this, ChatTipInfoType.Copy);
         IsShowTextTip = true;
     }
