@@ -47,8 +47,7 @@ namespace DravoVel.ViewModel.ViewModel
                 return;
             }
 
-            // This toggles the preview state: a second call undoes the first, so
-            // Notify_CreatNewChat can flip an already cleared preview back on.
+            // This toggles the preview state: a second call undoes the first.
             if (AnswerDetailModel.IsCheckedPreview == true)
             {
                 AnswerDetailModel.IsCheckedPreview = false;
@@ -681,7 +680,14 @@ namespace DravoVel.ViewModel.ViewModel
             _lastVideoPlayChatBaseModel = new ChatBaseModel();
 
             //取消预览
-            CheckedPreview();
+            if (AnswerDetailModel?.IsCheckedPreview == true)
+            {
+                CheckedPreview();
+            }
+            else
+            {
+                OnCloseInputBoxTemplateCommand();
+            }
             EventAggregator.Instance.Publish("Notify_SideChanged", SideExtendMode.Hide);
 
             //清理上传的文件
