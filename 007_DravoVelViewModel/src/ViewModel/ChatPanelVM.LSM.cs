@@ -156,7 +156,7 @@ namespace DravoVel.ViewModel.ViewModel
                     // 重置toast提示
                     EventAggregator.Instance.Publish("Notify_ResetToast");
 
-                    ChatTemporaryAvatarModel chatTemporaryAvatar = _conversations.LastOrDefault() as ChatTemporaryAvatarModel;
+                    ChatTemporaryAvatarModel chatTemporaryAvatar = _conversations.OfType<ChatTemporaryAvatarModel>().LastOrDefault();
                     LogHelper.Instance.Info(LogModule.Chat, $"ChatPanelVM LSMCommandConnect_LSMConnectCommandChanged Exist temp avatar: {(chatTemporaryAvatar != null).ToString()}");
                     if (chatTemporaryAvatar != null)
                     {
@@ -191,10 +191,14 @@ namespace DravoVel.ViewModel.ViewModel
         {
             try
             {
-                // The countdown always belongs to the last entry. An empty list or a last entry of
-                // another type throws, and the error is only logged, so the timer keeps ticking.
-                int lastIndex = Conversations.Count - 1;
-                ChatTemporaryAvatarModel currentData = Conversations[lastIndex] as ChatTemporaryAvatarModel;
+                // The countdown belongs to the last temporary-avatar entry; with none left the
+                // timer stops.
+                ChatTemporaryAvatarModel currentData = Conversations.OfType<ChatTemporaryAvatarModel>().LastOrDefault();
+                if (currentData == null)
+                {
+                    timer.Stop();
+                    return;
+                }
                 currentData.Countdown--;
                 if (currentData.Countdown > 0)
                 {
