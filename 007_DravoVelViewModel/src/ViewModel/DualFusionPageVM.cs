@@ -256,6 +256,9 @@ namespace DravoVel.ViewModel.ViewModel
                 #endregion
 
                 #region 配置视频流格式
+                if (selectedSourceInfo == null)
+                    return false;
+
                 var frameSources = _mediaCapture.FrameSources;
                 var colorFrameSource = frameSources[selectedSourceInfo?.Id];
                 // This takes the first format in the source's own order with a width of at least
