@@ -61,11 +61,13 @@ namespace DravoVel.ViewModel.ViewModel
                     // dialog does nothing.
                     if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
                     {
-                        SavaFile(_chatAnswerImage.ImageDataWatermarked, folderBrowserDialog.SelectedPath);
-                        // The tip is raised even when SavaFile returns empty, because its return
-                        // value is not checked here.
-                        ShowTxtTipFunction?.Invoke(this, ChatTipInfoType.Save_Image);
-                        IsShowSuccessTextTip = true;
+                        var savePath = SavaFile(_chatAnswerImage.ImageDataWatermarked, folderBrowserDialog.SelectedPath);
+                        // The tip is raised only when SavaFile returns a path.
+                        if (!string.IsNullOrEmpty(savePath))
+                        {
+                            ShowTxtTipFunction?.Invoke(this, ChatTipInfoType.Save_Image);
+                            IsShowSuccessTextTip = true;
+                        }
                     }
                 }
                 Logs.Log("ImageAmplifyPageVM OnDownloadImageCommand End");
