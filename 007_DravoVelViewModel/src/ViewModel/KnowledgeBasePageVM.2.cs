@@ -257,7 +257,7 @@ namespace DravoVel.ViewModel.ViewModel
                         {
                             KnowledgeBaseBusiness.AddDocument(new string[1] { selectedPath }, GetRelativePath(_currentDirectoryInfo.FullName, KnowBaseDicPath));
                         }
-                        Task.Delay(1000);
+                        Task.Delay(1000).Wait();
                         // 导入文件夹之后更新
                         var knowledges = new List<KnowledgeModel>();
                         // The imported folder is expected to appear under the current directory
@@ -490,8 +490,12 @@ namespace DravoVel.ViewModel.ViewModel
                     token.ThrowIfCancellationRequested();
                 }
 
-                // documentsInfo is not checked for null here, unlike above; a null result throws
-                // at this point.
+                // No reply from the service: the folder keeps the waiting status, which is not
+                // cached, so it is asked again on the next pass.
+                if (documentsInfo == null)
+                {
+                    return folderStatus;
+                }
                 List<KnowledgeModel> fileModels = documentsInfo
                     .Where(model => !model.IsDirectoryType)
                     .ToList();
