@@ -465,9 +465,6 @@ namespace DravoVel.ViewModel.ViewModel
                 foreach (var file in Directory.GetFiles(directoryPath))
                 {
                     string fileName = Path.GetFileName(file);
-                    // Unlike the file-delete paths, this comparison strips the extension, so
-                    // a.docx matches a collected entry named a and not one named a.docx.
-                    fileName = Path.GetFileNameWithoutExtension(fileName);
                     // 检查文件是否存在于 fileModels
                     if (fileModels.Any(file => string.Equals(file.FileName, fileName, StringComparison.OrdinalIgnoreCase)))
                     {
