@@ -350,6 +350,7 @@ namespace DravoVel.ViewModel.ViewModel
                              }
                              else
                              {
+                                 IsShowDownloadBt = false; //隐藏下载按钮
                                  StateManager.IsUpdateDownloadOrInstall = false;
                                  StateManager.IsUpdateChecking = false;
                              }
