@@ -12,7 +12,7 @@ namespace DravoVel.TostNotification
         /// Resolved once, on first use of HttpHelper; a URL from param.json applies only if
         /// ReadConfigForToast ran before then.
         /// </summary>
-        static string GetApplyStatusUrl = string.IsNullOrEmpty(LocalConfig.Instance.ParamConfig.ApplyStatusUrl) ? "https://dravovel.evritra.com/api/openBetaTest/getApplyStatus" : LocalConfig.Instance.ParamConfig.ApplyStatusUrl;
+        static string GetApplyStatusUrl = string.IsNullOrEmpty(LocalConfig.Instance.ParamConfig?.ApplyStatusUrl) ? "https://dravovel.evritra.com/api/openBetaTest/getApplyStatus" : LocalConfig.Instance.ParamConfig.ApplyStatusUrl;
 
         /// <summary>
         /// Blocks the calling thread until the body is read. Returns NOT_ENABLED for a failing
