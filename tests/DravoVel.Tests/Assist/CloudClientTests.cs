@@ -1,6 +1,7 @@
 using DravoVel.Assist.AccountRisk;
 using DravoVel.Assist.Beta;
 using DravoVel.Assist.CloudVoice.CloudToken;
+using DravoVel.Assist.CloudVoice.STTConvertText;
 using DravoVel.Assist.CloudVoice.TTSConvertVoice;
 using DravoVel.Assist.EvritraId;
 using DravoVel.Assist.Explorer;
@@ -139,5 +140,25 @@ public class CloudClientTests
         Assert.Equal(1, asked);
         Assert.Empty(tts.GetOutQueue());
         Assert.Equal(new[] { "世界", "" }, tts.GetInQueue());
+    }
+
+    [Fact]
+    public async Task Voice_input_sent_at_once_after_a_stop_and_restart_gets_its_text_back()
+    {
+        using var server = new LoopbackServer((200, "{\"text\":\"hello\"}"));
+        var url = "ws" + server.Url["http".Length..];
+        var stt = new WebSocketService();
+        var texts = new List<string>();
+        stt.OnMessageEvent += (_, text) => texts.Add(text);
+
+        Assert.True(await stt.StartServiceAsync(url));
+        stt.CloseServiceWithEventAsync();
+        Assert.True(await stt.StartServiceAsync(url));
+        // The peer answers the first socket's close after 300 ms; that close has ended by now.
+        await Task.Delay(1000);
+        await stt.SendDataAsync("audio");
+
+        Assert.Equal(["hello"], texts);
+        stt.CloseServiceWithEventAsync();
     }
 }

@@ -44,8 +44,8 @@ namespace DravoVel.Assist.CloudVoice.STTConvertText
                 else if (_ws != null && _ws.State == WebSocketState.Connecting)
                 {                    
                     // Polls up to 10 times at 2 ms each (about 20 ms) for a pending connect to
-                    // finish. If it is still connecting after that, _ws stays non-null and
-                    // CreateServiceAsync reuses it without reconnecting.
+                    // finish. If it is still connecting after that, it is closed as well so that
+                    // CreateServiceAsync makes a new connection.
                     int i = 0;
                     while (i < 10)
                     {
@@ -63,6 +63,10 @@ namespace DravoVel.Assist.CloudVoice.STTConvertText
                         {
                             i++;
                         }
+                    }
+                    if (_ws != null)
+                    {
+                        CloseServiceWithEventAsync();
                     }
                 }
 
@@ -177,21 +181,22 @@ namespace DravoVel.Assist.CloudVoice.STTConvertText
                         {
                             // A null socket here means it was already released, so only the close
                             // notice and token source cleanup are needed.
+                            var cts = this._cancellationTokenSource;
                             Task.Run(() =>
                             {
                                 this.OnCloseEvent?.Invoke(this._ws, new EventArgs());
                                 try
                                 {
-                                    if (_cancellationTokenSource != null)
+                                    if (cts != null)
                                     {
-                                        _cancellationTokenSource?.Cancel();
-                                        _cancellationTokenSource?.Dispose();
+                                        cts.Cancel();
+                                        cts.Dispose();
                                     }
                                 }
                                 catch (Exception)
                                 {
                                 }
-                                this._cancellationTokenSource = null;
+                                Interlocked.CompareExchange(ref this._cancellationTokenSource, null, cts);
                             });
                         }
                     }
@@ -224,6 +229,7 @@ namespace DravoVel.Assist.CloudVoice.STTConvertText
             {
                 var ws = this._ws;
                 this._ws = null;
+                var cts = this._cancellationTokenSource;
                 if (isSendNotity)
                 {
                     // The close notice is raised on a pool thread, so handlers run without being
@@ -273,20 +279,19 @@ namespace DravoVel.Assist.CloudVoice.STTConvertText
 
                     try
                     {
-                        if (this._cancellationTokenSource != null)
+                        if (cts != null)
                         {
-                            if (_cancellationTokenSource?.Token != null && _cancellationTokenSource.Token.CanBeCanceled)
+                            if (cts.Token.CanBeCanceled)
                             {
-                                _cancellationTokenSource?.Cancel();
+                                cts.Cancel();
                             }
-                            _cancellationTokenSource?.Dispose();
+                            cts.Dispose();
                         }
                     }
                     catch (Exception)
                     {
-                        this._cancellationTokenSource = null;
                     }
-                    this._cancellationTokenSource = null;
+                    Interlocked.CompareExchange(ref this._cancellationTokenSource, null, cts);
 
                     try
                     {
