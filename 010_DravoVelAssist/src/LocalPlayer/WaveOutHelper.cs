@@ -50,7 +50,7 @@ namespace DravoVel.Assist.LocalPlayer
         {
             try
             {
-                _inputQueue?.Clear();
+                if (_inputQueue != null) lock (_inputQueue) _inputQueue.Clear();
                 _outputQueue?.Clear();
             }
             catch (Exception x)

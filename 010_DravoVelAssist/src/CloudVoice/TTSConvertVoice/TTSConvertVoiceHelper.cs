@@ -101,15 +101,16 @@ namespace DravoVel.Assist.CloudVoice.TTSConvertVoice
         {
             await Task.Run(async () =>
             {
-                // Queue<T> is not thread-safe, so AddContent running on another thread while this
-                // dequeues can corrupt it.
+                // Queue<T> is not thread-safe, so dequeues here and AddContent share a lock on
+                // _inputQueue.
                 while (_isStart && _inputQueue?.Count > 0)
                 {
                     try
                     {
                         Thread.Sleep(1);
                         if (_inputQueue == null || _inputQueue.Count == 0) continue;
-                        string content = _inputQueue.Dequeue();
+                        string content;
+                        lock (_inputQueue) { if (!_inputQueue.TryDequeue(out content)) continue; }
                         if (string.IsNullOrEmpty(content)) continue;
                         var httpRequest = new HttpRequest(ConstHelper.TTSConvertVoiceUrl);
                         httpRequest.HttpWebRequest.ContentType = "application/json";
@@ -193,7 +194,8 @@ namespace DravoVel.Assist.CloudVoice.TTSConvertVoice
                         Thread.Sleep(1);
                         _isBeing = false;
                         if (_inputQueue == null || _inputQueue.Count == 0) continue;
-                        string content = _inputQueue.Dequeue();
+                        string content;
+                        lock (_inputQueue) { if (!_inputQueue.TryDequeue(out content)) continue; }
                         if (string.IsNullOrEmpty(content)) continue;
                         _isBeing = true;
                         var httpRequest = new HttpRequest(ConstHelper.TTSConvertVoiceUrl);
@@ -267,7 +269,7 @@ namespace DravoVel.Assist.CloudVoice.TTSConvertVoice
                 if (lstResult == null) return;
                 lstResult.ForEach(x =>
                 {
-                    _inputQueue.Enqueue(x);
+                    lock (_inputQueue) _inputQueue.Enqueue(x);
                 });
 
             }
@@ -287,7 +289,7 @@ namespace DravoVel.Assist.CloudVoice.TTSConvertVoice
                 if (contentQueue == null || contentQueue.Count == 0) return;
                 while (contentQueue?.Count > 0)
                 {
-                    _inputQueue.Enqueue(contentQueue.Dequeue());
+                    lock (_inputQueue) _inputQueue.Enqueue(contentQueue.Dequeue());
                 }
             }
             catch (Exception e)
@@ -308,7 +310,7 @@ namespace DravoVel.Assist.CloudVoice.TTSConvertVoice
         {
             try
             {
-                _inputQueue?.Clear();
+                lock (_inputQueue) _inputQueue.Clear();
                 _outputQueue?.Clear();
             }
             catch (Exception e)
