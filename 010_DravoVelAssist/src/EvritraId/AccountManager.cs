@@ -103,7 +103,14 @@ namespace DravoVel.Assist.EvritraId
 
             await RefreshUserInfoAsync();
 
-            await RefreshHeadImageAsync();
+            try
+            {
+                await RefreshHeadImageAsync();
+            }
+            catch (Exception ex)
+            {
+                Logs.Log("AccountManager RefreshHeadImageAsync Error" + ex.Message);
+            }
 
             // Writes back whatever the refresh steps left. A step that failed leaves the earlier
             // value in place.
@@ -230,16 +237,11 @@ namespace DravoVel.Assist.EvritraId
                             }
                         }
 
-                        // A 2xx reply with an error code or no data retries at once, without the
-                        // delay and without counting toward the limit.
-                        continue;
+                        // A 2xx reply with an error code or no data waits and counts toward the
+                        // limit like any other failed pass.
                     }
 
                     await Task.Delay(1000);
-
-                    var expireTime1 = 0;
-                    var errcode1 = 0;
-                    AccessToken = await GetAccessTokenLid("solutions.example", Token, expireTime1, errcode1);
 
                     callbackCount++;
                 }
