@@ -11,10 +11,9 @@ namespace DravoVel.Assist.HelpCenter
 {
     public class UpdateHelpCenterFile
     {
-        const string _localFilePath = ".\\dist\\dist\\webapps\\timestamp.txt";
+        static readonly string _localFilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "dist\\dist\\webapps\\timestamp.txt");
         const string _webHelpTimeFileUrl = $"https://assistant.example/webapps/timestamp.txt";
         const string _webHelpZipFileUrl = $"https://assistant.example/webapps/dist.gz";
-        const string _localZipFilePath = ".\\dist.gz";
 
         public static bool GetUpdateFile()
         {
@@ -54,8 +53,8 @@ namespace DravoVel.Assist.HelpCenter
             {
                 Logs.Log($"UpdateHelpCenterFile DownLoadHelpCenterOffLineFile Start");
                 WebClient webClient = new WebClient();
-                webClient.DownloadFile(_webHelpZipFileUrl, _localZipFilePath);
                 var filePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "dist.gz");
+                webClient.DownloadFile(_webHelpZipFileUrl, filePath);
                 var outputDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "distTest");
                 if (Directory.Exists(outputDirectory))
                 {
@@ -99,8 +98,8 @@ namespace DravoVel.Assist.HelpCenter
             {
                 Logs.Log($"UpdateHelpCenterFile ExtractTarWith7Zip Begin");
                 // 7-Zip的命令行工具路径
-                string sevenZipPath = $".\\7Zip\\7z.exe";
-                if (!File.Exists($".\\7Zip\\7z.exe"))
+                string sevenZipPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "7Zip", "7z.exe");
+                if (!File.Exists(sevenZipPath))
                 {
                     var currentSourceDir = @"..\..\..\..\Tool\7Zip";
                     var currentTargetDir = Path.Combine(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "7Zip"));
@@ -125,12 +124,18 @@ namespace DravoVel.Assist.HelpCenter
                 {
                     process.StartInfo = startInfo;
                     process.Start();
+                    process.StandardOutput.ReadToEnd();
                     process.WaitForExit(); // 等待解压完成
+                    if (process.ExitCode != 0)
+                    {
+                        throw new InvalidOperationException("7-Zip exited with code " + process.ExitCode);
+                    }
                 }
             }
             catch (Exception ex)
             {
                 Logs.Log($"UpdateHelpCenterFile ExtractTarWith7Zip error:" + ex.ToString());
+                throw;
             }
         }
         public static void CopyDirectory(string sourceDir, string targetDir)
