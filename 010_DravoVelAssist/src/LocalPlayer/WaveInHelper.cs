@@ -244,10 +244,10 @@ namespace DravoVel.Assist.LocalPlayer
         {
             try
             {
-                // Work runs on a background task and is not awaited, so exceptions thrown inside
-                // it are not caught by the surrounding try block and the caller returns before
-                // recording has started.
-                Task.Run(async () =>
+                // Work runs on a background task and is awaited, so exceptions thrown inside it
+                // reach the surrounding try block; the caller still returns before recording has
+                // started.
+                await Task.Run(async () =>
                 {
                     InitTimer();
 
@@ -271,7 +271,8 @@ namespace DravoVel.Assist.LocalPlayer
             }
             catch (Exception ex)
             {
-
+                StopRecording();
+                OnClose?.Invoke();
             }
         }
 
