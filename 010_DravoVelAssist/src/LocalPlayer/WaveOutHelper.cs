@@ -254,6 +254,8 @@ namespace DravoVel.Assist.LocalPlayer
         /// </summary>
         public void RealTimePlay(string content)
         {
+            _inputRealTimeString = content;
+
             Task.Run(() =>
             {
                 try
@@ -263,8 +265,6 @@ namespace DravoVel.Assist.LocalPlayer
                     _isStart = false;
                     _isManualStop = false;
                     InitQueue();
-
-                    _inputRealTimeString = content;
 
                     _tTSConvertVoiceHelper = new TTSConvertVoiceHelper();
 
