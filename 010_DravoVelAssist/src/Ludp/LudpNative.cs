@@ -141,6 +141,11 @@ namespace DravoVel.Assist.Ludp
             // The block is freed as soon as the call returns, so the native side must not hold on
             // to the pointer afterwards.
             Marshal.FreeHGlobal(_paramPairs);
+            for (int i = 0; i < listParamsLen; i++)
+            {
+                Marshal.FreeBSTR(para[i].Key);
+                Marshal.FreeBSTR(para[i].Value);
+            }
             return result;
         }
         public static Int32 TrackEventWithCallback(string sCategory, string sAction, string sLabel,Int32 iValue, List<Tuple<string, string>> listParams, TRACKEVENT_CALLBACK listener)
@@ -167,6 +172,11 @@ namespace DravoVel.Assist.Ludp
             // the caller must keep its own reference.
             var result = trackEventWithCallback(sCategory, sAction, sLabel, iValue, listParamsLen, _paramPairs, listener);
             Marshal.FreeHGlobal(_paramPairs);
+            for (int i = 0; i < listParamsLen; i++)
+            {
+                Marshal.FreeBSTR(para[i].Key);
+                Marshal.FreeBSTR(para[i].Value);
+            }
             return result;
         }
         public static string GetDeviceID()
