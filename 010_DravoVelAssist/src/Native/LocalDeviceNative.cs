@@ -19,7 +19,7 @@ namespace DravoVel.Assist.Native
             try
             {
                 // Runs the lookup only once; after a device is found, later calls skip straight to
-                // setting _isMicrophoneExist to false.
+                // setting _isMicrophoneExist from the stored device.
                 if (mMicrophoneDevice == null)
                 {
                     IEnumerable<MMDevice> speakDevices = new Func<MMDevice[]>(new MMDeviceEnumerator().
@@ -42,7 +42,7 @@ namespace DravoVel.Assist.Native
                 mMicrophoneDevice = null;
             }
 
-            _isMicrophoneExist = false;
+            _isMicrophoneExist = mMicrophoneDevice != null;
         }
 
         /// <summary>
