@@ -110,7 +110,7 @@ namespace DravoVel.WinUI.Style
                 var value = (int)Math.Round(e.NewValue);
                 // Every failure here is swallowed, so a failed volume set leaves the slider and
                 // the real volume out of step without any error.
-                LocalDeviceNative.SetCurrentSpeakerVolume(value);
+                LocalDeviceNative.SetCurrentMicrophoneVolume(value);
             }
             catch
             {

@@ -540,11 +540,11 @@ namespace DravoVel.ViewModel.ViewModel
             // state.
             if (para is not null && (para as ChatAnswerDeviceMicrophoneModel).Device?.Microphone_IsMute == true)
             {
-                LocalDeviceNative.SetCurrentSpeakerMute(false);
+                LocalDeviceNative.SetCurrentMicrophoneMute(false);
             }
             else
             {
-                LocalDeviceNative.SetCurrentSpeakerMute(true);
+                LocalDeviceNative.SetCurrentMicrophoneMute(true);
             }
         }
         /// <summary>

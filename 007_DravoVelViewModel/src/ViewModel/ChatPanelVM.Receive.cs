@@ -390,14 +390,14 @@ public partial class ChatPanelVM : VMBase
 
             case ChatType.DeviceMicrophone:
                 // The native device layer is initialised before each read. The microphone fields
-                // are filled from the speaker mute and speaker volume getters.
+                // are filled from the microphone mute and volume getters.
                 LocalDeviceNative.Init();
                 if (_currentChat is ChatAnswerDeviceMicrophoneModel)
                 {
                     _currentChat.Device = new DeviceInfo
                     {
-                        Microphone_IsMute = LocalDeviceNative.GetCurrentSpeakerMute(),
-                        Microphone_Volume = LocalDeviceNative.GetCurrentSpeakerVolume(),
+                        Microphone_IsMute = LocalDeviceNative.GetCurrentMicrophoneMute(),
+                        Microphone_Volume = LocalDeviceNative.GetCurrentMicrophoneVolume(),
                     };
                     _currentChat.ChatText += chat.ChatText;
 
@@ -408,8 +408,8 @@ public partial class ChatPanelVM : VMBase
                     _currentChat.IsValidResp = true;
                     _currentChat.Device = new DeviceInfo
                     {
-                        Microphone_IsMute = LocalDeviceNative.GetCurrentSpeakerMute(),
-                        Microphone_Volume = LocalDeviceNative.GetCurrentSpeakerVolume(),
+                        Microphone_IsMute = LocalDeviceNative.GetCurrentMicrophoneMute(),
+                        Microphone_Volume = LocalDeviceNative.GetCurrentMicrophoneVolume(),
                     };
                     Conversations.Add(_currentChat);
                 }

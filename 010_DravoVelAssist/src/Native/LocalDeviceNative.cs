@@ -46,22 +46,22 @@ namespace DravoVel.Assist.Native
         }
 
         /// <summary>
-        /// 设置系统扬声器音量
+        /// 设置系统麦克风音量
         /// </summary>
         /// <param name="volume">音量:(0-100)</param>
-        public static void SetCurrentSpeakerVolume(int volume)
+        public static void SetCurrentMicrophoneVolume(int volume)
         {
             if (mMicrophoneDevice == null) return;
-            // Despite the speaker naming, this acts on the capture device picked in Init; 0-100
+            // Acts on the capture device picked in Init; 0-100
             // maps to 0.0-1.0, for example 50 gives 0.5.
             mMicrophoneDevice.AudioEndpointVolume.MasterVolumeLevelScalar = volume / 100.0f;
         }
 
         /// <summary>
-        /// 设置系统扬声器静音
+        /// 设置系统麦克风静音
         /// </summary>
         /// <param name="isMutl">true 开启静音;false 关闭静音</param>
-        public static void SetCurrentSpeakerMute(bool isMutl)
+        public static void SetCurrentMicrophoneMute(bool isMutl)
         {
             if (mMicrophoneDevice == null) return;
             mMicrophoneDevice.AudioEndpointVolume.Mute = isMutl;
@@ -69,10 +69,10 @@ namespace DravoVel.Assist.Native
 
 
         /// <summary>
-        /// 获取系统扬声器音量
+        /// 获取系统麦克风音量
         /// </summary>
         /// <returns>音量(0-100)的字符串</returns>
-        public static string GetCurrentSpeakerVolume()
+        public static string GetCurrentMicrophoneVolume()
         {
             try
             {
@@ -88,10 +88,10 @@ namespace DravoVel.Assist.Native
         }
 
         /// <summary>
-        /// 获取系统扬声器音量状态
+        /// 获取系统麦克风音量状态
         /// </summary>
         /// <returns>未静音时返回true</returns>
-        public static bool GetCurrentSpeakerMute()
+        public static bool GetCurrentMicrophoneMute()
         {
             try
             {
