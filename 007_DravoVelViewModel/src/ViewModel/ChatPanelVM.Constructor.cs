@@ -538,7 +538,7 @@ namespace DravoVel.ViewModel.ViewModel
             // If the device reports muted, unmute is sent. In every other case, including a null
             // parameter or a null device, mute is sent. So the command toggles from the reported
             // state.
-            if (para is not null && (para as ChatAnswerDeviceMicrophoneModel).Device?.Microphone_IsMute == true)
+            if (para is not null && para.Device?.Microphone_IsMute == true)
             {
                 LocalDeviceNative.SetCurrentMicrophoneMute(false);
             }
