@@ -217,7 +217,7 @@ namespace DravoVel.ViewModel.Global
                 return;
             }
 
-            int folderStatus = 2;
+            int folderStatus = (int)DOCUMENTPARSESTATUS.DOCUMENTPARSED;
             string subFolderPath = Path.Combine(directoryPath, model.DocumentName);
             string normalizedPath = Path.GetFullPath(subFolderPath);
 
@@ -252,7 +252,7 @@ namespace DravoVel.ViewModel.Global
 
                 // Same rule as in MonitorFolderRecursively: only statuses of 2 or above are
                 // stored, so lower ones are looked up again later.
-                if (folderStatus >= 2)
+                if (folderStatus >= (int)DOCUMENTPARSESTATUS.DOCUMENTPARSED)
                 {
                     SaveFolderCacheData("00000000", subFolderPath, folderStatus);
                 }
@@ -347,24 +347,24 @@ namespace DravoVel.ViewModel.Global
                 // A folder is 2 only when every file and every subfolder is 2; an empty folder
                 // therefore gets 2. Otherwise any 0 wins over 3, any 3 wins over the rest, and
                 // what remains becomes 1.
-                if (filesList.All(model => model.DocumentStatus == 2) &&
-                    folderStatus.SubFolders.All(subFolder => subFolder.Status == 2))
+                if (filesList.All(model => model.DocumentStatus == (int)DOCUMENTPARSESTATUS.DOCUMENTPARSED) &&
+                    folderStatus.SubFolders.All(subFolder => subFolder.Status == (int)DOCUMENTPARSESTATUS.DOCUMENTPARSED))
                 {
-                    folderStatus.Status = 2;
+                    folderStatus.Status = (int)DOCUMENTPARSESTATUS.DOCUMENTPARSED;
                 }
-                else if (filesList.Any(model => model.DocumentStatus == 0) ||
-                    folderStatus.SubFolders.Any(subFolder => subFolder.Status == 0))
+                else if (filesList.Any(model => model.DocumentStatus == (int)DOCUMENTPARSESTATUS.DOCUMENTWAITTING) ||
+                    folderStatus.SubFolders.Any(subFolder => subFolder.Status == (int)DOCUMENTPARSESTATUS.DOCUMENTWAITTING))
                 {
-                    folderStatus.Status = 0;
+                    folderStatus.Status = (int)DOCUMENTPARSESTATUS.DOCUMENTWAITTING;
                 }
-                else if (filesList.Any(model => model.DocumentStatus == 3) ||
-                         folderStatus.SubFolders.Any(subFolder => subFolder.Status == 3))
+                else if (filesList.Any(model => model.DocumentStatus == (int)DOCUMENTPARSESTATUS.DOCUMENTANALYSEFAIL) ||
+                         folderStatus.SubFolders.Any(subFolder => subFolder.Status == (int)DOCUMENTPARSESTATUS.DOCUMENTANALYSEFAIL))
                 {
-                    folderStatus.Status = 3;
+                    folderStatus.Status = (int)DOCUMENTPARSESTATUS.DOCUMENTANALYSEFAIL;
                 }
                 else
                 {
-                    folderStatus.Status = 1;
+                    folderStatus.Status = (int)DOCUMENTPARSESTATUS.DOCUMENTPARSING;
                 }
 
                 lock (Object)
@@ -379,7 +379,7 @@ namespace DravoVel.ViewModel.Global
 
             // Only statuses of 2 or above are cached in memory and on disk, so a folder still at 0
             // or 1 is looked up again on the next pass.
-            if (folderStatus.Status >= 2)
+            if (folderStatus.Status >= (int)DOCUMENTPARSESTATUS.DOCUMENTPARSED)
                 SaveFolderCacheData("00000000", folderPath, folderStatus.Status);
             return folderStatus;
         }
