@@ -333,7 +333,7 @@ namespace DravoVel.ViewModel
                 Text = chatDevice.Data?.Content?.Button?.Text,
                 DeviceLanguage = chatDevice.DeviceLanguage,
                 IsEnabledDevice = true,
-                Safety = chatDevice.Data.Safety
+                Safety = chatDevice.Data?.Safety
             };
         }
 
@@ -423,7 +423,7 @@ namespace DravoVel.ViewModel
                 ContentTitle = chatDevice.Data?.Content?.ContentTitle,
                 BatterImageType = chatDevice.Data?.Content?.ImageType?.BatteryImage,
                 DeviceLanguage = chatDevice.DeviceLanguage,
-                Safety = chatDevice.Data.Safety
+                Safety = chatDevice.Data?.Safety
             };
         }
 
@@ -444,7 +444,7 @@ namespace DravoVel.ViewModel
                 ContentTitle = chatDevice.Data?.Content?.ContentTitle,
                 DeviceLanguage = chatDevice.DeviceLanguage,
                 VantageType = chatDevice.Data?.VantageType,
-                Safety = chatDevice.Data.Safety
+                Safety = chatDevice.Data?.Safety
             };
         }
 
@@ -468,7 +468,7 @@ namespace DravoVel.ViewModel
                 ContentTitle = chatDevice.Data?.Content?.ContentTitle,
                 DeviceLanguage = chatDevice.DeviceLanguage,
                 VantageType = chatDevice.Data?.VantageType,
-                Safety = chatDevice.Data.Safety
+                Safety = chatDevice.Data?.Safety
             };
             Log("DataToEntityParser ChatDataToChatAnswerDeviceUSBModel End");
             return model;
@@ -641,11 +641,13 @@ namespace DravoVel.ViewModel
             // with an empty Slides collection.
             if (chat.Data?.Chunks?.Count > 0)
             {
+                Microsoft.Office.Interop.PowerPoint.Presentation? presentation = null;
                 try
                 {
                     // One PowerPoint instance serves every chunk in this reply. Any exception in
                     // the loop is caught below, so the chunks after a failing one are not exported
-                    // and Safety stays unset.
+                    // and Safety stays unset. Each deck is closed once its slide is exported, or here
+                    // when the export fails.
                     Microsoft.Office.Interop.PowerPoint.Application? powerPoint = new ApplicationClass();
                     string resFolder = AppConfiguration.Instance.PPTSlidePath;
                     if (!Directory.Exists(resFolder))
@@ -655,7 +657,7 @@ namespace DravoVel.ViewModel
                         var sourcePath = ppt.Document?.TargetPath;
                         // The three flags open the deck read-only, not as untitled, and without a
                         // window, so nothing appears on screen.
-                        var presentation = powerPoint.Presentations.Open(sourcePath, MsoTriState.msoTrue, MsoTriState.msoFalse, MsoTriState.msoFalse);
+                        presentation = powerPoint.Presentations.Open(sourcePath, MsoTriState.msoTrue, MsoTriState.msoFalse, MsoTriState.msoFalse);
                         // Page is used as a PowerPoint slide index, which starts at 1. Pages past
                         // the end of the deck are skipped and add no slide.
                         if (presentation.Slides.Count >= ppt.Page)
@@ -686,17 +688,20 @@ namespace DravoVel.ViewModel
                                 model.Slides.Add(new ChatAnswerPPTItem { SlideImage = spping, Slide = ppt.Page, FilePath = ppt.Document?.TargetPath });
                             });
                         }
+                        presentation.Close();
+                        presentation = null;
                     }
                     model.Safety = chat.Data?.Safety;
                 }
                 catch (Exception ex)
                 {
                     Log("DataToEntityParser ChatDataToChatAnswerPPTIndexModel Exception: " + ex.Message);
+                    presentation?.Close();
                 }
             }
             if (model.Slides?.Count > 0)
             {
-                model.SlideCount = 0;
+                model.SlideCount = model.Slides.Count;
             }
 
             return model;
