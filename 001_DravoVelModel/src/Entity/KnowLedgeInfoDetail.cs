@@ -13,9 +13,6 @@ namespace DravoVel.Model.Entity
             get { return _isChecked; }
             set 
             {
-                // Because the field is assigned first, SetProperty sees no change and, in the
-                // usual BindableBase, raises no notification.
-                _isChecked = value;
                 SetProperty(ref _isChecked, value, nameof(IsChecked));
             }
         }

@@ -70,6 +70,18 @@ namespace DravoVel.Tests.ViewModel
         }
 
         [Fact]
+        public void A_move_tree_node_checked_from_code_tells_its_bindings()
+        {
+            var node = new KnowLedgeInfoDetail { name = "archive" };
+            var changed = new List<string>();
+            node.PropertyChanged += (_, e) => changed.Add(e.PropertyName);
+
+            node.IsChecked = true;
+
+            Assert.Equal([nameof(KnowLedgeInfoDetail.IsChecked)], changed);
+        }
+
+        [Fact]
         public async Task An_indexed_document_reports_a_preview_pdf_of_its_text()
         {
             Assert.True(KnowledgeBaseBusiness.SetKBRootPath(_root));
