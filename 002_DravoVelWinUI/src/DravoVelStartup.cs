@@ -42,12 +42,10 @@ namespace DravoVel.WinUI
             }
             Logs.Log("DravoVelStartup Main Startup Args: "+string.Join(" ", args));
             string cmd = args?.FirstOrDefault();
-            // The first-launch path runs the app here, and Run blocks until that app exits, so the
-            // code after it never runs in that case.
+            // The first launch goes on like any other: model service, tray, then the app.
             if ("dravovel:firstlaunch" == cmd)
             {
                 IsFirstRun = true;
-                StartApp();
             }
 
             // Runs before the tray check, so the model service is started even when the launch
