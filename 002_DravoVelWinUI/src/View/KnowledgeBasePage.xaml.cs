@@ -270,7 +270,7 @@ namespace DravoVel.WinUI.View
             {
                 tourceTextBlock = e.OriginalSource as TextBlock;
             }
-            if (tourceTextBlock != null && tourceTextBlock.Name == "TbDocumentName" && item != null)
+            if (tourceTextBlock != null && tourceTextBlock.Name == "TbDocumentName" && item != null && e.ChangedButton == MouseButton.Left)
             {
                 // Each preview click replaces the WebView2 instance, so the previous one is
                 // disposed first. It is also disposed on Unload, which is why the field can hold
