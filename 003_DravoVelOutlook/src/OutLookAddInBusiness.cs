@@ -42,10 +42,9 @@ namespace DravoVel.Outlook
                             }
                         }
                     }
-                    // Sits inside the folder loop, so one "true" reply goes out per inbox item,
-                    // mail or not, and none for an empty inbox.
-                    SendDataToOutlook(id, "true");
                 }
+                // One "true" reply goes out once the whole inbox has been handled.
+                SendDataToOutlook(id, "true");
             });
         }
 

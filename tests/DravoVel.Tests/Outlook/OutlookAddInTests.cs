@@ -1,4 +1,7 @@
+using System.Collections.Concurrent;
+using System.IO.Pipes;
 using System.Reflection;
+using System.Text;
 using DravoVel.Framework;
 using DravoVel.Framework.NamedPipe;
 using DravoVel.Outlook;
@@ -24,5 +27,26 @@ public class OutlookAddInTests
         received(null, new ReveivedMessageEventArgs("client", request, NamedPipeClient._DravoVelToOutLookName));
 
         Assert.Equal(("IPM.Note", "IPM.Note", "IPM.Note.KnowledgeBase"), (slashed.MessageClass, padded.MessageClass, kept.MessageClass));
+    }
+
+    // The requester waits for one answer, which also comes when the inbox holds nothing to reset.
+    [Fact]
+    public async Task A_request_on_an_empty_inbox_still_gets_its_answer()
+    {
+        var outlook = new Application(new NameSpace());
+        new ThisAddIn(outlook).ThisAddIn_Startup(outlook, EventArgs.Empty);
+        var name = "outlook-addin-test-" + Guid.NewGuid().ToString("N");
+        using var server = new NamedPipeServerStream(name, PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous);
+        using var client = new NamedPipeClientStream(".", name, PipeDirection.InOut, PipeOptions.Asynchronous);
+        await Task.WhenAll(server.WaitForConnectionAsync(), client.ConnectAsync());
+        // The pipe server keeps each connected requester under its id until it has answered.
+        ((ConcurrentDictionary<string, NamedPipeServerStream>)typeof(NamedPipeService).GetField("clientPipes", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))[name] = server;
+
+        var received = (EventHandler<ReveivedMessageEventArgs>)typeof(NamedPipeService).GetField("ReveivedMessageEvent", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        received(null, new ReveivedMessageEventArgs(name, JsonSerializeAssist.SerializeByJsonNet(new[] { @"C:\KB\Mail\Gone.msg" }), NamedPipeClient._DravoVelToOutLookName));
+
+        var reply = new byte[64];
+        var read = await client.ReadAsync(reply).AsTask().WaitAsync(TimeSpan.FromSeconds(5));
+        Assert.Equal("true", Encoding.UTF32.GetString(reply, 0, read));
     }
 }
