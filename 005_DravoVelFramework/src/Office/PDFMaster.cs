@@ -390,13 +390,12 @@ namespace DravoVel.Framework.Office
         }
 
         /// <summary>
-        /// Appends the content in chunks whose size is the page width in points, not a measured
-        /// character count.
+        /// Appends the content as one chunk; Word wraps the lines to the page itself, so the text
+        /// is not split at places of its own.
         /// </summary>
         private static void InsertTextWithLineBreaks(WORD.Document doc, string content)
         {
-            // Example: a Letter page width of 612 points gives chunks of 612 characters.
-            int lineLength = (int)((WORD._Document)doc).PageSetup.PageWidth; // 每行的字符数
+            int lineLength = content.Length;
 
             for (int i = 0; i < content.Length; i += lineLength)
             {
