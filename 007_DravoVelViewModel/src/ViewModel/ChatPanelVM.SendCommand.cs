@@ -164,13 +164,6 @@ namespace DravoVel.ViewModel.ViewModel
                 return;
             }
 
-            // This removal runs before the status and limit checks, so the last item is dropped
-            // even when the send is then refused.
-            if (AppConfiguration.Instance.IsDialogueEndsToOOBE == false && Conversations != null && Conversations.Count > 0)
-            {
-                Conversations?.RemoveAt(Conversations.Count - 1);
-            }
-
             // A new prompt is accepted only when the panel is idle or the last reply ended in an
             // exception. While a reply is streaming, the click is ignored.
             if (ChatStatus != ChatMessageStatus.Wait && ChatStatus != ChatMessageStatus.Over)
@@ -190,6 +183,12 @@ namespace DravoVel.ViewModel.ViewModel
             {
                 Logs.Log("ChatPanelVM OnSendRequestCommand pe not match atteched file type");
                 return;
+            }
+
+            // The last item is dropped only once every check above has let the send through.
+            if (AppConfiguration.Instance.IsDialogueEndsToOOBE == false && Conversations != null && Conversations.Count > 0)
+            {
+                Conversations?.RemoveAt(Conversations.Count - 1);
             }
 
             // The status is set to RequestWaiting before the first await. A second click during the
@@ -251,9 +250,10 @@ namespace DravoVel.ViewModel.ViewModel
                             knowledgeDocInfo = ChatBusiness.AddDocToKB(filePath);
 
                             // If adding to the knowledge base fails, a toast is shown and the send
-                            // stops with the status still RequestWaiting.
+                            // stops with the panel idle again.
                             if (knowledgeDocInfo == null)
                             {
+                                ChatStatus = ChatMessageStatus.Wait;
                                 var toastModel = new ToastModel
                                 {
                                     ToastType = ToastType.Error,
@@ -267,8 +267,9 @@ namespace DravoVel.ViewModel.ViewModel
                         else
                         {
                             var docs = ChatBusiness.GetDocInfo(filePath);//Query the actual path of the file
-                            if (docs?.Count == 0)
+                            if (docs == null || docs.Count == 0)
                             {
+                                ChatStatus = ChatMessageStatus.Wait;
                                 var toastModel = new ToastModel
                                 {
                                     ToastType = ToastType.Error,
