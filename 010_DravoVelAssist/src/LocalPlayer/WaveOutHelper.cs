@@ -51,7 +51,7 @@ namespace DravoVel.Assist.LocalPlayer
             try
             {
                 if (_inputQueue != null) lock (_inputQueue) _inputQueue.Clear();
-                _outputQueue?.Clear();
+                if (_outputQueue != null) lock (_outputQueue) _outputQueue.Clear();
             }
             catch (Exception x)
             {
@@ -113,7 +113,9 @@ namespace DravoVel.Assist.LocalPlayer
                             // Each queued item is a hex string of MP3 bytes. It is decoded and
                             // played to the end before the next item is taken, which keeps the
                             // clips in order.
-                            using (var stream = new MemoryStream(Convert.FromHexString(_outputQueue?.Dequeue()!), true))
+                            string clip;
+                            lock (_outputQueue) { if (!_outputQueue.TryDequeue(out clip)) continue; }
+                            using (var stream = new MemoryStream(Convert.FromHexString(clip), true))
                             {
                                 // 1. 读取内存流中的 MP3 数据
                                 using (var readerRaw = new Mp3FileReader(stream))
@@ -299,7 +301,9 @@ namespace DravoVel.Assist.LocalPlayer
                             }
 
                             if (_outputQueue?.Count == 0) continue;
-                            using (var stream = new MemoryStream(Convert.FromHexString(_outputQueue?.Dequeue()!), true))
+                            string clip;
+                            lock (_outputQueue) { if (!_outputQueue.TryDequeue(out clip)) continue; }
+                            using (var stream = new MemoryStream(Convert.FromHexString(clip), true))
                             {
                                 // 1. 读取内存流中的 MP3 数据
                                 using (var readerRaw = new Mp3FileReader(stream))

@@ -29,13 +29,17 @@ namespace DravoVel.Assist.CloudVoice.STTConvertText
 
         List<byte> byteList = new List<byte>();
 
+        private Task _sendTask = Task.CompletedTask;
+
         public event Action<string> ResponseMessageNoticeEvent;
         public event Action OnCloseNoticeEvent;
 
         public async Task<bool> StartVideo()
         {
-             // Returns false if setup throws, since _isStart is only set inside the try.
+             // Returns false if setup throws, since _isStart is only set inside the try. The
+             // sender of the previous session ends before this one starts.
              _isStart = false;
+             await _sendTask;
               await Task.Run(async ()=>
               {
                    try
@@ -43,7 +47,7 @@ namespace DravoVel.Assist.CloudVoice.STTConvertText
                             _sessionId =DateTime.Now.CurrentTimeStamp().ToString();
                      _count = 1;
                      _over = 0;
-                     _sendQueue.Clear();
+                     lock (_sendQueue) _sendQueue.Clear();
                      _isStart = true;
                     // Starts the background sender without waiting for it.
                     SendData();
@@ -58,7 +62,7 @@ namespace DravoVel.Assist.CloudVoice.STTConvertText
 
         private void SendData()
         {
-              Task.Run(async () =>
+              _sendTask = Task.Run(async () =>
               {
                   try
                   {
@@ -69,10 +73,13 @@ namespace DravoVel.Assist.CloudVoice.STTConvertText
                           byteList.Clear();
                           // Everything queued since the last send is merged into one packet, sent
                           // about every 1.2 seconds.
-                          while (_sendQueue.Count > 0)
+                          lock (_sendQueue)
                           {
-                              var bytes = _sendQueue.Dequeue();
-                              this.byteList.AddRange(bytes);
+                              while (_sendQueue.Count > 0)
+                              {
+                                  var bytes = _sendQueue.Dequeue();
+                                  this.byteList.AddRange(bytes);
+                              }
                           }
 
                           // Not awaited, so a slow request can overlap the next one and both touch
@@ -80,7 +87,7 @@ namespace DravoVel.Assist.CloudVoice.STTConvertText
                           this.SendDataAsync(this.byteList.ToArray());
                           Thread.Sleep(1200);
                       }
-                      _sendQueue.Clear();
+                      lock (_sendQueue) _sendQueue.Clear();
                   }
                   catch (Exception e)
                   {
@@ -180,7 +187,7 @@ namespace DravoVel.Assist.CloudVoice.STTConvertText
         public bool SendVideoData(byte[] videoByte)
         {
             if(videoByte!=null && videoByte.Length>0)
-                _sendQueue.Enqueue(videoByte);
+                lock (_sendQueue) _sendQueue.Enqueue(videoByte);
             return true;
         }
 

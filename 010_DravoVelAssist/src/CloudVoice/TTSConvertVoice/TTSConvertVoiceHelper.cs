@@ -148,7 +148,7 @@ namespace DravoVel.Assist.CloudVoice.TTSConvertVoice
                                 });
 
                                 if (string.IsNullOrEmpty(tempContent)) continue;
-                                _outputQueue.Enqueue(tempContent);
+                                lock (_outputQueue) _outputQueue.Enqueue(tempContent);
                             }
                             else
                             {
@@ -230,7 +230,7 @@ namespace DravoVel.Assist.CloudVoice.TTSConvertVoice
                                 });
 
                                 if (string.IsNullOrEmpty(tempContent)) continue;
-                                _outputQueue.Enqueue(tempContent);
+                                lock (_outputQueue) _outputQueue.Enqueue(tempContent);
                               }
                             else
                             {
@@ -311,7 +311,7 @@ namespace DravoVel.Assist.CloudVoice.TTSConvertVoice
             try
             {
                 lock (_inputQueue) _inputQueue.Clear();
-                _outputQueue?.Clear();
+                lock (_outputQueue) _outputQueue.Clear();
             }
             catch (Exception e)
             {
