@@ -44,9 +44,6 @@ public class ServiceAuthentication
     //调用SDK返回AiToken缓存
     if (IsAiTokenInvalidate(_aiToken, 60) || needNew || isUserchanged)
     {
-        // The flag is cleared before the request, so if the request fails the next call will not
-        // refetch because of the user change alone.
-        isUserchanged = false;
         Model.Data.Resp.AppletAiTokenResp<Model.Data.Resp.DataConent> response = JsonSerializeAssist.DeserializeByJsonNet<Model.Data.Resp.AppletAiTokenResp<Model.Data.Resp.DataConent>>(await GetAITokenAsync(AccountManager.Token, AccountManager.UserName));
         // On failure null is returned and the previous cached token stays, but it is not handed
         // back to the caller.
@@ -56,6 +53,8 @@ public class ServiceAuthentication
             return null;
         }
         Logs.Log("GetAITokenAsync Get new AiToken success");
+        // The user change counts as handled only once the new user's token is in hand.
+        isUserchanged = false;
         _aiToken = response;
         // The fetch time is stamped locally and used as the start of ExpiresIn, so the server's
         // own issue time is ignored.

@@ -15,8 +15,8 @@ public class AppletInfoEntity
     public int? Width { get; set; } = 1200;
     public int? Height { get; set; } = 900;
     public int? Resizeable { get; set; } = 1;
-    public int? Minwidth { get; set; } = 900;
-    public int? Minheight { get; set; } = 1200;
+    public int? Minwidth { get; set; } = 1200;
+    public int? Minheight { get; set; } = 900;
 }
 
 public class AppletRuntimeAssist
