@@ -263,13 +263,14 @@ namespace DravoVel.Communication.LSM
                     case LSMCommand.ExitTemporaryAvatar:
                     case LSMCommand.EntryDualCameraMode:
                     case LSMCommand.ExitDualCameraMode:
+                    case LSMCommand.DualCameraSwitchVision:
                     case LSMCommand.Command_ResetEnableAll:
                     case LSMCommand.TipDravovelQuitState:
                         ret = true;
                         Logs.Log("LSMCommandControl SendLSMCommandAsync Succeed");
                         break;
-                    // The layout mode commands have their own methods, so sending them through
-                    // here always returns false even when the app reports success.
+                    // The get and set layout mode commands have their own methods, so sending them
+                    // through here always returns false even when the app reports success.
                     default:
                         ret = false;
                         Logs.Log("LSMCommandControl SendLSMCommandAsync Failed");
